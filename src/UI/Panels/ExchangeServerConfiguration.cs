@@ -665,8 +665,8 @@ namespace SourceCode.SetupManager.UI.Panels
 
             // A fresh install, a repair, or a server component selected but not yet installed
             // always marks Exchange settings as changed.
-            if (Global.ScenarioHandler.ExecutionPath == SourceCode.Install.Common.Constants.ExecutionPaths.Install 
-                || Global.ScenarioHandler.ExecutionPath == SourceCode.Install.Common.Constants.ExecutionPaths.Repair
+            if (Global.ScenarioHandler.ExecutionPath == ExecutionPaths.Install 
+                || Global.ScenarioHandler.ExecutionPath == ExecutionPaths.Repair
                 || (!Global.ProductConfig.GetComponent("SERVER").ComponentInstalled && 
                     Global.ProductConfig.GetComponent("SERVER").ComponentSelected))
             {

@@ -979,21 +979,21 @@ namespace SourceCode.SetupManager.UI.Panels
                 // execution path leaves the button text as it was.
                 switch (Global.ScenarioHandler.ExecutionPath)
                 {
-                    case Operations.ExecutionPaths.Install:
-                    case Operations.ExecutionPaths.Upgrade:
-                    case Operations.ExecutionPaths.Patch:
+                    case ExecutionPaths.Install:
+                    case ExecutionPaths.Upgrade:
+                    case ExecutionPaths.Patch:
                         (this.ParentForm as Main).btnNext.Text = Global.GetString("BTN_INSTALL");
                         break;
-                    case Operations.ExecutionPaths.Remove:
+                    case ExecutionPaths.Remove:
                         (this.ParentForm as Main).btnNext.Text = Global.GetString("BTN_REMOVE");
                         break;
-                    case Operations.ExecutionPaths.Modify:
+                    case ExecutionPaths.Modify:
                         (this.ParentForm as Main).btnNext.Text = Global.GetString("BTN_MODIFY");
                         break;
-                    case Operations.ExecutionPaths.Repair:
+                    case ExecutionPaths.Repair:
                         (this.ParentForm as Main).btnNext.Text = Global.GetString("BTN_REPAIR");
                         break;
-                    case Operations.ExecutionPaths.Configure:
+                    case ExecutionPaths.Configure:
                         (this.ParentForm as Main).btnNext.Text = Global.GetString("BTN_CONFIGURE");
                         break;
                 }
