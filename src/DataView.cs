@@ -1,7 +1,5 @@
 using SourceCode.Configuration.Checklist.Presentation;
 using SourceCode.Configuration.Checklist.View;
-using SourceCode.SetupManager.Presentation;
-using SourceCode.SetupManager.UI.Presentation;
 using SourceCode.SetupManager.Properties;
 using System;
 using System.Diagnostics;

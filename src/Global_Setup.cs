@@ -25,7 +25,7 @@ namespace SourceCode.SetupManager
 
         public static SysInfo SystemInfo = null;
         public static List<string> InstalledComponents = new List<string>();
-        public static StartUp3 start = new StartUp3();
+        public static StartUp start = new StartUp();
         public static string sLanguage = "International English";
         public static string sLanguageCode = "1033";
         public static string sWelcomeMessage = "Welcome to the CALRELIO blackpearl Installation Manager.";
@@ -164,7 +164,7 @@ namespace SourceCode.SetupManager
                         _currentParentForm = parentForm;
                         SetCursor( parentForm, Cursors.WaitCursor );
 					    //Let's make the startup windows for the busy indicator
-					    start = new StartUp3();
+					    start = new StartUp();
                         start.Text = string.IsNullOrEmpty(sMsg)
                             ? Global.GetString("WELCOME_MSG1")
                             : sMsg;

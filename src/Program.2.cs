@@ -29,7 +29,7 @@ namespace SourceCode.SetupManager
         /// The loading screen is created when the class loads and runs on its own thread. Every
         /// early exit must set DoneLoading so it closes.
         /// </summary>
-        public static StartUp2 LoadingScreen = new StartUp2();
+        public static StartUp LoadingScreen = new StartUp();
         public static bool AllowSys;
         static Mutex _mut;
         static bool _isSingleInstance;

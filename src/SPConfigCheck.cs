@@ -189,7 +189,7 @@ namespace SourceCode.SetupManager
                 {
                     SetButtonState(true);
 
-                    Message_Box message = new Message_Box(SC_Product.ResourceString);
+                    Message_Box message = new Message_Box(Instances.SC_Product.ResourceString);
                     message.Show(SourceCode.SetupManager.Properties.Resources.AdminError);
                 }
             }
@@ -197,7 +197,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
 
@@ -242,7 +242,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
 
@@ -259,7 +259,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
             
@@ -295,7 +295,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
 
@@ -645,7 +645,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
         }
@@ -672,7 +672,7 @@ namespace SourceCode.SetupManager
             catch (Exception exc)
             {
                 SetButtonState(true);
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
         }
@@ -689,7 +689,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
         }
@@ -889,7 +889,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
         }
@@ -1101,7 +1101,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
         }
@@ -1134,7 +1134,7 @@ namespace SourceCode.SetupManager
                     {
                         SetButtonState(true);
 
-                        Message_Box error = new Message_Box(SC_Product.ResourceString);
+                        Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                         error.Show(exc.Message);
                     }
                 }
@@ -1184,7 +1184,7 @@ namespace SourceCode.SetupManager
                 {
                     SetButtonState(true);
 
-                    Message_Box error = new Message_Box(SC_Product.ResourceString);
+                    Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                     error.Show(exc.Message);
                 }
             }
@@ -1242,7 +1242,7 @@ namespace SourceCode.SetupManager
             {
                 SetButtonState(true);
 
-                Message_Box error = new Message_Box(SC_Product.ResourceString);
+                Message_Box error = new Message_Box(Instances.SC_Product.ResourceString);
                 error.Show(exc.Message);
             }
         }

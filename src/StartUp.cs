@@ -27,9 +27,37 @@ namespace SourceCode.SetupManager
         private Panel panel3;
         private Panel panel4;
 
+        private volatile bool doneLoading;
+
         public StartUp()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// Set by the thread that does the loading to close this screen, which runs its own
+        /// message loop on another thread. Before the window exists the next timer tick closes it.
+        /// </summary>
+        public bool DoneLoading
+        {
+            get { return doneLoading; }
+            set
+            {
+                doneLoading = value;
+                if (value && IsHandleCreated && !IsDisposed)
+                {
+                    try { BeginInvoke(new MethodInvoker(Close)); }
+                    catch (InvalidOperationException) { } // closed meanwhile
+                }
+            }
+        }
+
+        /// <summary>
+        /// Used as a busy popup (Global_Setup.ShowBusy): set before Close to stop the animation.
+        /// </summary>
+        public bool Loaded
+        {
+            set { if (value) { tmrAnimate.Stop(); } }
         }
 
         private void StartUp_Load(object sender, EventArgs e)
@@ -102,6 +130,12 @@ namespace SourceCode.SetupManager
 
         private void tmrAnimate_Tick(object sender, EventArgs e)
         {
+            if (doneLoading)
+            {
+                tmrAnimate.Stop();
+                Close();
+                return;
+            }
             // The base caption is captured on the first tick only, so text set through SetText
             // before then becomes the base.
             if (!bGotText)

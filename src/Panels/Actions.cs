@@ -85,13 +85,13 @@ namespace SourceCode.SetupManager.Panels
 				}
 				foreach (System.Windows.Forms.Control con in ActionPanel.Controls)
 				{
-					if (con.GetType().Equals(typeof(SC_Winfn.SC_Winfn)))
+					if (con.GetType().Equals(typeof(WinFeatureControl)))
 					{
 						foreach (SC_WindowsFunctions WindowsFunction in Global.ProductConfig.ProductWindowsFunctions)
 						{
 							// Only the function named "iisReset" triggers a reset, and it is then
 							// marked Done so it is not listed again.
-							if (((con as SC_Winfn.SC_Winfn).ServiceName.Equals(WindowsFunction.WindowsFunction)) && ((con as SC_Winfn.SC_Winfn).ServiceName.Equals("iisReset")))
+							if (((con as WinFeatureControl).ServiceName.Equals(WindowsFunction.WindowsFunction)) && ((con as WinFeatureControl).ServiceName.Equals("iisReset")))
 							{
 								iisReset(this.ParentForm as Main);
 								WindowsFunction.Done = true;
@@ -142,7 +142,7 @@ namespace SourceCode.SetupManager.Panels
 			SourceCode.Install.Common.Classes.SC_Trace.Write("Start load windows functions");
 			// Sized to the full configuration list and indexed by configuration position, so slots
 			// for skipped functions stay null.
-			SC_Winfn.SC_Winfn[] Functions = new SC_Winfn.SC_Winfn[Global.ProductConfig.ProductWindowsFunctions.Count];
+			WinFeatureControl[] Functions = new WinFeatureControl[Global.ProductConfig.ProductWindowsFunctions.Count];
 			for (int i = 0; i < Global.ProductConfig.ProductWindowsFunctions.Count; i++)
 			{
 				if (!Global.ProductConfig.ProductWindowsFunctions[i].Done)
@@ -166,13 +166,13 @@ namespace SourceCode.SetupManager.Panels
 							{
 								if (WindowsFunctionsCount == 0)
 								{
-									Functions[i] = new SC_Winfn.SC_Winfn(Global.GetString("ACTION_WFN_LBL"), Global.ProductConfig.ProductWindowsFunctions[i].DisplayName, Global.ProductConfig.ProductWindowsFunctions[i].WindowsFunction);
+									Functions[i] = new WinFeatureControl(Global.GetString("ACTION_WFN_LBL"), Global.ProductConfig.ProductWindowsFunctions[i].DisplayName, Global.ProductConfig.ProductWindowsFunctions[i].WindowsFunction);
 									Functions[i].Font = new Font("Verdana", 9F, System.Drawing.FontStyle.Regular);
 									Functions[i].Height = Functions[i].Height + 29;
 								}
 								else
 								{
-									Functions[i] = new SC_Winfn.SC_Winfn(string.Empty, Global.ProductConfig.ProductWindowsFunctions[i].DisplayName, Global.ProductConfig.ProductWindowsFunctions[i].WindowsFunction);
+									Functions[i] = new WinFeatureControl(string.Empty, Global.ProductConfig.ProductWindowsFunctions[i].DisplayName, Global.ProductConfig.ProductWindowsFunctions[i].WindowsFunction);
 								}
 
 								ActionPanel.Controls.Add(Functions[i]);

@@ -11,6 +11,9 @@ namespace SourceCode.SetupManager.UI.Controls
 
         public ProductConfig.WindowsFeature Feature { get; set; }
 
+        // The Windows function a function row stands for (the Actions panel's former SC_Winfn).
+        public string ServiceName { get; set; } = string.Empty;
+
         public WinFeatureControl()
         {
             InitializeComponent();
@@ -28,6 +31,11 @@ namespace SourceCode.SetupManager.UI.Controls
             lblTitle.Text = title;
             Left = 0;
             BackColor = System.Drawing.Color.Transparent;
+        }
+
+        public WinFeatureControl(string title, string display, string windowsFunction) : this(title, display)
+        {
+            ServiceName = windowsFunction ?? string.Empty;
         }
 
         public WinFeatureControl(ProductConfig.WindowsFeature windowsFeature)

@@ -1,0 +1,10 @@
+namespace SourceCode.Configuration.Checklist.Model
+{
+    public enum TaskState
+    {
+        Information,
+        Success,
+        Warning,
+        Failure
+    }
+}

@@ -1,0 +1,7 @@
+namespace SourceCode.Configuration.Checklist.Presentation
+{
+    public interface IHeader
+    {
+        string Text { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace SourceCode.Configuration.Checklist.Presentation
+{
+    public interface IHyperLink
+    {
+        string Url { get; }
+
+        string Text { get; set; }
+    }
+}

@@ -1,0 +1,121 @@
+// Stand-in for Microsoft.Web.Administration (IIS 7+ management API): Site and SiteCollection, kept by
+// ServerManager in its XML store. Start/Stop only record the state; nothing serves the site.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Microsoft.Web.Administration
+{
+    public enum ObjectState
+    {
+        Starting = 0,
+        Started = 1,
+        Stopping = 2,
+        Stopped = 3,
+        Unknown = 4
+    }
+
+    public sealed class Site
+    {
+        internal Site(string name, long id)
+        {
+            Name = name;
+            Id = id;
+            Bindings = new BindingCollection();
+            Applications = new ApplicationCollection();
+            State = ObjectState.Started;
+            ServerAutoStart = true;
+        }
+
+        public long Id { get; set; }
+
+        public string Name { get; set; }
+
+        public BindingCollection Bindings { get; private set; }
+
+        public ApplicationCollection Applications { get; private set; }
+
+        public ObjectState State { get; internal set; }
+
+        public bool ServerAutoStart { get; set; }
+
+        public ObjectState Start()
+        {
+            State = ObjectState.Started;
+            return State;
+        }
+
+        public ObjectState Stop()
+        {
+            State = ObjectState.Stopped;
+            return State;
+        }
+
+        public override string ToString()
+        {
+            return Name;
+        }
+    }
+
+    public sealed class SiteCollection : IEnumerable<Site>
+    {
+        private readonly List<Site> _sites = new List<Site>();
+
+        public int Count
+        {
+            get { return _sites.Count; }
+        }
+
+        public Site this[int index]
+        {
+            get { return _sites[index]; }
+        }
+
+        /// <summary>
+        /// Null when no site has the name (names compare without case, as IIS does).
+        /// </summary>
+        public Site this[string name]
+        {
+            get { return _sites.FirstOrDefault(s => String.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)); }
+        }
+
+        public Site Add(string name, string physicalPath, int port)
+        {
+            return Add(name, "http", "*:" + port + ":", physicalPath);
+        }
+
+        public Site Add(string name, string bindingProtocol, string bindingInformation, string physicalPath)
+        {
+            if (this[name] != null)
+            {
+                throw new ArgumentException("Cannot add duplicate collection entry of type 'site' with unique key attribute 'name' set to '" + name + "'");
+            }
+
+            var site = new Site(name, _sites.Count == 0 ? 1 : _sites.Max(s => s.Id) + 1);
+            site.Bindings.Add(bindingInformation, bindingProtocol);
+            site.Applications.Add("/", physicalPath);
+            _sites.Add(site);
+            return site;
+        }
+
+        public void Remove(Site element)
+        {
+            _sites.Remove(element);
+        }
+
+        internal void Attach(Site site)
+        {
+            _sites.Add(site);
+        }
+
+        public IEnumerator<Site> GetEnumerator()
+        {
+            return _sites.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return GetEnumerator();
+        }
+    }
+}
