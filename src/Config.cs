@@ -550,6 +550,52 @@ namespace SourceCode.SetupManager
             DetectDataStructure(connectionstring, false);
         }
 
+        /// <summary>
+        /// Sets the product's data structure type from the database of the connection. Without
+        /// force a type that is already set is kept, because the database panels set it from the
+        /// user's choices; a database that can't be read leaves the type as it is.
+        /// </summary>
+        public static void DetectDataStructure(string connectionstring, bool force)
+        {
+            if (!force && Global.ProductConfig.DataStructureType != ProductConfig.StructureType.NotSet)
+            {
+                return;
+            }
+
+            ProductConfig.StructureType detected = GetDataStructure(connectionstring);
+            if (detected != ProductConfig.StructureType.Unknown)
+            {
+                Global.ProductConfig.DataStructureType = detected;
+            }
+        }
+
+        /// <summary>
+        /// The structure of the database the connection names: Unknown when it can't be reached,
+        /// New when it holds no host server configuration yet, and otherwise Legacy or
+        /// Consolidated by its version, with the same dividing version as GetInstalledStructureType.
+        /// </summary>
+        public static ProductConfig.StructureType GetDataStructure(string connectionstring)
+        {
+            ProductConfig.StructureType detected = ProductConfig.StructureType.Unknown;
+            if (!string.IsNullOrEmpty(connectionstring) && DatabaseFunctions.TestConnection(connectionstring))
+            {
+                if (!DatabaseFunctions.IsHostServerDatabase(connectionstring))
+                {
+                    detected = ProductConfig.StructureType.New;
+                }
+                else if (DatabaseFunctions.GetDbVersion(connectionstring, "VERSION").CompareTo(new Version(4, 12059, 1, 0)) < 0)
+                {
+                    detected = ProductConfig.StructureType.Legacy;
+                }
+                else
+                {
+                    detected = ProductConfig.StructureType.Consolidated;
+                }
+            }
+            SC_Trace.Write("Detected data structure: {0}", detected);
+            return detected;
+        }
+
         public static ProductConfig.StructureType GetInstalledStructureType()
         {
             SC_Trace.WriteIndent("Determining installed StructureType...");

@@ -17,11 +17,7 @@ using System.Net.NetworkInformation;
 using System.Text;
 
 using SourceCode.Install.Common;
-using SourceCode.Install.VariableStore;
 using SourceCode.Install.Windows;
-using SourceCode.Install.Common.Installers;
-using SourceCode.Install.Windows.Validation;
-using SourceCode.Install.Windows.Function;
 using SourceCode.SetupManager.Files;
 using System.Data.SqlClient;
 using System.DirectoryServices.AccountManagement;
@@ -34,10 +30,8 @@ using System.ComponentModel;
 using System.ServiceProcess;
 using System.Security.Authentication;
 using System.Threading;
-using SourceCode.Install.Windows.PreInstallChecks;
 using System.Security.Cryptography;
 using Microsoft.Web.Administration;
-using SourceCode.Install.Common.Utilities.WindowsServices;
 
 namespace SourceCode.SetupManager
 {
@@ -112,7 +106,7 @@ namespace SourceCode.SetupManager
         public static bool SkipFlag;
 
         #endregion
-        public static LICENSETYPE liccenseType = LICENSETYPE.Evaluation;
+        public static LicenseType liccenseType = LicenseType.Evaluation;
         public static DatabaseFunctions.DBConnection dbCurrentConnection;
         public static string FolderCleanupFile = "";
 
@@ -1131,7 +1125,7 @@ namespace SourceCode.SetupManager
             {
                 if (x == (aDialogs.Count - 1))
                 {
-                    Application.Exit();
+                    System.Windows.Forms.Application.Exit();
                     return null;
                 }
                 else
@@ -1160,7 +1154,7 @@ namespace SourceCode.SetupManager
             {
                 if (x == (aDialogs.Count - 1))
                 {
-                    Application.Exit();
+                    System.Windows.Forms.Application.Exit();
                     return null;
                 }
                 else
@@ -2328,40 +2322,31 @@ namespace SourceCode.SetupManager
                 case "11":
                 case "ENTERPRISE":
                     {
-                        liccenseType = LICENSETYPE.Enterprise;
+                        liccenseType = LicenseType.Enterprise;
                         break;
                     }
                 case "TEAM":
                     {
-                        liccenseType = LICENSETYPE.Team;
+                        liccenseType = LicenseType.Team;
                         break;
                     }
                 case "STANDARD":
                     {
-                        liccenseType = LICENSETYPE.Standard;
+                        liccenseType = LicenseType.Standard;
                         break;
                     }
                 case "EVALUATION":
                     {
-                        liccenseType = LICENSETYPE.Evaluation;
+                        liccenseType = LicenseType.Evaluation;
                         break;
                     }
                 case "PARTNER":
                     {
-                        liccenseType = LICENSETYPE.Partner;
+                        liccenseType = LicenseType.Partner;
                         break;
                     }
                     
             }
-        }
-
-        public enum LICENSETYPE
-        {
-            Evaluation = 0,
-            Standard = 1,
-            Team = 2,
-            Enterprise = 3,
-            Partner = 4
         }
 
         public static void GetLicenseKey()
@@ -2706,7 +2691,7 @@ namespace SourceCode.SetupManager
                     if (!String.IsNullOrEmpty(pathToHostServerConfigFile))
                     {
                         ExeConfigurationFileMap m_ConfigMap0 = new ExeConfigurationFileMap { ExeConfigFilename = pathToHostServerConfigFile };
-                        Configuration m_workflowServerConfigFile = ConfigurationManager.OpenMappedExeConfiguration(m_ConfigMap0, ConfigurationUserLevel.None);
+                        System.Configuration.Configuration m_workflowServerConfigFile = ConfigurationManager.OpenMappedExeConfiguration(m_ConfigMap0, ConfigurationUserLevel.None);
                         foreach (ConnectionStringSettings css in (m_workflowServerConfigFile.GetSection("connectionStrings") as ConnectionStringsSection).ConnectionStrings)
                         {
                             if (blockedConnKeys.Contains(css.Name))

@@ -118,7 +118,7 @@ namespace SourceCode.SetupManager
         /// <param name="bShowWheel">True if the busy indicator must be show, false will only change the cursor</param>
         /// <param name="retryCount">Supplied to the resursive nature of the method, do not supply a value here</param>
         public static void ShowBusy(Form parentForm, string sTitle, string sMsg, 
-            bool bShowWheel, int retryCount = 0)
+            bool bShowWheel = true, int retryCount = 0)
         {
             try
             {
@@ -427,7 +427,7 @@ namespace SourceCode.SetupManager
 			return iWidth;
 		}	
 
-		public static void DeleteFolderStructure(string[] sFolderStructures)
+		public static void DeleteFolderStructure(params string[] sFolderStructures)
 		{
 			//This should not occurr, but if this is being upgraded we don't want to remove the install 
 			//files.

@@ -7,7 +7,7 @@ using System.ServiceProcess;
 using Microsoft.Win32;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
-using SourceCode.Install.Common.Classes.ProductConfig;
+using static SourceCode.Install.Common.Classes.ProductConfig;
 using SourceCode.Install.Package;
 using SourceCode.Install.Windows;
 using System.Text.RegularExpressions;

@@ -9,12 +9,10 @@ using System.ServiceProcess;
 using System.Windows.Forms;
 using Microsoft.Web.Administration;
 using Microsoft.Win32;
-using SourceCode.Install.Authoring;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
 using SourceCode.Install.DatabaseUpgrade;
 using SourceCode.Install.Package;
-using SourceCode.Install.VariableStore;
 using InstallSupport = SourceCode.Install.Common.Classes.InstallSupport;
 using UninstallSupport = SourceCode.Install.Common.Classes.UninstallSupport;
 

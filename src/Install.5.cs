@@ -19,9 +19,7 @@ using SourceCode.Configuration.Checklist;
 using SourceCode.Install;
 using SourceCode.Install.Common;
 using SourceCode.Install.DatabaseUpgrade;
-using SourceCode.Install.Logging;
 using SourceCode.Install.Package;
-using SourceCode.Install.VariableStore;
 using SourceCode.Install.Windows;
 using SourceCode.Install.Common.Classes;
 

@@ -11,7 +11,6 @@ using System.Xml;
 using Microsoft.Win32;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
-using SourceCode.Security.Cryptography;
 using System.Configuration.Install;
 using SourceCode.Install;
 

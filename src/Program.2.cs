@@ -29,7 +29,7 @@ namespace SourceCode.SetupManager
         /// The loading screen is created when the class loads and runs on its own thread. Every
         /// early exit must set DoneLoading so it closes.
         /// </summary>
-        public static StartUp LoadingScreen = new StartUp();
+        public static StartUp LoadingScreen = new StartUp { StartPosition = FormStartPosition.CenterScreen };
         public static bool AllowSys;
         static Mutex _mut;
         static bool _isSingleInstance;

@@ -4,15 +4,11 @@ using System.IO;
 using System.Windows.Forms;
 using System.Linq;
 using SourceCode.Install.Package;
-using SourceCode.Install.Windows.Misc;
 using SourceCode.Install.Windows.Controls;
 using SourceCode.Install;
-using SourceCode.Install.VariableStore;
 using SourceCode.Install.Common;
-using SourceCode.Install.Common.App;
 using SourceCode.Install.Common.Classes;
 using SourceCode.Install.DatabaseUpgrade;
-using SourceCode.Install.Logging;
 
 namespace SourceCode.SetupManager
 {

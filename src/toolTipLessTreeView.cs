@@ -1,25 +1,28 @@
 using System.Windows.Forms;
 
-/// <summary>
-/// TreeView whose native hover tooltips for items are switched off.
-/// </summary>
-public class toolTipLessTreeView : TreeView
+namespace SourceCode.SetupManager
 {
-    // From winuser.h:
-    private const int TVS_NOTOOLTIPS    = 0x0080;
-
     /// <summary>
-    /// Window style bits are read only when the handle is created, so the flag has to be added
-    /// here.
+    /// TreeView whose native hover tooltips for items are switched off.
     /// </summary>
-    protected override CreateParams CreateParams
+    public class toolTipLessTreeView : System.Windows.Forms.TreeView
     {
-        get
+        // From winuser.h:
+        private const int TVS_NOTOOLTIPS    = 0x0080;
+
+        /// <summary>
+        /// Window style bits are read only when the handle is created, so the flag has to be added
+        /// here.
+        /// </summary>
+        protected override CreateParams CreateParams
         {
-            CreateParams cp = base.CreateParams;
-            cp.Style |= TVS_NOTOOLTIPS;
-            return cp;
+            get
+            {
+                CreateParams cp = base.CreateParams;
+                cp.Style |= TVS_NOTOOLTIPS;
+                return cp;
+            }
+            
         }
-        
     }
 }

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using SourceCode.Install.Common.Classes;
 using SourceCode.Install.Common;
-using SourceCode.SetupManager.Forms;
 
 namespace SourceCode.SetupManager.Files
 {
@@ -388,15 +387,15 @@ namespace SourceCode.SetupManager.Files
         private static void setDatabaseConnectionsEx()
         {
             // The DataStructureType key must exist in DataStructures, or the indexer throws.
-            Install.Common.Classes.ProductConfig.CfgDataStructure dataStruct = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType];
+            SourceCode.Install.Common.Classes.ProductConfig.CfgDataStructure dataStruct = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType];
 
-            foreach (Install.Common.Classes.ProductConfig.CfgDatabaseInfo database in dataStruct.Databases)
+            foreach (SourceCode.Install.Common.Classes.ProductConfig.CfgDatabaseInfo database in dataStruct.Databases)
             {
                 // The current connection is filled from the stored connection string only when
                 // nothing set it earlier, for example CheckDBConnections.
                 if (Global.dbCurrentConnection.ConnectionString == null)
                 {
-                    Global.dbCurrentConnection.ConnectionString = Install.Common.DatabaseFunctions.GetDBConnectionInfo(Global.sDbConnectionString).MasterConnectionString;
+                    Global.dbCurrentConnection.ConnectionString = SourceCode.Install.Common.DatabaseFunctions.GetDBConnectionInfo(Global.sDbConnectionString).MasterConnectionString;
                 }
                 // Builds each database's connection by swapping the text "master" in the master
                 // connection string for that database's name. It relies on the master connection
@@ -455,11 +454,11 @@ namespace SourceCode.SetupManager.Files
         /// <returns></returns>
         private static bool CheckDBConnections()
         {
-            Install.Common.Classes.ProductConfig.CfgDataStructure dataStruct = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType];
-            Install.Common.DatabaseFunctions.CONNECTION bValidDB = Install.Common.DatabaseFunctions.ValidDBconnections(dataStruct, dataStruct.ConnectionString);
+            SourceCode.Install.Common.Classes.ProductConfig.CfgDataStructure dataStruct = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType];
+            SourceCode.Install.Common.DatabaseFunctions.CONNECTION bValidDB = SourceCode.Install.Common.DatabaseFunctions.ValidDBconnections(dataStruct, dataStruct.ConnectionString);
             if (bValidDB == SourceCode.Install.Common.DatabaseFunctions.CONNECTION.Valid)
             {
-                Global.dbCurrentConnection = Install.Common.DatabaseFunctions.GetDBConnectionInfo(dataStruct.ConnectionString);
+                Global.dbCurrentConnection = SourceCode.Install.Common.DatabaseFunctions.GetDBConnectionInfo(dataStruct.ConnectionString);
                 return userHasDbPermissions();
             }
             return false;
@@ -471,8 +470,8 @@ namespace SourceCode.SetupManager.Files
         /// <returns></returns>
         private static bool userHasDbPermissions()
         {
-            Install.Common.Classes.ProductConfig.CfgDataStructure dataStruct = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType];
-            Install.Common.DatabaseFunctions.CONNECTION bValidDB = Install.Common.DatabaseFunctions.ValidDBconnections(dataStruct, dataStruct.ConnectionString);
+            SourceCode.Install.Common.Classes.ProductConfig.CfgDataStructure dataStruct = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType];
+            SourceCode.Install.Common.DatabaseFunctions.CONNECTION bValidDB = SourceCode.Install.Common.DatabaseFunctions.ValidDBconnections(dataStruct, dataStruct.ConnectionString);
             if (bValidDB == SourceCode.Install.Common.DatabaseFunctions.CONNECTION.Valid)
                 return true;
             return false;
@@ -710,7 +709,7 @@ namespace SourceCode.SetupManager.Files
             for (int j = 0; j < Global.ProductConfig.ProductServices.Count; j++)
             {
                 // Stopped services are skipped; only running services count.
-                if (Install.Common.Services.IsServiceStopped(System.Environment.MachineName, Global.ProductConfig.ProductServices[j].ServiceName))
+                if (SourceCode.Install.Common.Services.IsServiceStopped(System.Environment.MachineName, Global.ProductConfig.ProductServices[j].ServiceName))
                 {
                     continue;
                 }
@@ -729,7 +728,7 @@ namespace SourceCode.SetupManager.Files
             int processCount = 0;
             for (int k = 0; k < Global.ProductConfig.ProductProcesses.Count; k++)
             {
-                if (!Install.Common.Processes.IsProcessRunning(Global.ProductConfig.ProductProcesses[k].ProcessName))
+                if (!SourceCode.Install.Common.Processes.IsProcessRunning(Global.ProductConfig.ProductProcesses[k].ProcessName))
                 {
                     continue;
                 }

@@ -14,7 +14,7 @@ using Microsoft.Win32;
 using SourceCode.Install.Common;
 using SourceCode.Configuration.Authoring;
 using SourceCode.Install.Common.Classes;
-using SourceCode.SetupManager.Configuration;
+using static SourceCode.SetupManager.Configuration;
 
 namespace SourceCode.SetupManager.Files
 {

@@ -707,7 +707,7 @@ namespace SourceCode.SetupManager.Panels
 				{
 					case "MinOsVersion":
 					case "MaxOsVersion":
-						return Install.Classes.OperatingSystemVersion.IsValid(parts[0].Equals("MaxOsVersion"), parts[1]);
+						return SourceCode.Install.Classes.OperatingSystemVersion.IsValid(parts[0].Equals("MaxOsVersion"), parts[1]);
 				}
 				// Quotes around the expected value are removed before comparing.
 				return Config.GetVariable(parts[0]).Equals(parts[1].Trim('\''), StringComparison.OrdinalIgnoreCase);

@@ -5,14 +5,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
 using SourceCode.Configuration.Authoring;
-using SourceCode.Configuration.Authoring.Constants.K2;
 using SourceCode.Install.Common;
-using SourceCode.Install.Common.Constants.K2;
-using SourceCode.Install.Common.Installation;
-using SourceCode.Install.Common.Model.Settings;
-using SourceCode.Install.Common.UI.Panels;
-using SourceCode.Install.Installer.Authoring.Installation.K2.API.Server;
-using SourceCode.Install.Installer.Authoring.Installation.K2.API.Workspace;
 
 namespace SourceCode.SetupManager.Panels
 {

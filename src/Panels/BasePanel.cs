@@ -4,11 +4,9 @@ namespace SourceCode.SetupManager.Panels
     using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
-    using SourceCode.Setup.UI;
     using SourceCode.Install.Common.Classes;
     using SourceCode.Install.Common;
     using System.Threading;
-    using SourceCode.Setup.WebUI;
 
     /// <summary>
     /// Base for all wizard panels: a fixed 551x370 size, a heading and a bottom info label, and the

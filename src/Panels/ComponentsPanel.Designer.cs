@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
 using SourceCode.TreeView;
-using SourceCode.Install.Common.Compression_Classes;
 using SourceCode.SetupManager.Files;
 using System.Web.Services;
 

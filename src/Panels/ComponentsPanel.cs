@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
 using SourceCode.TreeView;
-using SourceCode.Install.Common.Compression_Classes;
 using System.Xml;
 using SourceCode.SetupManager.Files;
 using System.IO;

@@ -123,7 +123,7 @@ namespace SourceCode.SetupManager.Panels
             {
                 this.rbFarm.Enabled = true;
             }
-            else if (Global.liccenseType.Equals(Global.LICENSETYPE.Enterprise) || Config.GetVariable("[LICENSEDPRODUCT]").Equals("K2BLACKPEARL") || Global.liccenseType.Equals(Global.LICENSETYPE.Partner))
+            else if (Global.liccenseType.Equals(LicenseType.Enterprise) || Config.GetVariable("[LICENSEDPRODUCT]").Equals("K2BLACKPEARL") || Global.liccenseType.Equals(LicenseType.Partner))
             {
                 this.rbFarm.Enabled = true;
             }

@@ -4,8 +4,6 @@ namespace SourceCode.SetupManager.Panels
     using System.ComponentModel;
     using System.Drawing;
     using SourceCode.Install.Common.Classes;
-    using SourceCode.Setup.UI;
-    using SourceCode.Setup.WebUI;
     using System.Collections.Generic;
     using System.Linq;
 

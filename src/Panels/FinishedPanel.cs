@@ -8,9 +8,6 @@ using System.Runtime.InteropServices;
 using System.Diagnostics;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
-using SourceCode.Install.Logging;
-using SourceCode.Install.Windows.SetupManager;
-using SourceCode.Install.VariableStore;
 using System.Data.SqlClient;
 using System.Data;
 

@@ -13,7 +13,6 @@ using SourceCode.Install.Common;
 using SourceCode.Install.Package;
 using SourceCode.SetupManager.Files;
 using SourceCode.SetupManager.Properties;
-using SourceCode.SetupManager.UpdateBackend;
 
 namespace SourceCode.SetupManager.Panels
 {
@@ -475,7 +474,7 @@ namespace SourceCode.SetupManager.Panels
         private void InitializeComponent()
         {
             this.lblComponent = new System.Windows.Forms.Label();
-            this.listView1 = new SourceCode.SetupManager.Files.DetailList();
+            this.listView1 = new SourceCode.SetupManager.DetailList();
             this.ComponentProgress = new SourceCode.Install.Windows.Controls.XpProgressBar();
             this.TotalProgress = new SourceCode.Install.Windows.Controls.XpProgressBar();
             this.lblStatus = new System.Windows.Forms.Label();

@@ -9,7 +9,7 @@ using System.Text;
 using System.Windows.Forms;
 using SourceCode.SetupManager.Properties;
 using SourceCode.Install.Common.Classes;
-using SourceCode.Install.Common.Classes.Network;
+using static SourceCode.Install.Common.Classes.Network;
 using System.Diagnostics;
 using SourceCode.Install.Common;
 using Helper = SourceCode.Install.Common.Classes.Helper;

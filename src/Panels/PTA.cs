@@ -4,7 +4,6 @@ using Microsoft.Win32;
 using SourceCode.Install.Common;
 using SourceCode.Install.Windows;
 using SourceCode.Install.Package;
-using SourceCode.Install.VariableStore;
 
 namespace SourceCode.SetupManager.Panels
 {

@@ -9,8 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Drawing;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
-using SourceCode.Install.Common.Compression;
-using SourceCode.SetupManager.ProductConfigurations.Configs;
 using SourceCode.SetupManager.UI.Common;
 
 namespace SourceCode.SetupManager.Panels

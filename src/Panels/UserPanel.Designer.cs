@@ -120,7 +120,7 @@ namespace SourceCode.SetupManager.Panels{
             adminUser.Password = Config.GetVariable("[ADMINPASS]");
             serviceUser.Password = Config.GetVariable("[USERSPASS]");
             
-            string SPNFile = Install.Common.SystemTools.GetSetSPNPath();
+            string SPNFile = SourceCode.Install.Common.SystemTools.GetSetSPNPath();
             if (!File.Exists(SPNFile))
             {
                 cbSPN.enabled = false;
@@ -229,7 +229,7 @@ namespace SourceCode.SetupManager.Panels{
             Config.SetVariable("[USERSNAME]", Global.sServUser);
             Config.SetVariable("[USERSPASS]", Global.sServPass);
             
-            Config.SetVariable("[FULLUSERSNAME]", Install.Common.Classes.UserAccounts.GetValidUser(Global.sServUser));
+            Config.SetVariable("[FULLUSERSNAME]", SourceCode.Install.Common.Classes.UserAccounts.GetValidUser(Global.sServUser));
 
             if (cbSPN.Checked && Global.ProductConfig.GetComponent("SERVER").ComponentSelected && cbSPN.Visible == true)
             {
@@ -324,7 +324,7 @@ namespace SourceCode.SetupManager.Panels{
         {
             ProductConfig.CfgDatabaseInfo dbInfo = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType].Databases["[HOSTSERVERDBNAME]"];
 
-            Install.Common.DatabaseFunctions.DBConnection dbConnection = dbInfo.MainConnection.RuntimeDbInfo;
+            SourceCode.Install.Common.DatabaseFunctions.DBConnection dbConnection = dbInfo.MainConnection.RuntimeDbInfo;
             string connectionString = dbConnection.MasterConnectionString;
             Boolean validUser = false;
 
@@ -335,7 +335,7 @@ namespace SourceCode.SetupManager.Panels{
                     sUser = sUser.Split('\\')[1];
                 }
                 string sSQL = "SELECT sid FROM master.dbo.syslogins WHERE loginname = @loginName";
-                Install.Common.SQLExecuter sqlExecuter = new Install.Common.SQLExecuter();
+                SourceCode.Install.Common.SQLExecuter sqlExecuter = new SourceCode.Install.Common.SQLExecuter();
 
                 try
                 {

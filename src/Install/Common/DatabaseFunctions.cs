@@ -21,8 +21,6 @@ namespace SourceCode.Install.Common
         private const string AzureServerSuffix = ".database.windows.net";
         // SQL Server 2008 (major version 10) is the oldest server the databases are created on.
         private const int MinimumSqlMajorVersion = 10;
-        // Used when no timeout is given: the SqlClient default.
-        private const int DefaultTimeout = 15;
         #endregion
 
         #region Types
@@ -78,22 +76,22 @@ namespace SourceCode.Install.Common
 
             public string Server
             {
-                get { return Builder(_connectionString).DataSource; }
+                get { return Parts().DataSource; }
             }
 
             public bool WinAuth
             {
-                get { return Builder(_connectionString).IntegratedSecurity; }
+                get { return Parts().IntegratedSecurity; }
             }
 
             public string Username
             {
-                get { return Builder(_connectionString).UserID; }
+                get { return Parts().UserID; }
             }
 
             public string Password
             {
-                get { return Builder(_connectionString).Password; }
+                get { return Parts().Password; }
             }
 
             /// <summary>
@@ -112,7 +110,7 @@ namespace SourceCode.Install.Common
             {
                 get
                 {
-                    SqlConnectionStringBuilder builder = Builder(_connectionString);
+                    SqlConnectionStringBuilder builder = Parts();
                     List<string> args = new List<string>();
                     foreach (string key in builder.Keys)
                     {
@@ -124,6 +122,22 @@ namespace SourceCode.Install.Common
                         args.Add(key + "=" + Convert.ToString(value));
                     }
                     return string.Join(";", args.ToArray());
+                }
+            }
+
+            /// <summary>
+            /// The parts of the connection string; none when it can't be read (a value typed
+            /// into a panel that isn't a connection string yet).
+            /// </summary>
+            private SqlConnectionStringBuilder Parts()
+            {
+                try
+                {
+                    return Builder(_connectionString);
+                }
+                catch (ArgumentException)
+                {
+                    return new SqlConnectionStringBuilder();
                 }
             }
 
@@ -150,8 +164,11 @@ namespace SourceCode.Install.Common
         #endregion
 
         #region Constructors
+        /// <summary>
+        /// Checks keep the connect timeout of the connection string they are given.
+        /// </summary>
         public DatabaseFunctions()
-            : this(DefaultTimeout)
+            : this(0)
         {
         }
 

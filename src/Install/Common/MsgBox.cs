@@ -13,17 +13,21 @@ namespace SourceCode.Install.Common
     /// </summary>
     public class MsgBox : Form
     {
-        private const int NarrowWidth = 440;
-        private const int WideWidth = 640;
+        private const int NarrowWidth = 355;
+        private const int WideWidth = 560;
 
+        private System.ComponentModel.IContainer components;
         public PictureBox pbImage;
         public Label lblTitle;
         public Label lblMessage;
         public LinkLabel lnklblLink;
-        public Button btnYes;
-        public Button btnNo;
-        public Button btnOKl;
+        public BrideNo.BrideNo btnYes;
+        public BrideNo.BrideNo btnNo;
+        public BrideNo.BrideNo btnOKl;
+        private Panel pnlHeader;
+        private Panel pnlHeaderLine;
         private Panel pnlButtons;
+        private Panel pnlButtonsLine;
 
         private bool _wide;
 
@@ -102,25 +106,36 @@ namespace SourceCode.Install.Common
             }
         }
 
-        protected override void OnLoad(EventArgs e)
+        private void MsgBox_Load(object sender, EventArgs e)
         {
-            base.OnLoad(e);
-            // Enter answers the default button and Escape the safe one: OK in an OK box, No in a
-            // Yes/No box.
-            if (btnOKl.Visible)
+            // Button texts come from the language when one is loaded; the designer texts stay
+            // otherwise.
+            if (Global.Language != null)
             {
-                this.AcceptButton = btnOKl;
-                this.CancelButton = btnOKl;
-            }
-            else
-            {
-                this.AcceptButton = btnYes;
-                this.CancelButton = btnNo;
+                btnYes.text = Global.GetString("BTN_YES") ?? btnYes.text;
+                btnNo.text = Global.GetString("BTN_NO") ?? btnNo.text;
+                btnOKl.text = Global.GetString("BTN_OK") ?? btnOKl.text;
             }
             if (string.IsNullOrEmpty(this.Text))
             {
                 this.Text = lblTitle.Text;
             }
+            BringToFront();
+            Activate();
+        }
+
+        /// <summary>
+        /// Escape answers the safe button: OK in an OK box, No in a Yes/No box. The buttons are
+        /// the wizard's own, which a form cannot take as its cancel button.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData == Keys.Escape)
+            {
+                this.DialogResult = btnOKl.Visible ? DialogResult.OK : DialogResult.No;
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
         }
 
         private void lnklblLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -141,111 +156,162 @@ namespace SourceCode.Install.Common
             }
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private static BrideNo.BrideNo CreateButton(string name, string text, DialogResult result, int left, int tabIndex)
+        {
+            BrideNo.BrideNo button = new BrideNo.BrideNo();
+            button.Anchor = AnchorStyles.Top | AnchorStyles.Right;
+            button.BackColor = Color.White;
+            button.ButtonDownBottomColour = Color.FromArgb(206, 231, 247);
+            button.ButtonDownTopColour = Color.FromArgb(206, 231, 247);
+            button.ButtonPressedBottomColour = Color.FromArgb(232, 239, 229);
+            button.ButtonPressedTopColour = Color.FromArgb(232, 239, 229);
+            button.ButtonUpBottomColour = Color.White;
+            button.ButtonUpTopColour = Color.White;
+            button.cursor = Cursors.Hand;
+            button.Cursor = Cursors.Hand;
+            button.DialogResult = result;
+            button.disabledFontForeColor = Color.Gray;
+            button.enabled = true;
+            button.enabledFontForeColor = Color.FromArgb(51, 63, 76);
+            button.Font = new Font("Verdana", 9F, FontStyle.Bold);
+            button.ForeColor = Color.FromArgb(51, 63, 76);
+            button.HasBorder = true;
+            button.Location = new Point(left, 8);
+            button.Name = name;
+            button.Size = new Size(79, 30);
+            button.TabIndex = tabIndex;
+            button.text = text;
+            return button;
+        }
+
         private void InitializeComponent()
         {
-            this.pbImage = new PictureBox();
+            this.pnlHeader = new Panel();
+            this.pnlHeaderLine = new Panel();
             this.lblTitle = new Label();
+            this.pbImage = new PictureBox();
             this.lblMessage = new Label();
             this.lnklblLink = new LinkLabel();
             this.pnlButtons = new Panel();
-            this.btnYes = new Button();
-            this.btnNo = new Button();
-            this.btnOKl = new Button();
+            this.pnlButtonsLine = new Panel();
+            this.btnYes = CreateButton("btnYes", "&Yes", DialogResult.Yes, NarrowWidth - 2 * 85 - 6, 0);
+            this.btnNo = CreateButton("btnNo", "&No", DialogResult.No, NarrowWidth - 85 - 6, 1);
+            this.btnOKl = CreateButton("btnOKl", "OK", DialogResult.OK, NarrowWidth - 85 - 6, 2);
             ((System.ComponentModel.ISupportInitialize)(this.pbImage)).BeginInit();
+            this.pnlHeader.SuspendLayout();
             this.pnlButtons.SuspendLayout();
             this.SuspendLayout();
-            // 
-            // pbImage
-            // 
-            this.pbImage.Location = new Point(16, 16);
-            this.pbImage.Name = "pbImage";
-            this.pbImage.Size = new Size(64, 64);
-            this.pbImage.SizeMode = PictureBoxSizeMode.Zoom;
-            this.pbImage.TabStop = false;
+            // The sizes are set before the children go in, so the anchored children keep their
+            // distances to the right edge.
+            this.ClientSize = new Size(NarrowWidth, 226);
+            this.pnlHeader.Size = new Size(NarrowWidth, 40);
+            this.pnlButtons.Size = new Size(NarrowWidth, 46);
             // 
             // lblTitle
             // 
             this.lblTitle.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
-            this.lblTitle.Font = new Font("Verdana", 10F, FontStyle.Bold);
-            this.lblTitle.Location = new Point(92, 16);
+            this.lblTitle.BackColor = Color.Transparent;
+            this.lblTitle.Font = new Font("Verdana", 9F, FontStyle.Bold);
+            this.lblTitle.ForeColor = Color.FromArgb(51, 63, 76);
+            this.lblTitle.Location = new Point(11, 12);
             this.lblTitle.Name = "lblTitle";
-            this.lblTitle.Size = new Size(NarrowWidth - 92 - 24, 22);
+            this.lblTitle.Size = new Size(NarrowWidth - 22, 18);
+            this.lblTitle.TextAlign = ContentAlignment.MiddleLeft;
+            // 
+            // pnlHeaderLine
+            // 
+            this.pnlHeaderLine.BackColor = Color.FromArgb(108, 125, 142);
+            this.pnlHeaderLine.Dock = DockStyle.Bottom;
+            this.pnlHeaderLine.Height = 1;
+            this.pnlHeaderLine.Name = "pnlHeaderLine";
+            // 
+            // pnlHeader
+            // 
+            this.pnlHeader.BackColor = Color.FromArgb(232, 239, 229);
+            this.pnlHeader.Controls.Add(this.lblTitle);
+            this.pnlHeader.Controls.Add(this.pnlHeaderLine);
+            this.pnlHeader.Dock = DockStyle.Top;
+            this.pnlHeader.Name = "pnlHeader";
+            // 
+            // pbImage
+            // 
+            this.pbImage.BackColor = Color.Transparent;
+            this.pbImage.Location = new Point(8, 52);
+            this.pbImage.Name = "pbImage";
+            this.pbImage.Size = new Size(48, 48);
+            this.pbImage.SizeMode = PictureBoxSizeMode.Zoom;
+            this.pbImage.TabStop = false;
             // 
             // lblMessage
             // 
             this.lblMessage.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.lblMessage.Font = new Font("Verdana", 8.25F);
-            this.lblMessage.Location = new Point(92, 44);
+            this.lblMessage.BackColor = Color.Transparent;
+            this.lblMessage.Font = new Font("Verdana", 9F);
+            this.lblMessage.ForeColor = Color.FromArgb(51, 63, 76);
+            this.lblMessage.Location = new Point(66, 52);
             this.lblMessage.Name = "lblMessage";
-            this.lblMessage.Size = new Size(NarrowWidth - 92 - 24, 100);
+            this.lblMessage.Size = new Size(NarrowWidth - 66 - 12, 104);
             // 
             // lnklblLink
             // 
             this.lnklblLink.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
-            this.lnklblLink.Font = new Font("Verdana", 8.25F);
-            this.lnklblLink.Location = new Point(92, 148);
+            this.lnklblLink.BackColor = Color.Transparent;
+            this.lnklblLink.Font = new Font("Verdana", 9F);
+            this.lnklblLink.Location = new Point(66, 158);
             this.lnklblLink.Name = "lnklblLink";
-            this.lnklblLink.Size = new Size(NarrowWidth - 92 - 24, 18);
+            this.lnklblLink.Size = new Size(NarrowWidth - 66 - 12, 18);
             this.lnklblLink.Visible = false;
             this.lnklblLink.LinkClicked += new LinkLabelLinkClickedEventHandler(this.lnklblLink_LinkClicked);
             // 
-            // btnYes
+            // pnlButtonsLine
             // 
-            this.btnYes.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.btnYes.DialogResult = DialogResult.Yes;
-            this.btnYes.Location = new Point(NarrowWidth - 2 * 88 - 24, 8);
-            this.btnYes.Name = "btnYes";
-            this.btnYes.Size = new Size(80, 24);
-            this.btnYes.TabIndex = 0;
-            this.btnYes.Text = "&Yes";
-            // 
-            // btnNo
-            // 
-            this.btnNo.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.btnNo.DialogResult = DialogResult.No;
-            this.btnNo.Location = new Point(NarrowWidth - 88 - 24, 8);
-            this.btnNo.Name = "btnNo";
-            this.btnNo.Size = new Size(80, 24);
-            this.btnNo.TabIndex = 1;
-            this.btnNo.Text = "&No";
-            // 
-            // btnOKl
-            // 
-            this.btnOKl.Anchor = AnchorStyles.Top | AnchorStyles.Right;
-            this.btnOKl.DialogResult = DialogResult.OK;
-            this.btnOKl.Location = new Point(NarrowWidth - 88 - 24, 8);
-            this.btnOKl.Name = "btnOKl";
-            this.btnOKl.Size = new Size(80, 24);
-            this.btnOKl.TabIndex = 2;
-            this.btnOKl.Text = "OK";
+            this.pnlButtonsLine.BackColor = Color.FromArgb(108, 125, 142);
+            this.pnlButtonsLine.Dock = DockStyle.Top;
+            this.pnlButtonsLine.Height = 1;
+            this.pnlButtonsLine.Name = "pnlButtonsLine";
             // 
             // pnlButtons
             // 
+            this.pnlButtons.BackColor = Color.FromArgb(232, 239, 229);
+            this.pnlButtons.Controls.Add(this.pnlButtonsLine);
             this.pnlButtons.Controls.Add(this.btnYes);
             this.pnlButtons.Controls.Add(this.btnNo);
             this.pnlButtons.Controls.Add(this.btnOKl);
             this.pnlButtons.Dock = DockStyle.Bottom;
-            this.pnlButtons.Height = 40;
             this.pnlButtons.Name = "pnlButtons";
             // 
             // MsgBox
             // 
-            this.BackColor = Color.White;
-            this.ClientSize = new Size(NarrowWidth, 212);
-            this.Controls.Add(this.pnlButtons);
+            this.AutoScaleMode = AutoScaleMode.None;
+            this.BackColor = Color.FromArgb(249, 250, 248);
+            this.ControlBox = false;
             this.Controls.Add(this.lnklblLink);
             this.Controls.Add(this.lblMessage);
-            this.Controls.Add(this.lblTitle);
             this.Controls.Add(this.pbImage);
-            this.FormBorderStyle = FormBorderStyle.FixedDialog;
+            this.Controls.Add(this.pnlButtons);
+            this.Controls.Add(this.pnlHeader);
+            this.DoubleBuffered = true;
+            this.Font = new Font("Verdana", 8.25F);
+            this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            this.KeyPreview = true;
             this.MaximizeBox = false;
             this.MinimizeBox = false;
-            this.ControlBox = false;
             this.Name = "MsgBox";
             this.ShowIcon = false;
             this.ShowInTaskbar = false;
             this.StartPosition = FormStartPosition.Manual;
+            this.Load += new EventHandler(this.MsgBox_Load);
             ((System.ComponentModel.ISupportInitialize)(this.pbImage)).EndInit();
+            this.pnlHeader.ResumeLayout(false);
             this.pnlButtons.ResumeLayout(false);
             this.ResumeLayout(false);
         }

@@ -88,7 +88,7 @@ namespace SourceCode.Install.Package
                     string destination = Path.GetFullPath(Path.Combine(root, relative));
                     // An entry whose name climbs out of the data folder is refused rather than
                     // written somewhere else on the machine.
-                    if (!destination.StartsWith(root, StringComparison.OrdinalIgnoreCase))
+                    if (!destination.StartsWith(root + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                     {
                         throw new InvalidDataException(String.Format("Package entry outside its data folder: {0}", entry.FullName));
                     }

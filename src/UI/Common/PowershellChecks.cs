@@ -1,5 +1,4 @@
 using SourceCode.Install.Common.Classes;
-using SourceCode.Install.Logging;
 using SourceCode.Install.Windows;
 using System;
 using System.Windows.Forms;

@@ -1,6 +1,5 @@
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
-using SourceCode.Install.Common.Controls;
 
 namespace SourceCode.SetupManager.UI.Controls
 {

@@ -13,9 +13,7 @@ namespace SourceCode.SetupManager.UI.Panels
     using System.Windows.Forms;
     using SourceCode.Install.Common;
     using SourceCode.Install.Common.Classes;
-    using SourceCode.SetupManager.Library;
     using SourceCode.SetupManager.Panels;
-    using SourceCode.SetupManager.UI.Util;
 
     public class AdvancedSqlPanel : ContentBasePanel
     {
@@ -203,7 +201,7 @@ namespace SourceCode.SetupManager.UI.Panels
                 this.lstDBcons.AddEmbeddedControl(((object[]) alCur[i])[2] as Label, 2, i, 0, ((object[]) alCur[i])[2] as Label, null, null, null, false);
                 // Only the fourth column gets click and hover handlers. The first three labels are
                 // display only.
-                this.lstDBcons.AddEmbeddedControl(((object[]) alCur[i])[3] as Label, 3, i, 0, ((object[]) alCur[i])[3] as Label, this.AClick, this.AEnter, this.ALeave, allowVerticalAlignment : false);
+                this.lstDBcons.AddEmbeddedControl(((object[]) alCur[i])[3] as Label, 3, i, 0, ((object[]) alCur[i])[3] as Label, this.AClick, this.AEnter, this.ALeave, false);
             }
         }
 
@@ -1294,7 +1292,7 @@ namespace SourceCode.SetupManager.UI.Panels
         {
             this.dbPanel = new System.Windows.Forms.Panel();
             this.btnAll = new BrideNo.BrideNo();
-            this.lstDBcons = new SourceCode.SetupManager.UI.Panels.DetailList();
+            this.lstDBcons = new SourceCode.SetupManager.DetailList();
             ((System.ComponentModel.ISupportInitialize)(this.lstDBcons)).BeginInit();
             this.SuspendLayout();
             // 

@@ -242,7 +242,7 @@ namespace SourceCode.SetupManager.UI.Panels
             try
             {
                 SC_Trace.Write("Perform web request with url: {0}", fullUrl);
-                HttpWebResponse response = DoHttpWebRequest(fullUrl, false, true);
+                HttpWebResponse response = WebServiceHelper.DoHttpWebRequest(fullUrl, false, true, false, false);
                 if (HTTPWebResponseValid(response))
                 {
                     SC_Trace.Write("Web request successful.");
@@ -333,7 +333,7 @@ namespace SourceCode.SetupManager.UI.Panels
 
             try
             {
-                HttpWebResponse response = DoHttpWebRequest(discoveryUrl, false, true);
+                HttpWebResponse response = WebServiceHelper.DoHttpWebRequest(discoveryUrl, false, true, false, false);
                 // Any status other than 404 counts as proof that the endpoint exists.
                 if (response.StatusCode != HttpStatusCode.NotFound)
                 {
@@ -372,7 +372,7 @@ namespace SourceCode.SetupManager.UI.Panels
 
                 SC_Trace.Write("Perform web request with url: {0}", discoveryUrl);
 
-                HttpWebResponse response = DoHttpWebRequest(discoveryUrl, false, true);
+                HttpWebResponse response = WebServiceHelper.DoHttpWebRequest(discoveryUrl, false, true, false, false);
                 if (response.StatusCode != HttpStatusCode.NotFound)
                 {
                     SC_Trace.Write("Web request successful. Checking CRM assemblies in GAC.");

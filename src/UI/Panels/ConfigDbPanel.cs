@@ -6,10 +6,7 @@ using System.Net;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using SourceCode.Configuration.Authoring;
-using SourceCode.Install.VariableStore;
-using SourceCode.Install.VariableStore.Configuration;
 using SourceCode.Install.Windows;
-using SourceCode.Install.Logging;
 using SourceCode.Install.Common.Classes;
 using static SourceCode.Install.Common.Classes.ProductConfig;
 using System.Security.Cryptography.X509Certificates;
@@ -641,7 +638,7 @@ namespace SourceCode.SetupManager.UI.Panels
 				// checked, and only when there is no licence update, no partner licence and no
 				// installed server. In that case any selected category 1 component is rejected.
 				if ((!Config.GetVariable("[LICENSETYPE]").Equals("ENTERPRISE") && !Global.sProductType.Replace(" ", "").Equals("K2BLACKPEARL", StringComparison.OrdinalIgnoreCase)) &&
-					!Global.bLicenseUpdate && Global.liccenseType != Global.LICENSETYPE.Partner && !Global.ProductConfig.GetComponent("SERVER").ComponentInstalled)
+					!Global.bLicenseUpdate && Global.liccenseType != LicenseType.Partner && !Global.ProductConfig.GetComponent("SERVER").ComponentInstalled)
 				{
 					foreach (SC_Component cmp in Global.ProductConfig.Components)
 					{

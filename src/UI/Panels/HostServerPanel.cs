@@ -367,8 +367,8 @@ namespace SourceCode.SetupManager.UI.Panels
             // The SPN option stays enabled only for Enterprise or Partner license types, or for
             // the licensed product named here.
             if (
-                !Global.liccenseType.Equals(Global.LICENSETYPE.Enterprise) && !Config.GetVariable("[LICENSEDPRODUCT]").Equals("K2BLACKPEARL") &&
-                !Global.liccenseType.Equals(Global.LICENSETYPE.Partner))
+                !Global.liccenseType.Equals(LicenseType.Enterprise) && !Config.GetVariable("[LICENSEDPRODUCT]").Equals("K2BLACKPEARL") &&
+                !Global.liccenseType.Equals(LicenseType.Partner))
             {
                 cbSPN.enabled = false;
                 cbSPN.Checked = false;

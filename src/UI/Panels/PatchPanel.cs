@@ -13,7 +13,6 @@ using SourceCode.Install.DatabaseUpgrade;
 using SourceCode.Install.Package;
 using SourceCode.Install.Package.Components;
 using SourceCode.Install.Package.Targets;
-using SourceCode.Install.VariableStore;
 using SourceCode.SetupManager.Panels;
 using SourceCode.SetupManager.UI.Popups;
 
@@ -270,7 +269,7 @@ namespace SourceCode.SetupManager.UI.Panels
         {
             // The SharePoint configuration wizard is flagged only when some target deploys a WSP
             // file and this server hosts the Central Administration web application.
-            Global.ShowSPConfigWizardForPatch = Global.UpdateComponents.Any(comp => comp.Targets.Any(t => t.Action is Install.Package.Actions.WspFile)) && Install.Common.Classes.SharePoint.CurrentServerHasCentralAdminWebApp();
+            Global.ShowSPConfigWizardForPatch = Global.UpdateComponents.Any(comp => comp.Targets.Any(t => t.Action is SourceCode.Install.Package.Actions.WspFile)) && SourceCode.Install.Common.Classes.SharePoint.CurrentServerHasCentralAdminWebApp();
             InstallRedists();
             ResetIIS();
             // The server service is stopped before any component runs and started again only after
@@ -337,12 +336,12 @@ namespace SourceCode.SetupManager.UI.Panels
             if (WebComponentFound())
             {
                 SetControlPropertyThreadSafe(CurrentProgress, "Text", "Reset IIS");
-                var resetIIS = new Install.Package.Actions.DoIISReset
+                var resetIIS = new SourceCode.Install.Package.Actions.DoIISReset
                 {
                     Targets = new List<ITarget> { new DefaultTarget("Reset IIS", "") }
                 };
                 resetIIS.Targets.First().Action = resetIIS;
-                resetIIS.Run = Install.Package.Actions.RunCondition.Always;
+                resetIIS.Run = SourceCode.Install.Package.Actions.RunCondition.Always;
                 resetIIS.Execute(resetIIS.Targets.First());
             }
         }
@@ -380,12 +379,12 @@ namespace SourceCode.SetupManager.UI.Panels
             if (ClientComponentFound())
             {
                 SetControlPropertyThreadSafe(CurrentProgress, "Text", "Reset Visual Studio");
-                var resetVs = new Install.Package.Actions.ResetVisualStudio
+                var resetVs = new SourceCode.Install.Package.Actions.ResetVisualStudio
                 {
                     Targets = new List<ITarget> { new DefaultTarget("ResetVisualStudio Toolbox", "") }
                 };
                 resetVs.Targets.First().Action = resetVs;
-                resetVs.Run = Install.Package.Actions.RunCondition.Always;
+                resetVs.Run = SourceCode.Install.Package.Actions.RunCondition.Always;
                 resetVs.Execute(resetVs.Targets.First());
             }
         }
@@ -417,18 +416,18 @@ namespace SourceCode.SetupManager.UI.Panels
             SetControlPropertyThreadSafe(CurrentProgress, "Text", text + serviceName);
             try
             {
-                Install.Package.Actions.IInstallAction action;
-                action = new Install.Package.Actions.StartService { Targets = new List<ITarget> { new DefaultTarget("StartService " + serviceName, serviceName) } };
+                SourceCode.Install.Package.Actions.IInstallAction action;
+                action = new SourceCode.Install.Package.Actions.StartService { Targets = new List<ITarget> { new DefaultTarget("StartService " + serviceName, serviceName) } };
 
                 // The variables are pushed into the StartService action before the swap below, so
                 // a StopService action replacing it goes out without them.
                 action.UpdateVariables(new VariableCollection(Global.ConfigVariables));
 
                 if (stopService)
-                    action = new Install.Package.Actions.StopService { Targets = new List<ITarget> { new DefaultTarget("StopService " + serviceName, serviceName) } };
+                    action = new SourceCode.Install.Package.Actions.StopService { Targets = new List<ITarget> { new DefaultTarget("StopService " + serviceName, serviceName) } };
 
                 action.Targets.First().Action = action;
-                action.Run = Install.Package.Actions.RunCondition.Always;
+                action.Run = SourceCode.Install.Package.Actions.RunCondition.Always;
                 action.Execute(action.Targets.First());
             }
             catch (Exception ex)

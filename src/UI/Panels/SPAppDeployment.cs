@@ -422,7 +422,7 @@ namespace SourceCode.SetupManager.UI.Panels
         {
             this.components = new System.ComponentModel.Container();
             this.toolTip = new System.Windows.Forms.ToolTip(this.components);
-            this.appList = new SourceCode.SetupManager.UI.Panels.DetailList();
+            this.appList = new SourceCode.SetupManager.DetailList();
             this.panel1 = new System.Windows.Forms.Panel();
             this.cbSelectAll = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.appList)).BeginInit();

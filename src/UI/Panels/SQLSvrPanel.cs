@@ -8,7 +8,6 @@ using System.Text.RegularExpressions;
 
 using Microsoft.Win32;
 using SourceCode.Install.Common;
-using SourceCode.Install.Common.Drivers;
 using SourceCode.Install.Common.Classes;
 
 using SourceCode.SetupManager.Properties;

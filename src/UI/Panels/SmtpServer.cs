@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
-using SourceCode.SetupManager.UI.Classes;
 
 namespace SourceCode.SetupManager.UI.Panels
 {
@@ -535,7 +534,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTest.Size = new System.Drawing.Size(80, 23);
             this.btnTest.TabIndex = 1;
             this.btnTest.text = "&Test";
-            this.btnTest.BrideNo_Clicked += new SourceCode.SetupManager.UI.Classes.BrideNo.BrideNo.BrideNo_ClickEventr(this.btnTest_Click);
+            this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnTest_Click);
             // 
             // cbSmtpServer
             // 

@@ -11,13 +11,10 @@ using System.Windows.Forms;
 using System.Xml;
 using System.IO;
 
-using SourceCode.Configuration.Management;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
 using SourceCode.SetupManager.Files;
-using SourceCode.SetupManager.Operations;
 using SourceCode.SetupManager.Panels;
-using SourceCode.SetupManager.UI.TableLayout.Classes;
 
 
 

@@ -10,7 +10,6 @@ using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Windows.Forms;
 using SourceCode.Install.Common.Classes;
-using SourceCode.SetupManager.Operations;
 using SourceCode.SetupManager.Properties;
 using SourceCode.SetupManager.UI.Controls;
 

@@ -1,5 +1,3 @@
-using SourceCode.SetupManager.Properties;
-
 namespace SourceCode.Configuration.Checklist.Model
 {
     /// <summary>
@@ -28,7 +26,7 @@ namespace SourceCode.Configuration.Checklist.Model
 
         protected override string Message
         {
-            get { return Resources.DependencyFailed; }
+            get { return "Not run: a task it depends on did not succeed."; }
         }
     }
 }

@@ -159,12 +159,20 @@ namespace SourceCode.Configuration.Checklist.Model
         /// </summary>
         protected string Attribute(string name)
         {
-            string value = _element.GetAttribute(name);
+            string value = RawAttribute(name);
             return Regex.Replace(value, @"\[[^\]]+\]", delegate(Match m)
             {
                 string variable;
                 return Instances.ConfigVariables.TryGetValue(m.Value, out variable) ? variable : m.Value;
             });
+        }
+
+        /// <summary>
+        /// The attribute as written, for one that names a variable rather than using its value.
+        /// </summary>
+        protected string RawAttribute(string name)
+        {
+            return _element.GetAttribute(name);
         }
     }
 }

@@ -16,7 +16,7 @@ namespace SourceCode.Configuration.Checklist.Tasks
 
         protected override void Check()
         {
-            string name = Attribute("variable");
+            string name = RawAttribute("variable");
             string value;
             bool set = Instances.ConfigVariables.TryGetValue(name, out value) && !string.IsNullOrEmpty(value);
             TaskState missing = Attribute("required") == "false" ? TaskState.Warning : TaskState.Failure;

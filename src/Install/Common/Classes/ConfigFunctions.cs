@@ -101,10 +101,11 @@ namespace SourceCode.Install.Common.Classes
 
             if ((actions & ConfigUpdateEntry.NodeActions.RemoveNode) != 0)
             {
-                // A node that is already gone is what the removal wanted.
+                // A node that is already gone is what the removal wanted. The document element
+                // itself is never removed: that would leave no configuration file at all.
                 foreach (XmlNode node in nodes)
                 {
-                    if (node.ParentNode != null)
+                    if (node != root && node.ParentNode != null)
                     {
                         node.ParentNode.RemoveChild(node);
                         changed = true;

@@ -84,13 +84,16 @@ namespace SourceCode.Install.Common.Classes
                     {
                         return;
                     }
-                    foreach (string productCode in uninstall.GetSubKeyNames())
+                    foreach (string subKey in uninstall.GetSubKeyNames())
                     {
+                        // Product codes are answered in their usual form (upper case, in braces),
+                        // whatever case the registry hands the key name back in.
+                        string productCode = subKey.StartsWith("{") ? NormaliseGuid(subKey) : subKey;
                         if (products.ContainsKey(productCode))
                         {
                             continue;
                         }
-                        using (RegistryKey product = uninstall.OpenSubKey(productCode))
+                        using (RegistryKey product = uninstall.OpenSubKey(subKey))
                         {
                             if (product == null)
                             {
@@ -454,24 +457,43 @@ namespace SourceCode.Install.Common.Classes
         #region Windows Installer
 
         /// <summary>
-        /// The version of Windows Installer (msi.dll's file version in the system folder). Where
-        /// there is none, "0.0", which every version check turns down.
+        /// The version of Windows Installer: the file version of msi.dll in the system folder, or,
+        /// where there is none, of the msiexec.exe that runs when "msiexec" is started (the first
+        /// on PATH). "0.0", which every version check turns down, when there is neither.
         /// </summary>
         public static string GetWindowsInstallerVersion()
         {
-            try
+            List<string> candidates = new List<string>();
+            string system = Environment.GetFolderPath(Environment.SpecialFolder.System);
+            if (!string.IsNullOrEmpty(system))
             {
-                string system = Environment.GetFolderPath(Environment.SpecialFolder.System);
-                string msiDll = string.IsNullOrEmpty(system) ? string.Empty : Path.Combine(system, "msi.dll");
-                if (msiDll.Length > 0 && File.Exists(msiDll))
+                candidates.Add(Path.Combine(system, "msi.dll"));
+            }
+            foreach (string folder in (Environment.GetEnvironmentVariable("PATH") ?? string.Empty).Split(Path.PathSeparator))
+            {
+                if (folder.Trim().Length > 0)
                 {
-                    System.Diagnostics.FileVersionInfo info = System.Diagnostics.FileVersionInfo.GetVersionInfo(msiDll);
-                    return string.Format("{0}.{1}.{2}.{3}", info.FileMajorPart, info.FileMinorPart, info.FileBuildPart, info.FilePrivatePart);
+                    candidates.Add(Path.Combine(folder.Trim(), "msiexec.exe"));
                 }
             }
-            catch (Exception ex)
+            foreach (string file in candidates)
             {
-                SC_Trace.Write("Could not read the Windows Installer version: {0}", ex.Message);
+                try
+                {
+                    if (!File.Exists(file))
+                    {
+                        continue;
+                    }
+                    System.Diagnostics.FileVersionInfo info = System.Diagnostics.FileVersionInfo.GetVersionInfo(file);
+                    if (info.FileMajorPart > 0)
+                    {
+                        return string.Format("{0}.{1}.{2}.{3}", info.FileMajorPart, info.FileMinorPart, info.FileBuildPart, info.FilePrivatePart);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    SC_Trace.Write("Could not read the version of {0}: {1}", file, ex.Message);
+                }
             }
             return "0.0";
         }

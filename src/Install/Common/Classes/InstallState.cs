@@ -1,3 +1,5 @@
+// Both install-state types are in this one file: file names that differ only in case
+// (InstallState.cs, INSTALLSTATE.cs) collide on Windows file systems and in MSBuild items.
 namespace SourceCode.Install.Common.Classes
 {
     /// <summary>
@@ -12,5 +14,27 @@ namespace SourceCode.Install.Common.Classes
         Will_Install,
         Installed,
         Will_Remove
+    }
+
+    /// <summary>
+    /// Windows Installer feature/product install states (msi.h INSTALLSTATE values). They are
+    /// int constants because MsiAccess.SetInstallLevel passes them on to Windows Installer as the
+    /// int it takes.
+    /// </summary>
+    public static class INSTALLSTATE
+    {
+        public const int INSTALLSTATE_NOTUSED = -7;
+        public const int INSTALLSTATE_BADCONFIG = -6;
+        public const int INSTALLSTATE_INCOMPLETE = -5;
+        public const int INSTALLSTATE_SOURCEABSENT = -4;
+        public const int INSTALLSTATE_MOREDATA = -3;
+        public const int INSTALLSTATE_INVALIDARG = -2;
+        public const int INSTALLSTATE_UNKNOWN = -1;
+        public const int INSTALLSTATE_BROKEN = 0;
+        public const int INSTALLSTATE_ADVERTISED = 1;
+        public const int INSTALLSTATE_ABSENT = 2;
+        public const int INSTALLSTATE_LOCAL = 3;
+        public const int INSTALLSTATE_SOURCE = 4;
+        public const int INSTALLSTATE_DEFAULT = 5;
     }
 }

@@ -50,7 +50,7 @@ namespace SourceCode.Install.Common.Classes
         }
 
         /// <summary>
-        /// The data model of the product file: &lt;dataModel&gt; with one &lt;dataStructure type="..."&gt;
+        /// The data model of the product file: &lt;datamodel&gt; with one &lt;structure type="..."&gt;
         /// per layout.
         /// </summary>
         public class CfgDataModel
@@ -69,7 +69,7 @@ namespace SourceCode.Install.Common.Classes
                 {
                     return;
                 }
-                foreach (XmlNode node in dataModelNode.SelectNodes("dataStructure"))
+                foreach (XmlNode node in dataModelNode.SelectNodes("structure"))
                 {
                     CfgDataStructure structure = new CfgDataStructure(node);
                     _dataStructures[structure.Type] = structure;
@@ -83,7 +83,7 @@ namespace SourceCode.Install.Common.Classes
         /// </summary>
         public class CfgDataStructure
         {
-            private readonly List<CfgDatabaseInfo> _databases = new List<CfgDatabaseInfo>();
+            private readonly CfgDatabaseInfoList _databases = new CfgDatabaseInfoList();
 
             public CfgDataStructure()
             {
@@ -105,9 +105,30 @@ namespace SourceCode.Install.Common.Classes
             /// <summary>The connection string to the master database of the server.</summary>
             public string ConnectionString { get; set; }
 
-            public List<CfgDatabaseInfo> Databases
+            public CfgDatabaseInfoList Databases
             {
                 get { return _databases; }
+            }
+        }
+
+        /// <summary>
+        /// The databases of a structure in file order, also found by the variable token of their
+        /// name (Databases["[HOSTSERVERDBNAME]"]).
+        /// </summary>
+        public class CfgDatabaseInfoList : List<CfgDatabaseInfo>
+        {
+            /// <summary>The database whose main connection names it with this token; an unknown token throws.</summary>
+            public CfgDatabaseInfo this[string dbNameToken]
+            {
+                get
+                {
+                    CfgDatabaseInfo database = Find(d => d.MainConnection.DbNameToken.Equals(dbNameToken, StringComparison.OrdinalIgnoreCase));
+                    if (database == null)
+                    {
+                        throw new KeyNotFoundException("No database of the structure has the name token " + dbNameToken + ".");
+                    }
+                    return database;
+                }
             }
         }
 
@@ -211,6 +232,12 @@ namespace SourceCode.Install.Common.Classes
             public string ConnectionStringToken { get; private set; }
 
             public DatabaseFunctions.DBConnection RuntimeDbInfo { get; set; }
+
+            /// <summary>The connection to the master database of the server in use.</summary>
+            public string MasterConnectionStr
+            {
+                get { return RuntimeDbInfo == null ? string.Empty : RuntimeDbInfo.MasterConnectionString; }
+            }
         }
 
         /// <summary>One upgrade script, a path relative to the setup folder.</summary>
@@ -448,6 +475,179 @@ namespace SourceCode.Install.Common.Classes
             public List<string> ReplacedBy
             {
                 get { return _replacedBy; }
+            }
+        }
+
+        #endregion
+
+        #region Version of the product database
+
+        /// <summary>The product model loaded last (set by SC_Product).</summary>
+        protected static SC_Product CurrentProduct { get; set; }
+
+        /// <summary>The product model loaded last, or null.</summary>
+        public static SC_Product Loaded
+        {
+            get { return CurrentProduct; }
+        }
+
+        /// <summary>
+        /// The product version recorded in the main database of the structure in use, through the
+        /// connection the wizard holds for it. 0.0 when the database does not exist or can't be
+        /// read; null when no product model is loaded or the structure has no database.
+        /// </summary>
+        public static Version GetK2Version()
+        {
+            SC_Product product = CurrentProduct;
+            CfgDataStructure structure;
+            if (product == null || !product.DataModel.DataStructures.TryGetValue(product.DataStructureType, out structure) || structure.Databases.Count == 0)
+            {
+                SC_Trace.Write("No database to read the product version from.");
+                return null;
+            }
+            DatabaseFunctions.DBConnection connection = structure.Databases[0].MainConnection.RuntimeDbInfo;
+            if (connection == null)
+            {
+                return null;
+            }
+            return DatabaseFunctions.GetDbVersion(connection.ConnectionString, "VERSION");
+        }
+
+        #endregion
+
+        #region XML entries kept over an upgrade
+
+        /// <summary>
+        /// A part of a component's XML file that an upgrade must not lose
+        /// (&lt;entry file="[INSTALLDIR]Host Server\Bin\K2HostServer.exe.config" node="/configuration/appSettings"/&gt;).
+        /// </summary>
+        public class PreserveEntry
+        {
+            public PreserveEntry(XmlNode node)
+            {
+                File = Attr(node, "file", string.Empty);
+                XPath = Attr(node, "node", string.Empty);
+            }
+
+            public string File { get; private set; }
+
+            public string XPath { get; private set; }
+        }
+
+        /// <summary>
+        /// Saves the preserved parts of the components' XML files before an upgrade replaces the
+        /// files, and puts them back afterwards.
+        /// </summary>
+        public static class XMLPreserve
+        {
+            private static readonly List<KeyValuePair<string, KeyValuePair<string, string>>> _saved = new List<KeyValuePair<string, KeyValuePair<string, string>>>();
+
+            /// <summary>Saved entries: the file, and the node path with the node's XML.</summary>
+            public static List<KeyValuePair<string, KeyValuePair<string, string>>> Saved
+            {
+                get { return _saved; }
+            }
+
+            /// <summary>
+            /// Reads and keeps every preserved node of the given components. [VARIABLE] tokens in
+            /// the file paths are replaced from the variables. A file that is missing or unreadable
+            /// is skipped with a trace line: there is nothing of it to keep.
+            /// </summary>
+            public static void PreserveComponentsXMLFileEntries(IEnumerable<SC_Component> components, Dictionary<string, string> variables)
+            {
+                _saved.Clear();
+                foreach (SC_Component component in components)
+                {
+                    foreach (PreserveEntry entry in component.PreserveEntries)
+                    {
+                        string file = ReplaceVariables(entry.File, variables);
+                        try
+                        {
+                            if (!System.IO.File.Exists(file))
+                            {
+                                SC_Trace.Write("Nothing to preserve, file not found: {0}", file);
+                                continue;
+                            }
+                            XmlDocument doc = new XmlDocument();
+                            doc.XmlResolver = null;
+                            doc.Load(file);
+                            foreach (XmlNode node in doc.SelectNodes(entry.XPath))
+                            {
+                                _saved.Add(new KeyValuePair<string, KeyValuePair<string, string>>(file, new KeyValuePair<string, string>(entry.XPath, node.OuterXml)));
+                            }
+                            SC_Trace.Write("Preserved {0} in {1}", entry.XPath, file);
+                        }
+                        catch (Exception ex)
+                        {
+                            SC_Trace.WriteWarning("Could not preserve {0} in {1}: {2}", entry.XPath, file, ex.Message);
+                        }
+                    }
+                }
+            }
+
+            /// <summary>
+            /// Writes the saved nodes back over the nodes the upgrade left at the same path (or
+            /// adds them to the parent when the upgrade removed them), and forgets them.
+            /// </summary>
+            public static void RestoreComponentsXMLFileEntries()
+            {
+                Dictionary<string, XmlDocument> docs = new Dictionary<string, XmlDocument>(StringComparer.OrdinalIgnoreCase);
+                foreach (KeyValuePair<string, KeyValuePair<string, string>> saved in _saved)
+                {
+                    try
+                    {
+                        XmlDocument doc;
+                        if (!docs.TryGetValue(saved.Key, out doc))
+                        {
+                            doc = new XmlDocument();
+                            doc.XmlResolver = null;
+                            doc.Load(saved.Key);
+                            docs.Add(saved.Key, doc);
+                        }
+                        XmlDocumentFragment fragment = doc.CreateDocumentFragment();
+                        fragment.InnerXml = saved.Value.Value;
+                        XmlNode current = doc.SelectSingleNode(saved.Value.Key);
+                        if (current != null)
+                        {
+                            current.ParentNode.ReplaceChild(fragment, current);
+                        }
+                        else
+                        {
+                            int slash = saved.Value.Key.LastIndexOf('/');
+                            XmlNode parent = slash > 0 ? doc.SelectSingleNode(saved.Value.Key.Substring(0, slash)) : doc.DocumentElement;
+                            if (parent == null)
+                            {
+                                SC_Trace.WriteWarning("Could not restore {0} in {1}: its parent is gone", saved.Value.Key, saved.Key);
+                                continue;
+                            }
+                            parent.AppendChild(fragment);
+                        }
+                    }
+                    catch (Exception ex)
+                    {
+                        SC_Trace.WriteWarning("Could not restore {0} in {1}: {2}", saved.Value.Key, saved.Key, ex.Message);
+                    }
+                }
+                foreach (KeyValuePair<string, XmlDocument> doc in docs)
+                {
+                    doc.Value.Save(doc.Key);
+                }
+                _saved.Clear();
+            }
+
+            private static string ReplaceVariables(string text, Dictionary<string, string> variables)
+            {
+                if (variables != null)
+                {
+                    foreach (KeyValuePair<string, string> variable in variables)
+                    {
+                        if (!string.IsNullOrEmpty(variable.Key) && variable.Value != null)
+                        {
+                            text = text.Replace(variable.Key, variable.Value);
+                        }
+                    }
+                }
+                return text;
             }
         }
 

@@ -54,6 +54,7 @@ namespace SourceCode.Install.Common.Classes
                 if (_machineKey == null)
                 {
                     _machineKey = ComputeMachineKey(Environment.MachineName, ReadMachineGuid());
+                    SC_Trace.Write("Machine key worked out for license folder: {0}", _licenseFolder);
                 }
                 return _machineKey;
             }

@@ -77,6 +77,9 @@ namespace SourceCode.Install.Package.Actions
             if (!ShouldRun(Run, CurrentAction))
             {
                 SC_Trace.Write("Skip {0}: runs on {1}, component action is {2}", target.Name, Run, CurrentAction);
+                // Counted as dealt with all the same: the patch panel's bar is sized to every
+                // target of the component.
+                ProgressCounter.Complete(target);
                 return true;
             }
 

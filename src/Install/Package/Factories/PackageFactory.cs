@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.IO;
 using System.IO.Compression;
 using System.Reflection;
@@ -119,7 +118,7 @@ namespace SourceCode.Install.Package.Factories
                 {
                     throw new InvalidDataException(String.Format("Action {0} has no setting {1}", typeName, attribute.Name));
                 }
-                object value = TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(attribute.Value);
+                object value = System.ComponentModel.TypeDescriptor.GetConverter(property.PropertyType).ConvertFromInvariantString(attribute.Value);
                 property.SetValue(action, value, null);
             }
             return action;

@@ -1,0 +1,144 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Resources;
+using System.Windows.Forms;
+using SourceCode.Install.Common;
+using SourceCode.Install.Common.Classes;
+using SourceCode.SetupManager;
+using SourceCode.SetupManager.Panels;
+using SourceCode.SetupManager.UI.Panels;
+using Xunit;
+
+namespace SetupManager.Tests
+{
+    public class DialogsTests
+    {
+        class Shown
+        {
+            public string Message;
+            public bool Ok;
+            public bool YesNo;
+        }
+
+        static DialogsTests()
+        {
+            // What Global.loadConfigurationFiles sets up at start: the product model and its
+            // language resource.
+            if (Global.ProductConfig == null)
+            {
+                Global.ProductConfig = new SC_Product("Product.Config");
+            }
+            if (Global.Language == null)
+            {
+                Global.Language = new Language(new ResourceManager(Global.ProductConfig.ResourceString, typeof(Global).Assembly));
+            }
+        }
+
+        // Runs the action; each message box it opens is recorded and answered with Escape.
+        static List<Shown> AnswerWithEscape(Action action)
+        {
+            var shown = new List<Shown>();
+            var timer = new Timer { Interval = 50 };
+            timer.Tick += delegate
+            {
+                foreach (Form f in Application.OpenForms)
+                {
+                    var box = f as MsgBox;
+                    if (box != null && box.Visible && box.DialogResult == DialogResult.None)
+                    {
+                        shown.Add(new Shown { Message = box.lblMessage.Text, Ok = box.btnOKl.Visible, YesNo = box.btnYes.Visible && box.btnNo.Visible });
+                        typeof(Form).GetMethod("ProcessDialogKey", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(box, new object[] { Keys.Escape });
+                        break;
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            return shown;
+        }
+
+        [Fact]
+        public void MessageBoxShowsOkAloneOrYesAndNoAndEscapeAnswersTheSafeButton()
+        {
+            DialogResult ok = DialogResult.None, okCancel = DialogResult.None;
+            List<Shown> shown = AnswerWithEscape(delegate
+            {
+                ok = Global.MsgBox(null, "Title", "first", MessageBoxButtons.OK, MsgBoxType.Info);
+                okCancel = Global.MsgBox(null, "Title", "second", MessageBoxButtons.OKCancel, MsgBoxType.Question);
+            });
+
+            Assert.Equal(2, shown.Count);
+            Assert.True(shown[0].Ok && !shown[0].YesNo);
+            Assert.Equal(DialogResult.OK, ok);
+            // Any set other than OK is shown as Yes and No, and Escape answers No, not Cancel.
+            Assert.True(!shown[1].Ok && shown[1].YesNo);
+            Assert.Equal(DialogResult.No, okCancel);
+        }
+
+        [Fact]
+        public void PanelLevelsFollowTheLevelStringAndABadStringChangesNothing()
+        {
+            var list = new SC_DialogList();
+            var dialog = new SC_Dialog(new[] { (UILEVEL)1, (UILEVEL)1, (UILEVEL)1 }, false);
+            list.DialogList.Add("DESTINATION", dialog);
+
+            SC_Dialogs.setPanelInfo(list, "DESTINATION", "102");
+            Assert.Equal(new[] { (UILEVEL)1, (UILEVEL)0, (UILEVEL)2 }, dialog.DialogLevel);
+
+            SC_Dialogs.setPanelInfo(list, "DESTINATION", "3x");
+            Assert.Equal(new[] { (UILEVEL)1, (UILEVEL)0, (UILEVEL)2 }, dialog.DialogLevel);
+        }
+
+        [Fact]
+        public void DestinationRefusesAnEmptyOrRelativeFolderAndHandsOnTheInstallFolder()
+        {
+            var panel = new DestinationPanel();
+            Control folder = panel.Controls["txtFolder"];
+
+            folder.Text = "  ";
+            List<Shown> shown = AnswerWithEscape(delegate { Assert.False(panel.FinishPanel()); });
+            Assert.Equal(string.Format(Global.GetString("FIELD_EMPTY"), Global.GetString("DESTINATION_FOLDER")), shown[0].Message);
+
+            folder.Text = @"Program Files\Setup";
+            shown = AnswerWithEscape(delegate { Assert.False(panel.FinishPanel()); });
+            Assert.Equal(Global.GetString("DESTINATION_INVALID"), shown[0].Message);
+
+            folder.Text = @"D:\Apps\Product";
+            shown = AnswerWithEscape(delegate { Assert.True(panel.FinishPanel()); });
+            Assert.Empty(shown);
+            Assert.StartsWith(@"D:\Apps\Product", Global.ProductConfig.InstallDir);
+            Assert.Equal(Global.ProductConfig.InstallDir, Config.GetVariable("[INSTALLDIR]"));
+        }
+
+        [Fact]
+        public void ApplicationPoolPanelRefusesAnEmptyPoolName()
+        {
+            var panel = new SourceCode.SetupManager.UI.Panels.Simple.AppPool();
+            panel.Controls["txtAppPool"].Text = " ";
+
+            List<Shown> shown = AnswerWithEscape(delegate { Assert.False(panel.FinishPanel()); });
+
+            Assert.Equal(Global.GetString("WEBSITE_APPPOOL_ERROR"), shown[0].Message);
+        }
+
+        [Fact]
+        public void RuntimeSitePanelRefusesAnEmptySiteName()
+        {
+            var panel = new FormsRuntimeWebsite();
+            panel.Controls["txtSite"].Text = string.Empty;
+
+            List<Shown> shown = AnswerWithEscape(delegate { Assert.False(panel.FinishPanel()); });
+
+            Assert.Equal(Global.GetString("RUNTIME_WEBSITE_SITEEMPTY"), shown[0].Message);
+        }
+    }
+}

@@ -1,0 +1,63 @@
+using System;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using SourceCode.Install.Common.Classes;
+using Xunit;
+
+namespace SetupManager.Tests
+{
+    public class LicensingTests
+    {
+        static string KeyFor(string machineName, string machineGuid)
+        {
+            MethodInfo compute = typeof(SC_Licensing).GetMethod("ComputeMachineKey", BindingFlags.NonPublic | BindingFlags.Static);
+            return (string)compute.Invoke(null, new object[] { machineName, machineGuid });
+        }
+
+        [Fact]
+        public void MachineKeyIsTheSameForEveryLicenceOfThisMachine()
+        {
+            // /SYSTEMKEY and the licence panel each build their own SC_Licensing.
+            string key = new SC_Licensing(@"C:\Program Files\Product\Host Server\Bin").MachineKey;
+
+            Assert.Matches(new Regex("^[0-9A-F]{20}$"), key);
+            Assert.Equal(key, new SC_Licensing(@"C:\Program Files\Product\Host Server\Bin").MachineKey);
+            Assert.Equal(key, new SC_Licensing(string.Empty).MachineKey);
+        }
+
+        [Fact]
+        public void MachineKeyChangesWithTheMachineNameAndGuid()
+        {
+            string guid = "6f1f3c9e-0d7a-4c52-9a55-3f9e2a1b7c10";
+
+            Assert.Equal(KeyFor("SERVER1", guid), KeyFor("server1", guid.ToUpperInvariant()));
+            Assert.NotEqual(KeyFor("SERVER1", guid), KeyFor("SERVER2", guid));
+            Assert.NotEqual(KeyFor("SERVER1", guid), KeyFor("SERVER1", string.Empty));
+        }
+
+        [Theory]
+        [InlineData("")]
+        [InlineData("not-a-licence key!")]
+        [InlineData("ABCDE12345FGHIJ67890")]
+        [InlineData("ABCDEF0123456789ABCDEF0123456789ABCD")]
+        public void EveryLicenceKeyIsRefused(string key)
+        {
+            var licence = new SC_Licensing(string.Empty) { LicenseKey = key, User = "user", Password = "data" };
+
+            Assert.False(licence.ValidPearlLicense("Product"));
+            Assert.False(licence.ValidSavedPointLicense());
+            Assert.Equal(string.Empty, licence.LicensedType);
+            Assert.False(licence.Expires);
+        }
+
+        [Fact]
+        public void DatabaseLicenceChecksRefuseWhenNoKeyCanBeRead()
+        {
+            string cs = DatabaseTests.UnreachableConnection("HostServerDb");
+
+            Assert.False(SC_Licensing.CurrentMachineLicenseValid(string.Empty, cs, false));
+            Assert.Equal(string.Empty, SC_Licensing.GetPearlLicenseTypeFromDB(string.Empty, cs));
+            Assert.False(SC_Licensing.ValidNumberOfSubscriptionLicenses(10, string.Empty, "Product", cs));
+        }
+    }
+}
