@@ -270,6 +270,19 @@ namespace SourceCode.SetupManager
                 return;
             }
 
+            // As on the patch panel, server components are patched only under a valid licence
+            // of this machine.
+            if (UI.Panels.PatchPanel.ServerComponentFound() && !SC_Licensing.CurrentMachineLicenseValid(
+                Path.Combine(Config.GetVariable("[INSTALLDIR]"), @"host server\bin"),
+                Config.GetVariable("[HOSTSERVERCONNECTIONSTRING]"),
+                false))
+            {
+                Environment.ExitCode = 1;
+                SC_Trace.WriteError("The licence of this machine is not valid, the patches are not applied.");
+                SC_Trace.WriteUnindent("End run patches");
+                return;
+            }
+
             VariableCollection variables = new VariableCollection(Global.ConfigVariables);
             try
             {
@@ -303,7 +316,13 @@ namespace SourceCode.SetupManager
 
             Files.PatchHelper.RenameBinFiles(Global.UpdateComponents);
             Files.PatchHelper.UpdateRemainingVersions(Global.UpdateComponents);
-            UpdateDbVersions();
+            if (UI.Panels.PatchPanel.ServerComponentFound())
+            {
+                // The event bus COM+ applications are registered again from the patched files.
+                SourceCode.Install.Windows.ServiceRegister.RegisterServicedComponent(Path.Combine(Config.GetVariable("[INSTALLDIR]"), "Host Server\\Bin\\SourceCode.EventBus.EventAdmin.dll"));
+                SourceCode.Install.Windows.ServiceRegister.RegisterServicedComponent(Path.Combine(Config.GetVariable("[INSTALLDIR]"), @"Host Server\Bin\SourceCode.EventBus.Scheduler.ScheduleAdmin.dll"));
+                UpdateDbVersions();
+            }
 
             if (failed)
             {

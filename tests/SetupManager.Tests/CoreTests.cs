@@ -38,6 +38,17 @@ namespace SetupManager.Tests
             return text.Length - text.TrimStart(' ').Length;
         }
 
+        /// <summary>
+        /// The error and warning flags are process-wide and never cleared by the program (they
+        /// decide the exit code); tests that set them put them back so others' tests see a clean run.
+        /// </summary>
+        private static void RestoreFlags(bool error, bool warning)
+        {
+            var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
+            typeof(SC_Trace).GetField("_hasLoggedError", flags).SetValue(null, error);
+            typeof(SC_Trace).GetField("_hasLoggedWarning", flags).SetValue(null, warning);
+        }
+
         [Fact]
         public void SimpleLoggingWritesStartAndDurationWhenProductConfigTurnsItOn()
         {
@@ -73,16 +84,24 @@ namespace SetupManager.Tests
         public void TraceIndentsTheLinesOfAStepAndFlagsErrors()
         {
             string id = Guid.NewGuid().ToString("N");
-            SC_Trace.WriteIndent("Start step " + id);
-            SC_Trace.Write("Inside {0}", id);
-            SC_Trace.WriteUnindent("End step " + id);
-            SC_Trace.WriteError("Failed: {0}", id);
+            bool error = SC_Trace.HasLoggedError, warning = SC_Trace.HasLoggedWarning;
+            try
+            {
+                SC_Trace.WriteIndent("Start step " + id);
+                SC_Trace.Write("Inside {0}", id);
+                SC_Trace.WriteUnindent("End step " + id);
+                SC_Trace.WriteError("Failed: {0}", id);
 
-            int outer = Indent(TraceLine("Start step " + id));
-            Assert.Equal(outer + 4, Indent(TraceLine("Inside " + id)));
-            Assert.Equal(outer, Indent(TraceLine("End step " + id)));
-            Assert.Contains("ERROR: Failed: " + id, TraceLine("Failed: " + id));
-            Assert.True(SC_Trace.HasLoggedError);
+                int outer = Indent(TraceLine("Start step " + id));
+                Assert.Equal(outer + 4, Indent(TraceLine("Inside " + id)));
+                Assert.Equal(outer, Indent(TraceLine("End step " + id)));
+                Assert.Contains("ERROR: Failed: " + id, TraceLine("Failed: " + id));
+                Assert.True(SC_Trace.HasLoggedError);
+            }
+            finally
+            {
+                RestoreFlags(error, warning);
+            }
         }
 
         [Fact]
@@ -90,6 +109,7 @@ namespace SetupManager.Tests
         {
             string id = Guid.NewGuid().ToString("N");
             string folder = Path.Combine(Path.GetTempPath(), "core-log-" + id);
+            bool error = SC_Trace.HasLoggedError, warning = SC_Trace.HasLoggedWarning;
             bool wasOn = SourceCodeLog.IsLoggingOn();
             SourceCodeLog.LogMsg("Test", "cached " + id, SourceCodeLog.MSG_ID.INFORMATION, true);
             SourceCodeLog.StartLogging(folder, "Test Install.Log");
@@ -107,6 +127,7 @@ namespace SetupManager.Tests
             // Every message still reaches the trace, and a warning marks the run.
             Assert.Contains("debug " + id, TraceLine("debug " + id));
             Assert.True(SC_Trace.HasLoggedWarning);
+            RestoreFlags(error, warning);
         }
 
         [Fact]

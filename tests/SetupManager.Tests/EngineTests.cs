@@ -40,7 +40,7 @@ namespace SetupManager.Tests
         public void ConfigurationEntriesAreWrittenIntoTheConfigFile()
         {
             string file = WriteFile("web.config",
-                "<configuration><appSettings><add key=\"old\" value=\"1\" /></appSettings></configuration>");
+                "<configuration><appSettings><add key=\"old\" value=\"1\" /><add key=\"HostServerPort\" value=\"0\" /></appSettings></configuration>");
             var settings = new ConfigUpdateSettings(Path.Combine("[SITEDIR]", "web.config"), false, true);
 
             var setUrl = new ConfigUpdateEntry();
@@ -51,14 +51,22 @@ namespace SetupManager.Tests
             setUrl.Create = true;
             settings.ConfigEntries.Add(setUrl);
             settings.ConfigEntries.Add(new ConfigUpdateEntry("appSettings\\add[@key='old']", new[] { "8" }));
+            // Product.Config entries give no actions: an attribute with a value is set.
+            var port = new ConfigUpdateEntry();
+            port.XPath = "/configuration/appSettings/add[@key='HostServerPort']";
+            port.Attribute = "value";
+            port.AttributeValue = "[HOSTSERVERPORT]";
+            port.SetNodeActions(null);
+            settings.ConfigEntries.Add(port);
 
-            var variables = new Dictionary<string, string> { { "[SITEDIR]", _folder }, { "[HOSTSERVERNAME]", "srv1" } };
+            var variables = new Dictionary<string, string> { { "[SITEDIR]", _folder }, { "[HOSTSERVERNAME]", "srv1" }, { "[HOSTSERVERPORT]", "5555" } };
             Assert.True(new ConfigFunctions(variables).UpdateConfig(settings));
 
             var doc = new XmlDocument();
             doc.Load(file);
             Assert.Equal("http://srv1:81/", doc.SelectSingleNode("/configuration/appSettings/add[@key='ServerUrl']/@value").Value);
             Assert.Null(doc.SelectSingleNode("/configuration/appSettings/add[@key='old']"));
+            Assert.Equal("5555", doc.SelectSingleNode("/configuration/appSettings/add[@key='HostServerPort']/@value").Value);
         }
 
         [Fact]

@@ -95,7 +95,7 @@ namespace SourceCode.Install.Common.Classes
             }
 
             string path = ToXPath(ReplaceVariables(entry.XPath));
-            ConfigUpdateEntry.NodeActions actions = entry.Actions;
+            ConfigUpdateEntry.NodeActions actions = entry.Actions != ConfigUpdateEntry.NodeActions.None ? entry.Actions : DefaultActions(entry);
             XmlElement root = document.DocumentElement;
             List<XmlNode> nodes = Select(root, path);
 
@@ -157,6 +157,24 @@ namespace SourceCode.Install.Common.Classes
                 changed |= ApplyToNode(node, entry, actions, attributeValue, nodeValue);
             }
             return true;
+        }
+
+        /// <summary>
+        /// An entry of Product.Config that names no actions says what to change by what it gives:
+        /// an attribute and a new name renames it, an attribute is set to its value, a node value
+        /// is set as the node's text.
+        /// </summary>
+        private static ConfigUpdateEntry.NodeActions DefaultActions(ConfigUpdateEntry entry)
+        {
+            if (!String.IsNullOrEmpty(entry.Attribute))
+            {
+                return String.IsNullOrEmpty(entry.NewAttribute) ? ConfigUpdateEntry.NodeActions.SetAttribute : ConfigUpdateEntry.NodeActions.RenameAttribute;
+            }
+            if (!String.IsNullOrEmpty(entry.NodeValue))
+            {
+                return ConfigUpdateEntry.NodeActions.SetNodeValue;
+            }
+            return ConfigUpdateEntry.NodeActions.None;
         }
 
         private static bool ApplyToNode(XmlNode node, ConfigUpdateEntry entry, ConfigUpdateEntry.NodeActions actions, string attributeValue, string nodeValue)

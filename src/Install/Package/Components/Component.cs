@@ -14,6 +14,7 @@ namespace SourceCode.Install.Package.Components
     public class Component
     {
         private const string UninstallKey = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall";
+        private const string UninstallKey32 = @"SOFTWARE\Wow6432Node\Microsoft\Windows\CurrentVersion\Uninstall";
 
         private static readonly Dictionary<string, string> _componentIdPairs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         private readonly List<ITarget> _targets = new List<ITarget>();
@@ -123,20 +124,25 @@ namespace SourceCode.Install.Package.Components
         }
 
         /// <summary>
-        /// Writes the new version into the component's add/remove programs entry. Throws when the
-        /// component has no entry on this machine.
+        /// Writes the new version into the component's add/remove programs entry (the 64-bit
+        /// list, or the 32-bit one where a 32-bit MSI registered it). Throws when the component
+        /// has no entry on this machine.
         /// </summary>
         public static void UpdateAddRemovePrograms(string id, string name, string version)
         {
-            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(UninstallKey + "\\" + id, true))
+            foreach (string uninstall in new[] { UninstallKey, UninstallKey32 })
             {
-                if (key == null)
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(uninstall + "\\" + id, true))
                 {
-                    throw new InvalidOperationException(String.Format("No add/remove programs entry for {0} ({1})", name, id));
+                    if (key != null)
+                    {
+                        key.SetValue("DisplayVersion", version, RegistryValueKind.String);
+                        SC_Trace.Write("Set version of {0} to {1}", name, version);
+                        return;
+                    }
                 }
-                key.SetValue("DisplayVersion", version, RegistryValueKind.String);
-                SC_Trace.Write("Set version of {0} to {1}", name, version);
             }
+            throw new InvalidOperationException(String.Format("No add/remove programs entry for {0} ({1})", name, id));
         }
 
         public override string ToString()
