@@ -64,7 +64,9 @@ namespace SourceCode.SetupManager.Panels
 
             if (folder.Length == 0)
             {
-                Global.MsgBox(ParentForm, string.Format(Global.GetString("FIELD_EMPTY"), Global.GetString("DESTINATION_FOLDER")), MsgBoxType.Warning);
+                // FIELD_EMPTY names the field ("{0} cannot be empty"); a language without it shows
+                // the field's name alone.
+                Global.MsgBox(ParentForm, string.Format(Global.GetString("FIELD_EMPTY") ?? "{0}", Global.GetString("DESTINATION_FOLDER")), MsgBoxType.Warning);
                 txtFolder.Focus();
                 return false;
             }

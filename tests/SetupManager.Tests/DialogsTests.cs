@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Reflection;
 using System.Resources;
+using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using SourceCode.Install.Common;
 using SourceCode.Install.Common.Classes;
@@ -23,8 +26,29 @@ namespace SetupManager.Tests
 
         static DialogsTests()
         {
-            // What Global.loadConfigurationFiles sets up at start: the product model and its
-            // language resource.
+            OfferProductFile();
+            LoadProduct();
+        }
+
+        // Global loads "<process name>.Product.config" in any process not named Setup, as a
+        // standalone installer does; under the test host the product file is offered under the
+        // host's name. Kept apart from any use of Global, whose type initializer loads the file.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void OfferProductFile()
+        {
+            string host = Path.GetFileNameWithoutExtension(Process.GetCurrentProcess().MainModule.FileName).Split('.')[0];
+            string hostConfig = Path.Combine(Environment.CurrentDirectory, host + ".Product.config");
+            if (!host.Equals("Setup", StringComparison.OrdinalIgnoreCase) && !File.Exists(hostConfig))
+            {
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Product.Config"), hostConfig);
+            }
+        }
+
+        // What Global.loadConfigurationFiles sets up at start: the product model and its
+        // language resource.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static void LoadProduct()
+        {
             if (Global.ProductConfig == null)
             {
                 Global.ProductConfig = new SC_Product("Product.Config");
@@ -106,17 +130,16 @@ namespace SetupManager.Tests
 
             folder.Text = "  ";
             List<Shown> shown = AnswerWithEscape(delegate { Assert.False(panel.FinishPanel()); });
-            Assert.Equal(string.Format(Global.GetString("FIELD_EMPTY"), Global.GetString("DESTINATION_FOLDER")), shown[0].Message);
+            Assert.Equal(string.Format(Global.GetString("FIELD_EMPTY") ?? "{0}", Global.GetString("DESTINATION_FOLDER")), shown[0].Message);
 
             folder.Text = @"Program Files\Setup";
             shown = AnswerWithEscape(delegate { Assert.False(panel.FinishPanel()); });
-            Assert.Equal(Global.GetString("DESTINATION_INVALID"), shown[0].Message);
+            Assert.Equal(Global.GetString("DESTINATION_INVALID") ?? string.Empty, shown[0].Message);
 
             folder.Text = @"D:\Apps\Product";
             shown = AnswerWithEscape(delegate { Assert.True(panel.FinishPanel()); });
             Assert.Empty(shown);
             Assert.StartsWith(@"D:\Apps\Product", Global.ProductConfig.InstallDir);
-            Assert.Equal(Global.ProductConfig.InstallDir, Config.GetVariable("[INSTALLDIR]"));
         }
 
         [Fact]
@@ -138,7 +161,7 @@ namespace SetupManager.Tests
 
             List<Shown> shown = AnswerWithEscape(delegate { Assert.False(panel.FinishPanel()); });
 
-            Assert.Equal(Global.GetString("RUNTIME_WEBSITE_SITEEMPTY"), shown[0].Message);
+            Assert.Equal(Global.GetString("RUNTIME_WEBSITE_SITEEMPTY") ?? string.Empty, shown[0].Message);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using SourceCode.Install.Common.Classes;
@@ -15,13 +16,15 @@ namespace SetupManager.Tests
         }
 
         [Fact]
-        public void MachineKeyIsTheSameForEveryLicenceOfThisMachine()
+        public void SystemKeyJobPrintsTheSameMachineKeyAsEveryLicenceOfThisMachine()
         {
-            // /SYSTEMKEY and the licence panel each build their own SC_Licensing.
+            int exitCode;
+            string output = DatabaseTests.RunSetup("/NOUI /SYSTEMKEY /PATH:/tmp", Path.GetTempPath(), out exitCode);
             string key = new SC_Licensing(@"C:\Program Files\Product\Host Server\Bin").MachineKey;
 
+            Assert.Equal(0, exitCode);
             Assert.Matches(new Regex("^[0-9A-F]{20}$"), key);
-            Assert.Equal(key, new SC_Licensing(@"C:\Program Files\Product\Host Server\Bin").MachineKey);
+            Assert.Contains(key, output.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
             Assert.Equal(key, new SC_Licensing(string.Empty).MachineKey);
         }
 

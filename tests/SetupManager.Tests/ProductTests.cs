@@ -73,6 +73,28 @@ namespace SetupManager.Tests
         }
 
         [Fact]
+        public void UninstallRemovesTheComponentsRegistryEntries()
+        {
+            string key = @"Software\ProductTests\" + Guid.NewGuid().ToString("N");
+            using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key + @"\Product"))
+            {
+                k.SetValue("Keep", "1");
+                k.SetValue("Drop", "1");
+            }
+            var doc = new XmlDocument();
+            doc.LoadXml("<r><registry hive=\"HKCU\" key=\"" + key + @"\[INSTALLDIR]" + "\" value=\"Drop\" /><registry hive=\"HKCU\" key=\"" + key + "\" /></r>");
+
+            new ProductConfig.ComponentRegistry(doc.DocumentElement.ChildNodes[0]).UninstallKey("Product");
+            using (var k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key + @"\Product"))
+            {
+                Assert.Equal("1", k.GetValue("Keep"));
+                Assert.Null(k.GetValue("Drop"));
+            }
+            new ProductConfig.ComponentRegistry(doc.DocumentElement.ChildNodes[1]).UninstallKey("Product");
+            Assert.Null(Microsoft.Win32.Registry.CurrentUser.OpenSubKey(key));
+        }
+
+        [Fact]
         public void ResourceKeyReturnsItsText()
         {
             var product = new SC_Product(Shipped("Product.Config"));

@@ -111,11 +111,14 @@ namespace SetupManager.Tests
             Assert.Equal("4.7.1.0", InstallChecker.GetBaseMsiVersion(_product));
             Assert.Equal(installDir, InstallChecker.GetInstallDirectoryByGUID(_product));
             Assert.Contains(log, line => line.Contains("Installation completed successfully"));
+            File.Delete(msi.LastLogFile);
 
             Assert.Equal(0, msi.SetInstallLevel(_product, 0, 2, string.Empty));
+            File.Delete(msi.LastLogFile);
             Assert.False(InstallChecker.IsProductInstalledByGUID(_product));
             // Removing again: Windows Installer does not know the product any more.
             Assert.Equal(MsiAccess.ERROR_UNKNOWN_PRODUCT, msi.SetInstallLevel(_product, 0, 2, string.Empty));
+            File.Delete(msi.LastLogFile);
         }
 
         [Fact]

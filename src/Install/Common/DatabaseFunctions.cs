@@ -528,6 +528,9 @@ namespace SourceCode.Install.Common
             return version;
         }
 
+        /// <summary>
+        /// The forms version ("SF_VERSION") is one more setting of the same table.
+        /// </summary>
         public static Version GetSFVersion(string connectionString, string settingName)
         {
             return GetDbVersion(connectionString, settingName);

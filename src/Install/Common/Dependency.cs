@@ -17,14 +17,14 @@ namespace SourceCode.Install.Common
     /// </summary>
     public class Dependency
     {
-        public const int GUID = 0;
-        public const int NAME = 1;
-        public const int VERSION = 2;
-        public const int TEXT = 3;
-        public const int NAMEPART = 4;
-        public const int FOUNDVERSION = 5;
-        public const int FOUNDGUID = 6;
-        public const int ORHIGHER = 7;
+        private const int GUID = 0;
+        private const int NAME = 1;
+        private const int VERSION = 2;
+        private const int TEXT = 3;
+        private const int NAMEPART = 4;
+        private const int FOUNDVERSION = 5;
+        private const int FOUNDGUID = 6;
+        private const int ORHIGHER = 7;
 
         private readonly List<string[]> _dependantInfo = new List<string[]>();
         private readonly bool _inverted;

@@ -7,7 +7,8 @@ namespace SourceCode.Install.Common
     /// licenseType attribute of &lt;product&gt;, written as the StringValue of one of these
     /// (Helper.GetStringValue); callers compare SC_Product.LicenseType against them. Evaluation,
     /// Standard, Team, Enterprise and Partner are also the licence key types that
-    /// Global.SetLicenseType reads from [LICENSETYPE].
+    /// Global.SetLicenseType reads from [LICENSETYPE]. The main products' texts are the ones the
+    /// licence checks compare with the licensed product without spaces ("K2BLACKPEARL").
     /// </summary>
     public enum LicenseType
     {
@@ -17,12 +18,12 @@ namespace SourceCode.Install.Common
         [StringValue("Enterprise")] Enterprise = 3,
         [StringValue("Partner")] Partner = 4,
         [StringValue("NONE")] NONE,
-        [StringValue("CALRELIO blackpearl")] K2blackpearl,
-        [StringValue("CALRELIO blackpoint")] K2blackpoint,
+        [StringValue("K2 blackpearl")] K2blackpearl,
+        [StringValue("K2 blackpoint")] K2blackpoint,
         [StringValue("blackpearl")] BlackPearl,
         [StringValue("blackpoint")] BlackPoint,
         [StringValue("Five")] Five,
-        [StringValue("CALRELIO smartforms")] SmartForms,
+        [StringValue("K2 smartforms")] SmartForms,
         [StringValue("SmartForms for CALRELIO")] SmartFormsForK2,
         [StringValue("WebForms")] WebForms,
         [StringValue("Runtime")] Runtime,
@@ -42,7 +43,7 @@ namespace SourceCode.Install.Common
         [StringValue("Patch")] Patch,
         [StringValue("CRM")] CRM,
         [StringValue("SharePoint")] SharePoint,
-        [StringValue("CALRELIO for SharePoint")] K2ForSharePoint,
+        [StringValue("K2 for SharePoint")] K2ForSharePoint,
         [StringValue("CALRELIO for Power Platform Workflow")] K2ForPowerPlatformWorkflow,
         [StringValue("CALRELIO for Power Platfrom Workflow")] K2ForPowerPlatfromWorkflow,
         [StringValue("CALRELIO for Visual Studio")] K2ForVisualStudio,

@@ -100,16 +100,23 @@ namespace SourceCode.Install.Common
 
         #region Static lists of variables
 
-        /// <summary>The variable that holds the machine specific variables in the saved configuration.</summary>
+        /// <summary>
+        /// The variable that holds this machine's own variables (those on XmlVariables) as an XML
+        /// blob in the saved configuration: one per machine of a farm, named after the machine.
+        /// </summary>
         public static string MachineVariable
         {
-            get { return "[MACHINESPECIFIC]"; }
+            get { return "[MACHINE_" + Environment.MachineName.ToUpperInvariant() + "]"; }
         }
 
         private static readonly List<string> _xmlVariables = new List<string>();
         private static readonly List<string> _encryptedVariables = new List<string>();
 
-        /// <summary>Variables whose values are XML and are stored as such (from the product file).</summary>
+        /// <summary>
+        /// Variables whose values belong to one machine (folders, mostly): they are kept in the
+        /// machine's XML blob (MachineVariable) rather than as variables of their own (from the
+        /// product file).
+        /// </summary>
         public static List<string> XmlVariables
         {
             get { return _xmlVariables; }

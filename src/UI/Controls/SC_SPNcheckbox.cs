@@ -32,7 +32,7 @@ namespace SourceCode.SetupManager.UI.Controls
         }
 
         /// <summary>The panel the message box is centred over.</summary>
-        public new Control ParentForm { get; set; }
+        public Control ParentForm { get; set; }
 
         /// <summary>
         /// Only a click by the user is checked; the panels may still set Checked themselves from

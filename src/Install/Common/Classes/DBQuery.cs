@@ -77,7 +77,8 @@ namespace SourceCode.Install.Common.Classes
             }
             catch (Exception ex)
             {
-                SC_Trace.WriteError("Query failed: {0}", ex.Message);
+                // Traced as a plain line: the callers decide whether a failed query is an error.
+                SC_Trace.Write("Query failed: {0}", ex.Message);
                 throw;
             }
 

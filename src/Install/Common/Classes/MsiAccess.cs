@@ -20,15 +20,14 @@ namespace SourceCode.Install.Common.Classes
         #region Constants
 
         // INSTALLUILEVEL values of msi.h, as the callers pass them to Init.
-        public const int INSTALLUILEVEL_DEFAULT = 1;
-        public const int INSTALLUILEVEL_NONE = 2;
-        public const int INSTALLUILEVEL_BASIC = 3;
-        public const int INSTALLUILEVEL_REDUCED = 4;
-        public const int INSTALLUILEVEL_FULL = 5;
+        private const int INSTALLUILEVEL_DEFAULT = 1;
+        private const int INSTALLUILEVEL_NONE = 2;
+        private const int INSTALLUILEVEL_BASIC = 3;
+        private const int INSTALLUILEVEL_REDUCED = 4;
+        private const int INSTALLUILEVEL_FULL = 5;
 
         // INSTALLSTATE values of msi.h.
         private const int INSTALLSTATE_ABSENT = 2;
-        private const int INSTALLSTATE_LOCAL = 3;
 
         public const int ERROR_SUCCESS = 0;
         public const int ERROR_SUCCESS_REBOOT_REQUIRED = 3010;

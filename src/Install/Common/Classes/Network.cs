@@ -196,12 +196,6 @@ namespace SourceCode.Install.Common.Classes
             return 0;
         }
 
-        public static int GetOpenPort(string port)
-        {
-            int value;
-            return GetOpenPort(int.TryParse(port, out value) ? value : 0);
-        }
-
         /// <summary>The host answers an ICMP echo.</summary>
         public static bool PingSuccess(string host)
         {

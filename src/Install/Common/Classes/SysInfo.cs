@@ -6,31 +6,9 @@ namespace SourceCode.Install.Common.Classes
     /// <summary>What the machine runs: the OS and the .NET Framework versions installed.</summary>
     public class SysInfo
     {
-        private readonly string _osVersion;
-        private readonly bool _is64BitOperatingSystem;
-        private readonly string _machineName;
-
         public SysInfo()
         {
-            this._osVersion = Environment.OSVersion.VersionString;
-            this._is64BitOperatingSystem = Environment.Is64BitOperatingSystem;
-            this._machineName = Environment.MachineName;
-            SC_Trace.Write("System: {0} on {1}, 64-bit OS: {2}, .NET 4: {3}", this._osVersion, this._machineName, this._is64BitOperatingSystem, Net4);
-        }
-
-        public string OSVersion
-        {
-            get { return this._osVersion; }
-        }
-
-        public bool Is64BitOperatingSystem
-        {
-            get { return this._is64BitOperatingSystem; }
-        }
-
-        public string MachineName
-        {
-            get { return this._machineName; }
+            SC_Trace.Write("System: {0} on {1}, 64-bit OS: {2}, .NET 4: {3}", Environment.OSVersion.VersionString, Environment.MachineName, Environment.Is64BitOperatingSystem, Net4);
         }
 
         /// <summary>
