@@ -4,8 +4,10 @@
 # expects. Arguments are handed on: ./setup.sh /? or ./setup.sh /NOUI /SYSTEMKEY
 set -e
 root="$(cd "$(dirname "$0")" && pwd)"
-dotnet build "$root/SetupManager.csproj" -v:q -nologo -clp:NoSummary >&2
 out="$root/bin/Debug"
+# An older start script put Mono's copy where the Setup/ data folder goes.
+[ -f "$out/Setup" ] && rm -f "$out/Setup"
+dotnet build "$root/SetupManager.csproj" -v:q -nologo -clp:NoSummary >&2
 if [ ! -f "$out/Setup.exe" ]; then
     echo "Setup.exe was not built." >&2
     exit 1
@@ -15,8 +17,16 @@ mkdir -p "$out/mono"
 cp -f "$(readlink -f "$(command -v mono)")" "$out/mono/Setup"
 export MONO_IOMAP=all
 export PATH="$out:$PATH"
+# The Windows folders the program reads from the environment, under one folder that stands in for
+# the system drive (SETUPMANAGER_ROOT, by default ~/.setupmanager), where Windows would have them.
+drive="${SETUPMANAGER_ROOT:-$HOME/.setupmanager}"
+mkdir -p "$drive/Windows/System32" "$drive/Program Files/Common Files" "$drive/Program Files (x86)" "$drive/ProgramData"
+winenv=(SystemDrive="$drive" windir="$drive/Windows" SystemRoot="$drive/Windows"
+    ProgramFiles="$drive/Program Files" "ProgramFiles(x86)=$drive/Program Files (x86)"
+    CommonProgramFiles="$drive/Program Files/Common Files" AllUsersProfile="$drive/ProgramData"
+    UserProfile="$HOME" PROCESSOR_ARCHITECTURE=AMD64)
 cd "$out"
 if [ -n "$DISPLAY" ]; then
-    exec ./mono/Setup Setup.exe "$@"
+    exec env "${winenv[@]}" ./mono/Setup Setup.exe "$@"
 fi
-exec xvfb-run -a ./mono/Setup Setup.exe "$@"
+exec env "${winenv[@]}" xvfb-run -a ./mono/Setup Setup.exe "$@"

@@ -450,6 +450,12 @@ namespace SourceCode.SetupManager
             // ResetPanels before any panel is active sets up the path of an installed product;
             // SetPanels then gives the panels of that path.
             UIDecisionMaker.ResetPanels(this);
+            // A start without arguments has not built the dialog list of its path yet; the
+            // command-line modes build theirs while their arguments are read.
+            if (Global.aDialogs.Count == 0 && Global.ScenarioHandler.AppArgs == null)
+            {
+                Config.GetDialogs((int)Global.ProductConfig.InstallType, Global.ProductConfig.UItype);
+            }
             _panels = Config.SetPanels();
             AttachPanels();
             SC_Trace.WriteUnindent("Done Main.Main_Load(): {0} panels", _panels.Count);

@@ -50,7 +50,8 @@ namespace SourceCode.SetupManager.Panels
             // The folder typed earlier is kept when the user comes back to the panel.
             if (string.IsNullOrEmpty(txtFolder.Text))
             {
-                txtFolder.Text = Config.VariableEmpty("[INSTALLDIR]") ? Global.ProductConfig.InstallDir : Config.GetVariable("[INSTALLDIR]");
+                // The product file's folder may name other variables ([PROGRAMFILESFOLDER]...).
+                txtFolder.Text = Config.VariableEmpty("[INSTALLDIR]") ? Config.ReplaceVars(Global.ProductConfig.InstallDir) : Config.GetVariable("[INSTALLDIR]");
             }
 
             bool canChange = !AnyComponentInstalled();

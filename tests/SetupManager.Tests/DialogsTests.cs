@@ -24,7 +24,7 @@ namespace SetupManager.Tests
             public bool YesNo;
         }
 
-        static DialogsTests()
+        static void EnsureProduct()
         {
             OfferProductFile();
             LoadProduct();
@@ -93,6 +93,7 @@ namespace SetupManager.Tests
         [Fact]
         public void MessageBoxShowsOkAloneOrYesAndNoAndEscapeAnswersTheSafeButton()
         {
+            EnsureProduct();
             DialogResult ok = DialogResult.None, okCancel = DialogResult.None;
             List<Shown> shown = AnswerWithEscape(delegate
             {
@@ -125,6 +126,7 @@ namespace SetupManager.Tests
         [Fact]
         public void DestinationRefusesAnEmptyOrRelativeFolderAndHandsOnTheInstallFolder()
         {
+            EnsureProduct();
             var panel = new DestinationPanel();
             Control folder = panel.Controls["txtFolder"];
 
@@ -145,6 +147,7 @@ namespace SetupManager.Tests
         [Fact]
         public void ApplicationPoolPanelRefusesAnEmptyPoolName()
         {
+            EnsureProduct();
             var panel = new SourceCode.SetupManager.UI.Panels.Simple.AppPool();
             panel.Controls["txtAppPool"].Text = " ";
 
@@ -156,6 +159,7 @@ namespace SetupManager.Tests
         [Fact]
         public void RuntimeSitePanelRefusesAnEmptySiteName()
         {
+            EnsureProduct();
             var panel = new FormsRuntimeWebsite();
             panel.Controls["txtSite"].Text = string.Empty;
 
