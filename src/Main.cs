@@ -149,8 +149,8 @@ namespace SourceCode.SetupManager
 
         /// <summary>
         /// Replaces the panels after current with those that follow it in dialogs (Global.aDialogs,
-        /// items of [name, panel, ...]). When current is not in dialogs (the welcome or
-        /// maintenance panel that starts the path) every panel of dialogs follows it.
+        /// items of [name, panel, ...]). When neither current nor a panel of its type is in
+        /// dialogs every panel of dialogs follows it.
         /// </summary>
         public void ResetNextPanels(BasePanel current, ArrayList dialogs)
         {
@@ -164,11 +164,18 @@ namespace SourceCode.SetupManager
                 _panels.RemoveAt(index + 1);
             }
 
+            // The panels after current's entry; a panel made outside the dialog list (Config.SetPanels
+            // makes its own welcome panel) stands for the entry of its type.
             int start = 0;
             for (int i = 0; i < dialogs.Count; i++)
             {
                 ArrayList item = dialogs[i] as ArrayList;
                 if (item != null && item.Count > 1 && ReferenceEquals(item[1], current))
+                {
+                    start = i + 1;
+                    break;
+                }
+                if (item != null && item.Count > 1 && current != null && item[1] != null && item[1].GetType() == current.GetType() && start == 0)
                 {
                     start = i + 1;
                 }

@@ -19,7 +19,7 @@
 // and for a patch (.msp):
 //   PatchCode={GUID}  TargetProductCode={GUID}[;{GUID}...]  ProductVersion=<version after the patch>
 //   DisplayName=...
-// The cached packages go to %WINDIR%\Installer, or where MSIEXEC_CACHE names, or
+// The cached packages go to %windir%\Installer, or where MSIEXEC_CACHE names, or
 // ~/.local/share/msiexec/Installer.
 using System;
 using System.Collections.Generic;
@@ -308,6 +308,24 @@ namespace MsiexecStandIn
                 object value = product.GetValue("LocalPackage");
                 localPackage = value == null ? null : value.ToString();
             }
+            // The product's patches go with it, and so do their cached packages.
+            using (RegistryKey patches = Registry.LocalMachine.OpenSubKey(UserDataKey + @"\Products\" + Pack(productCode) + @"\Patches"))
+            {
+                if (patches != null)
+                {
+                    foreach (string patch in patches.GetSubKeyNames())
+                    {
+                        using (RegistryKey key = patches.OpenSubKey(patch))
+                        {
+                            object cached = key == null ? null : key.GetValue("LocalPackage");
+                            if (cached != null && File.Exists(cached.ToString()))
+                            {
+                                File.Delete(cached.ToString());
+                            }
+                        }
+                    }
+                }
+            }
             Registry.LocalMachine.DeleteSubKeyTree(UninstallKey + @"\" + productCode, false);
             Registry.LocalMachine.DeleteSubKeyTree(UserDataKey + @"\Products\" + Pack(productCode), false);
 
@@ -525,7 +543,8 @@ namespace MsiexecStandIn
         private static string CachePackage(string package, string code)
         {
             string cache;
-            string windows = Environment.GetEnvironmentVariable("WINDIR");
+            // Windows names it windir; the environment is case sensitive elsewhere.
+            string windows = Environment.GetEnvironmentVariable("windir") ?? Environment.GetEnvironmentVariable("WINDIR");
             if (!string.IsNullOrEmpty(windows))
             {
                 cache = Path.Combine(windows, "Installer");

@@ -118,6 +118,9 @@ namespace SetupManager.Tests
             Assert.False(InstallChecker.IsProductInstalledByGUID(_product));
             // Removing again: Windows Installer does not know the product any more.
             Assert.Equal(MsiAccess.ERROR_UNKNOWN_PRODUCT, msi.SetInstallLevel(_product, 0, 2, string.Empty));
+
+            // A package that can't be opened: the whole code (1619) comes back, not its low byte.
+            Assert.Equal(1619, msi.Install(Path.Combine(_folder, "missing.msi"), string.Empty));
             File.Delete(msi.LastLogFile);
         }
 

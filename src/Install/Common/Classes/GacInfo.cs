@@ -16,7 +16,7 @@ namespace SourceCode.Install.Common.Classes
         internal static List<string> GacRoots()
         {
             List<string> roots = new List<string>();
-            string windows = Environment.GetEnvironmentVariable("WINDIR");
+            string windows = Environment.GetEnvironmentVariable("windir") ?? Environment.GetEnvironmentVariable("WINDIR");
             if (!string.IsNullOrEmpty(windows))
             {
                 foreach (string gac in new string[] { @"Microsoft.NET\assembly\GAC_MSIL", @"Microsoft.NET\assembly\GAC_32", @"Microsoft.NET\assembly\GAC_64", @"assembly\GAC_MSIL", @"assembly\GAC_32", @"assembly\GAC_64", @"assembly\GAC" })

@@ -151,22 +151,37 @@ namespace SourceCode.Install.Common.Classes
                 InstallChecker.ClearCache();
             }
 
-            ForwardLog();
+            int logged = ForwardLog();
+            // The log's "MainEngineThread is returning N" holds the whole result; an exit status
+            // can be cut to its low byte where the process ran (1605 arrives as 69 off Windows).
+            if (logged >= 0 && (logged & 0xFF) == (exitCode & 0xFF))
+            {
+                exitCode = logged;
+            }
             SC_Trace.Write("msiexec exit code: {0}", exitCode);
             return exitCode;
         }
 
-        private void ForwardLog()
+        /// <summary>Hands the log to the handler; returns the result the log records, or -1.</summary>
+        private int ForwardLog()
         {
-            if (this._log == null || !File.Exists(this._lastLogFile))
+            const string ReturnMarker = "MainEngineThread is returning ";
+            int result = -1;
+            if (!File.Exists(this._lastLogFile))
             {
-                return;
+                return result;
             }
             try
             {
                 foreach (string line in File.ReadAllLines(this._lastLogFile))
                 {
-                    if (line.Length > 0)
+                    int marker = line.IndexOf(ReturnMarker, StringComparison.Ordinal);
+                    int value;
+                    if (marker >= 0 && int.TryParse(line.Substring(marker + ReturnMarker.Length).Trim(), out value))
+                    {
+                        result = value;
+                    }
+                    if (line.Length > 0 && this._log != null)
                     {
                         this._log(line);
                     }
@@ -176,6 +191,7 @@ namespace SourceCode.Install.Common.Classes
             {
                 SC_Trace.Write("Could not read the installer log {0}: {1}", this._lastLogFile, ex.Message);
             }
+            return result;
         }
 
         private static string UiSwitch(int uiLevel)
