@@ -382,7 +382,7 @@ namespace SourceCode.SetupManager
             // connection selects APPIT; anything else selects blackpearl.
             if (Config.VariableEmpty("[INSTALLTYPE]"))
             {
-                if (DatabaseFunctions.IsAzure("[HOSTSERVERCONNECTIONSTRING]"))
+                if (DatabaseFunctions.IsAzure(Config.GetVariable("[HOSTSERVERCONNECTIONSTRING]")))
                     Config.SetVariable("[INSTALLTYPE]", "APPIT");
                 else
                     Config.SetVariable("[INSTALLTYPE]", "blackpearl");
@@ -390,7 +390,7 @@ namespace SourceCode.SetupManager
 
             System.Resources.ResourceManager sCodeResource =
                 new System.Resources.ResourceManager(ProductConfig.ResourceString,
-                Assembly.GetEntryAssembly());
+                Assembly.GetEntryAssembly() ?? typeof(Global).Assembly);
 
             Language = new Language(sCodeResource);
 

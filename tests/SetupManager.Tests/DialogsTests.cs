@@ -24,29 +24,24 @@ namespace SetupManager.Tests
             public bool YesNo;
         }
 
-        static void EnsureProduct()
-        {
-            OfferProductFile();
-            LoadProduct();
-        }
-
         // Global loads "<process name>.Product.config" in any process not named Setup, as a
         // standalone installer does; under the test host the product file is offered under the
-        // host's name. Kept apart from any use of Global, whose type initializer loads the file.
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        static void OfferProductFile()
+        // host's name. It runs when the test assembly loads, before any test (or test data) can
+        // touch Global, whose type initializer reads the file.
+        [ModuleInitializer]
+        internal static void OfferProductFile()
         {
             string host = Path.GetFileNameWithoutExtension(Process.GetCurrentProcess().MainModule.FileName).Split('.')[0];
             string hostConfig = Path.Combine(Environment.CurrentDirectory, host + ".Product.config");
-            if (!host.Equals("Setup", StringComparison.OrdinalIgnoreCase) && !File.Exists(hostConfig))
+            string productConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Product.Config");
+            if (!host.Equals("Setup", StringComparison.OrdinalIgnoreCase) && !File.Exists(hostConfig) && File.Exists(productConfig))
             {
-                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Product.Config"), hostConfig);
+                File.Copy(productConfig, hostConfig);
             }
         }
 
         // What Global.loadConfigurationFiles sets up at start: the product model and its
         // language resource.
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static void LoadProduct()
         {
             if (Global.ProductConfig == null)
@@ -93,7 +88,7 @@ namespace SetupManager.Tests
         [Fact]
         public void MessageBoxShowsOkAloneOrYesAndNoAndEscapeAnswersTheSafeButton()
         {
-            EnsureProduct();
+            LoadProduct();
             DialogResult ok = DialogResult.None, okCancel = DialogResult.None;
             List<Shown> shown = AnswerWithEscape(delegate
             {
@@ -126,7 +121,7 @@ namespace SetupManager.Tests
         [Fact]
         public void DestinationRefusesAnEmptyOrRelativeFolderAndHandsOnTheInstallFolder()
         {
-            EnsureProduct();
+            LoadProduct();
             var panel = new DestinationPanel();
             Control folder = panel.Controls["txtFolder"];
 
@@ -147,7 +142,7 @@ namespace SetupManager.Tests
         [Fact]
         public void ApplicationPoolPanelRefusesAnEmptyPoolName()
         {
-            EnsureProduct();
+            LoadProduct();
             var panel = new SourceCode.SetupManager.UI.Panels.Simple.AppPool();
             panel.Controls["txtAppPool"].Text = " ";
 
@@ -159,7 +154,7 @@ namespace SetupManager.Tests
         [Fact]
         public void RuntimeSitePanelRefusesAnEmptySiteName()
         {
-            EnsureProduct();
+            LoadProduct();
             var panel = new FormsRuntimeWebsite();
             panel.Controls["txtSite"].Text = string.Empty;
 
@@ -167,5 +162,14 @@ namespace SetupManager.Tests
 
             Assert.Equal(Global.GetString("RUNTIME_WEBSITE_SITEEMPTY") ?? string.Empty, shown[0].Message);
         }
+    }
+}
+
+namespace System.Runtime.CompilerServices
+{
+    // The compiler's marker for a module initializer; net48 does not define it.
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
+    internal sealed class ModuleInitializerAttribute : Attribute
+    {
     }
 }

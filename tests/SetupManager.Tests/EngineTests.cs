@@ -69,6 +69,22 @@ namespace SetupManager.Tests
             Assert.Equal("5555", doc.SelectSingleNode("/configuration/appSettings/add[@key='HostServerPort']/@value").Value);
         }
 
+        // ASP.NET 2.0 web.config files put their elements in a default namespace.
+        [Fact]
+        public void EntriesReachTheNodesOfAConfigFileWithADefaultNamespace()
+        {
+            string file = WriteFile("old.config",
+                "<configuration xmlns=\"http://schemas.microsoft.com/.NetConfiguration/v2.0\"><appSettings /></configuration>");
+
+            new ConfigFunctions(new Dictionary<string, string>()).UpdateConfig(file, "appSettings\\add[@key='Mode']", "value", "on", "", "", new[] { "512" }, true);
+
+            var doc = new XmlDocument();
+            doc.Load(file);
+            var ns = new XmlNamespaceManager(doc.NameTable);
+            ns.AddNamespace("c", "http://schemas.microsoft.com/.NetConfiguration/v2.0");
+            Assert.Equal("on", doc.SelectSingleNode("/c:configuration/c:appSettings/c:add[@key='Mode']/@value", ns).Value);
+        }
+
         [Fact]
         public void EntryWhoseConditionFailsOrWhoseNodeIsMissingLeavesTheFileAlone()
         {

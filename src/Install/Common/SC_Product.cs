@@ -73,7 +73,10 @@ namespace SourceCode.Install.Common
             CLOUD, HOSTED, NOINSTALL,
             APPDATABASEONLY, FULL, INCREMENTAL,
             K2cf, K2cfpe, O365, SMIO,
-            I_COMPLETE, I_CONFIGURE, I_REINSTALL
+            I_CONFIGURE, I_REINSTALL,
+            // A command-line run (ApplicationArgs) is a custom install: ExecScenarioHandler runs
+            // its switches silently only for Custom.
+            I_COMPLETE = Custom
         }
 
         #endregion

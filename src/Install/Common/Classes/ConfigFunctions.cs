@@ -320,7 +320,8 @@ namespace SourceCode.Install.Common.Classes
                 nodes.Add(root);
                 return nodes;
             }
-            foreach (XmlNode node in root.SelectNodes(path))
+            XmlNamespaceManager namespaces;
+            foreach (XmlNode node in root.SelectNodes(Qualify(root, path, out namespaces), namespaces))
             {
                 nodes.Add(node);
             }
@@ -351,7 +352,8 @@ namespace SourceCode.Install.Common.Classes
             for (int i = 0; i < steps.Count; i++)
             {
                 bool last = i == steps.Count - 1;
-                XmlNode next = (last && alwaysAddLast) ? null : current.SelectSingleNode(steps[i]);
+                XmlNamespaceManager namespaces;
+                XmlNode next = (last && alwaysAddLast) ? null : current.SelectSingleNode(Qualify(root, steps[i], out namespaces), namespaces);
                 if (next == null)
                 {
                     if (!last && !createParents)
@@ -363,6 +365,32 @@ namespace SourceCode.Install.Common.Classes
                 current = next;
             }
             return current;
+        }
+
+        /// <summary>
+        /// Files whose document element has a default namespace (the web.config files of
+        /// ASP.NET 2.0 declared one) hold their elements in it, where a path without prefixes
+        /// finds nothing; the element steps of the path are put in that namespace.
+        /// </summary>
+        private static string Qualify(XmlElement root, string path, out XmlNamespaceManager namespaces)
+        {
+            namespaces = new XmlNamespaceManager(root.OwnerDocument.NameTable);
+            if (String.IsNullOrEmpty(root.NamespaceURI) || !String.IsNullOrEmpty(root.Prefix) || path.Contains("//"))
+            {
+                return path;
+            }
+            namespaces.AddNamespace("cfg", root.NamespaceURI);
+            string prefix = path.StartsWith("/") ? "/" : String.Empty;
+            List<string> steps = SplitSteps(path.TrimStart('/'));
+            for (int i = 0; i < steps.Count; i++)
+            {
+                string name = StepName(steps[i]);
+                if (name.Length > 0 && Char.IsLetter(name[0]) && name.IndexOf(':') < 0 && name.IndexOf('(') < 0)
+                {
+                    steps[i] = "cfg:" + steps[i];
+                }
+            }
+            return prefix + String.Join("/", steps.ToArray());
         }
 
         private static XmlNode CreateStep(XmlNode parent, string step)
