@@ -28,9 +28,10 @@ namespace SourceCode.SetupManager
         public ArrayList _panels = new ArrayList();
 
         /// <summary>
-        /// Index in _panels of the panel shown; -1 until the first one is shown.
+        /// Index in _panels of the panel shown; -1 until the first one is shown. A property, as
+        /// callers call members on it (a form is a marshal-by-reference object).
         /// </summary>
-        public int _activePanelIndex = -1;
+        public int _activePanelIndex { get; set; } = -1;
 
         /// <summary>
         /// True while a panel's FinishPanel runs, so that a Next click that a dialog of that panel

@@ -151,6 +151,8 @@ namespace SourceCode.SetupManager
                             return;
                     }
                 }
+                // Dropped here: the normal startup would reject it as an unknown switch.
+                inputArgs = new string[0];
             }
             else
             {

@@ -111,6 +111,9 @@ namespace SetupManager.Tests
             string folder = Path.Combine(Path.GetTempPath(), "core-log-" + id);
             bool error = SC_Trace.HasLoggedError, warning = SC_Trace.HasLoggedWarning;
             bool wasOn = SourceCodeLog.IsLoggingOn();
+            int level = SourceCodeLog.iErrorLevel;
+            // A /LOGLEVEL switch parsed by another test may have changed the level.
+            SourceCodeLog.iErrorLevel = 3;
             SourceCodeLog.LogMsg("Test", "cached " + id, SourceCodeLog.MSG_ID.INFORMATION, true);
             SourceCodeLog.StartLogging(folder, "Test Install.Log");
             SourceCodeLog.DumpCachedLog();
@@ -128,6 +131,7 @@ namespace SetupManager.Tests
             Assert.Contains("debug " + id, TraceLine("debug " + id));
             Assert.True(SC_Trace.HasLoggedWarning);
             RestoreFlags(error, warning);
+            SourceCodeLog.iErrorLevel = level;
         }
 
         [Fact]
