@@ -29,9 +29,10 @@ namespace SourceCode.SetupManager
             {
                 pbImage.Image = global::SourceCode.SetupManager.Properties.Resources.decline48x48;
             }
-            catch (System.Resources.MissingManifestResourceException)
+            catch (Exception)
             {
-                // Also shown when the start fails because the program's resources are missing.
+                // The picture is left out: this dialog also reports a start that failed because
+                // the program's resources or files could not be read.
             }
 
             lblTitle.Text = GetText("TASKBAR", "Setup Manager");
