@@ -121,6 +121,7 @@ namespace SourceCode.SetupManager
             this.panel2.Location = new Point(0, 0);
             this.panel2.Name = "panel2";
             this.panel2.Size = new Size(480, 40);
+            this.panel2.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.panel2.TabIndex = 0;
             // 
             // panel3
@@ -129,6 +130,7 @@ namespace SourceCode.SetupManager
             this.panel3.Location = new Point(0, 39);
             this.panel3.Name = "panel3";
             this.panel3.Size = new Size(480, 1);
+            this.panel3.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.panel3.TabIndex = 1;
             // 
             // lblTitle
@@ -160,6 +162,7 @@ namespace SourceCode.SetupManager
             this.lblMessage.Location = new Point(70, 52);
             this.lblMessage.Name = "lblMessage";
             this.lblMessage.Size = new Size(396, 60);
+            this.lblMessage.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.lblMessage.TabIndex = 4;
             // 
             // txtDetails
@@ -174,6 +177,7 @@ namespace SourceCode.SetupManager
             this.txtDetails.ReadOnly = true;
             this.txtDetails.ScrollBars = ScrollBars.Both;
             this.txtDetails.Size = new Size(454, 150);
+            this.txtDetails.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.txtDetails.TabIndex = 5;
             this.txtDetails.WordWrap = false;
             // 
@@ -185,6 +189,7 @@ namespace SourceCode.SetupManager
             this.panel1.Location = new Point(0, 280);
             this.panel1.Name = "panel1";
             this.panel1.Size = new Size(480, 50);
+            this.panel1.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.panel1.TabIndex = 6;
             // 
             // panel4
@@ -193,6 +198,7 @@ namespace SourceCode.SetupManager
             this.panel4.Location = new Point(0, 0);
             this.panel4.Name = "panel4";
             this.panel4.Size = new Size(480, 1);
+            this.panel4.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
             this.panel4.TabIndex = 7;
             // 
             // btnOK
@@ -215,6 +221,7 @@ namespace SourceCode.SetupManager
             this.btnOK.Location = new Point(387, 10);
             this.btnOK.Name = "btnOK";
             this.btnOK.Size = new Size(79, 30);
+            this.btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnOK.TabIndex = 0;
             this.btnOK.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnOK_Click);
             // 

@@ -17,7 +17,7 @@ namespace SetupManager.Tests
 {
     public class DialogsTests
     {
-        class Shown
+        internal class Shown
         {
             public string Message;
             public bool Ok;
@@ -42,7 +42,7 @@ namespace SetupManager.Tests
 
         // What Global.loadConfigurationFiles sets up at start: the product model and its
         // language resource.
-        static void LoadProduct()
+        internal static void LoadProduct()
         {
             if (Global.ProductConfig == null)
             {
@@ -55,7 +55,7 @@ namespace SetupManager.Tests
         }
 
         // Runs the action; each message box it opens is recorded and answered with Escape.
-        static List<Shown> AnswerWithEscape(Action action)
+        internal static List<Shown> AnswerWithEscape(Action action)
         {
             var shown = new List<Shown>();
             var timer = new Timer { Interval = 50 };

@@ -1,8 +1,12 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Collections.Generic;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using SourceCode.Install.Common.Classes;
+using SourceCode.SetupManager;
+using SourceCode.SetupManager.UI.Panels;
 using Xunit;
 
 namespace SetupManager.Tests
@@ -43,14 +47,17 @@ namespace SetupManager.Tests
         [InlineData("not-a-licence key!")]
         [InlineData("ABCDE12345FGHIJ67890")]
         [InlineData("ABCDEF0123456789ABCDEF0123456789ABCD")]
-        public void EveryLicenceKeyIsRefused(string key)
+        public void LicencePanelRefusesEveryKeyWithItsMessage(string key)
         {
-            var licence = new SC_Licensing(string.Empty) { LicenseKey = key, User = "user", Password = "data" };
+            DialogsTests.LoadProduct();
+            var panel = new LicensePanel();
+            ((TextBox)typeof(LicensePanel).GetField("txtLicenseKey", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(panel)).Text = key;
+            bool accepted = true;
 
-            Assert.False(licence.ValidPearlLicense("Product"));
-            Assert.False(licence.ValidSavedPointLicense());
-            Assert.Equal(string.Empty, licence.LicensedType);
-            Assert.False(licence.Expires);
+            List<DialogsTests.Shown> shown = DialogsTests.AnswerWithEscape(delegate { accepted = panel.FinishPanel(); });
+
+            Assert.False(accepted);
+            Assert.Equal(Global.GetString("LIC_VALIDATEFAIL"), Assert.Single(shown).Message);
         }
 
         [Fact]

@@ -165,15 +165,17 @@ namespace SourceCode.Install.Common
 
         #region Constructors
         /// <summary>
-        /// Checks keep the connect timeout of the connection string they are given.
+        /// Checks keep the command timeout of SqlCommand.
         /// </summary>
         public DatabaseFunctions()
             : this(0)
         {
         }
 
-        /// <param name="timeout">Connect timeout in seconds for every check made through this
-        /// instance; 0 or less keeps the timeout of the connection string.</param>
+        /// <param name="timeout">Command timeout in seconds for every query a check of this
+        /// instance runs; 0 or less keeps SqlCommand's. The connect timeout stays the connection
+        /// string's: the product's sqlTimeout (600) bounds its SQL, and as a connect timeout it
+        /// kept every check of an unreachable server waiting ten minutes.</param>
         public DatabaseFunctions(int timeout)
         {
             _timeout = timeout;
@@ -321,11 +323,12 @@ namespace SourceCode.Install.Common
                     return Open(connectionString, database);
                 }
 
-                using (SqlConnection connection = new SqlConnection(WithCatalog(connectionString, "master", _timeout)))
+                using (SqlConnection connection = new SqlConnection(WithCatalog(connectionString, "master")))
                 {
                     connection.Open();
                     using (SqlCommand command = connection.CreateCommand())
                     {
+                        SetTimeout(command);
                         command.CommandText = "SELECT COUNT(*) FROM sys.databases WHERE [name] = @name";
                         command.Parameters.AddWithValue("@name", database);
                         bool exists = Convert.ToInt32(command.ExecuteScalar()) > 0;
@@ -396,11 +399,12 @@ namespace SourceCode.Install.Common
         {
             try
             {
-                using (SqlConnection connection = new SqlConnection(WithTimeout(connectionString, _timeout)))
+                using (SqlConnection connection = new SqlConnection(connectionString))
                 {
                     connection.Open();
                     using (SqlCommand command = connection.CreateCommand())
                     {
+                        SetTimeout(command);
                         command.CommandText = "SELECT CONVERT(nvarchar(128), SERVERPROPERTY('Collation'))";
                         string collation = Convert.ToString(command.ExecuteScalar());
                         SC_Trace.Write("Server collation: {0}", collation);
@@ -573,7 +577,7 @@ namespace SourceCode.Install.Common
                             {
                                 continue;
                             }
-                            string dbConnection = WithCatalog(connectionString, name, 0);
+                            string dbConnection = WithCatalog(connectionString, name);
                             if (!dbFunctions.TestDBConnection(name, azure ? dbConnection : master))
                             {
                                 createNeeded = true;
@@ -622,10 +626,10 @@ namespace SourceCode.Install.Common
         {
             try
             {
-                string cs = WithTimeout(connectionString, _timeout);
+                string cs = connectionString;
                 if (!string.IsNullOrEmpty(database))
                 {
-                    cs = WithCatalog(cs, database, 0);
+                    cs = WithCatalog(cs, database);
                 }
                 using (SqlConnection connection = new SqlConnection(cs))
                 {
@@ -712,7 +716,7 @@ namespace SourceCode.Install.Common
         {
             try
             {
-                return WithCatalog(connectionString, "master", 0);
+                return WithCatalog(connectionString, "master");
             }
             catch (Exception)
             {
@@ -720,26 +724,19 @@ namespace SourceCode.Install.Common
             }
         }
 
-        private static string WithCatalog(string connectionString, string database, int timeout)
+        private static string WithCatalog(string connectionString, string database)
         {
             SqlConnectionStringBuilder builder = Builder(connectionString);
             builder.InitialCatalog = database;
-            if (timeout > 0)
-            {
-                builder.ConnectTimeout = timeout;
-            }
             return builder.ConnectionString;
         }
 
-        private static string WithTimeout(string connectionString, int timeout)
+        private void SetTimeout(SqlCommand command)
         {
-            if (timeout <= 0)
+            if (_timeout > 0)
             {
-                return connectionString;
+                command.CommandTimeout = _timeout;
             }
-            SqlConnectionStringBuilder builder = Builder(connectionString);
-            builder.ConnectTimeout = timeout;
-            return builder.ConnectionString;
         }
         #endregion
     }

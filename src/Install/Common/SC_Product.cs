@@ -61,8 +61,8 @@ namespace SourceCode.Install.Common
             TRY_ACTIVATE_SMARTACT = 18,
             INTERACTIVE = 19,
             // Routes and modes the panels set; they use the levels of the last scenario above.
-            Install, Update, Upgrade, Repair, Modify, Patch, Remove, Add, Configure, Data, Maintenance,
-            Reinstall, ReinstallRemove, CreatePortal, InPlace, InPlaceUpgrade, Custom, Typical, LimitedUi,
+            Update = INTERACTIVE + 1, Upgrade, Repair, Modify, Patch, Remove, Add, Configure, Data, Maintenance,
+            Reinstall, ReinstallRemove, CreatePortal, InPlace, InPlaceUpgrade, Typical, LimitedUi,
             Development, DeveloperRedist, Runtime, Management, AdvancedProgramming, SmartObjectService,
             SmartObjectServiceExtensions, End_User_RDP, VSReinstall, KepMigration,
             NEW, COMPLETE, UPGRADE, REMOVE, RECONFIGURE, LICENSEUPDATE, NOPERMISSIONS, PATCHONLY,
@@ -74,8 +74,12 @@ namespace SourceCode.Install.Common
             APPDATABASEONLY, FULL, INCREMENTAL,
             K2cf, K2cfpe, O365, SMIO,
             I_CONFIGURE, I_REINSTALL,
-            // A command-line run (ApplicationArgs) is a custom install: ExecScenarioHandler runs
-            // its switches silently only for Custom.
+            // The install route is the install scenario, and a custom install the interactive one
+            // (Config.GetDialogs builds the wizard's panels for those two). A command-line run
+            // (ApplicationArgs) is a custom install: ExecScenarioHandler runs its switches silently
+            // only for Custom.
+            Install = INSTALL,
+            Custom = INTERACTIVE,
             I_COMPLETE = Custom
         }
 
