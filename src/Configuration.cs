@@ -108,6 +108,18 @@ namespace SourceCode.SetupManager
         {
             List<ConfigItem> items = new List<ConfigItem>();
             int eligible = 0;
+            // The types marked for configuration are the product's component types; nothing at
+            // start loads them, and an empty list would leave every component unconfigured.
+            if (Global.aSmartConfigure.Count == 0)
+            {
+                Config.GetComponentTypes();
+            }
+            // Likewise the file changes of the selected components: a run without the wizard's
+            // configuration panels (the unattended install, /config) has not listed them.
+            if (Global.cfgFilesSettings.Count == 0)
+            {
+                Config.SetConfigFiles();
+            }
             for (int i = 0; i < Global.aconfigs.Count; i++)
             {
                 ArrayList entry = (ArrayList)Global.aconfigs[i];
@@ -194,7 +206,7 @@ namespace SourceCode.SetupManager
                 OnComponentProgress(-1, steps, 0);
                 foreach (ConfigUpdateSettings settings in configFiles.ConfigFiles.Values)
                 {
-                    string file = Config.ReplaceVars(settings.FileName);
+                    string file = functions.ReplaceVariables(settings.FileName);
                     try
                     {
                         if (!File.Exists(file))

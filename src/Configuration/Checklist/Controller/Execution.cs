@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Threading;
 using SourceCode.Configuration.Checklist.Model;
+using SourceCode.Install.Common.Classes;
 
 namespace SourceCode.Configuration.Checklist.Controller
 {
@@ -74,10 +75,12 @@ namespace SourceCode.Configuration.Checklist.Controller
             }
             if (!DependenciesSucceeded(task))
             {
+                SC_Trace.Write("Checklist task {0} not run: a task it depends on did not succeed", task.Identifier);
                 new NoResultResult(task, true);
                 _view.TaskDependencyFailed(task);
                 return;
             }
+            SC_Trace.Write("Running checklist task {0}", task.Identifier);
             _view.TaskStarted(task);
             ExecuteAction(task);
             _view.TaskUpdated(task);

@@ -476,6 +476,31 @@ namespace SourceCode.Install.Common.Classes
                     value = value.Replace(pair.Key, pair.Value);
                 }
             }
+            // The folders of this machine ([INSTALLDIR] and the others of the product file's
+            // xmlVariables) are not variables of their own: they are Var nodes of the machine's
+            // XML blob, as Config.SetVariable stores them.
+            string machine;
+            if (value.IndexOf('[') >= 0 && _variables.TryGetValue(SC_Product.MachineVariable, out machine) && !String.IsNullOrEmpty(machine))
+            {
+                try
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.XmlResolver = null;
+                    doc.LoadXml(machine);
+                    foreach (XmlElement var in doc.SelectNodes("//Var"))
+                    {
+                        string name = var.GetAttribute("Name");
+                        if (name.Length > 0)
+                        {
+                            value = value.Replace(name, var.GetAttribute("Value"));
+                        }
+                    }
+                }
+                catch (XmlException ex)
+                {
+                    SC_Trace.WriteWarning("The variables of this machine could not be read: {0}", ex.Message);
+                }
+            }
             return Environment.ExpandEnvironmentVariables(value);
         }
 
