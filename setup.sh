@@ -12,6 +12,12 @@ if [ ! -f "$out/Setup.exe" ]; then
     echo "Setup.exe was not built." >&2
     exit 1
 fi
+# The native stand-ins (stubs/Native) for the Windows API calls the program makes through
+# P/Invoke: kernel32's is preloaded, since Mono maps kernel32.dll onto itself.
+for c in "$root"/stubs/Native/*.c; do
+    gcc -shared -fPIC -o "$out/lib$(basename "$c" .c).so" "$c"
+done
+export LD_PRELOAD="$out/libkernel32.so" LD_LIBRARY_PATH="$out${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
 # The copy goes into a folder of its own: Setup/ beside Setup.exe holds the program's data.
 mkdir -p "$out/mono"
 cp -f "$(readlink -f "$(command -v mono)")" "$out/mono/Setup"

@@ -455,9 +455,13 @@ namespace SourceCode.SetupManager
             btnRefresh.text = GetText("BTN_REFRESH", "Refresh");
             btnCopy.text = GetText("BTN_COPY", "Copy");
 
-            // ResetPanels before any panel is active sets up the path of an installed product;
-            // SetPanels then gives the panels of that path.
-            UIDecisionMaker.ResetPanels(this);
+            // ResetPanels before any panel is active sets up the wizard's path of an installed
+            // product; SetPanels then gives the panels of that path. A silent run keeps the
+            // console its switches chose.
+            if (!Global.bSilentInstall)
+            {
+                UIDecisionMaker.ResetPanels(this);
+            }
             // A start without arguments has not built the dialog list of its path yet; the
             // command-line modes build theirs while their arguments are read.
             if (Global.aDialogs.Count == 0 && Global.ScenarioHandler.AppArgs == null)

@@ -33,17 +33,10 @@ namespace SourceCode.Install
         {
             private readonly string _displayName;
 
+            /// <param name="displayName">The name the product's setup registered in Add/Remove Programs.</param>
             public ReleaseProduct(string displayName)
             {
                 _displayName = displayName;
-            }
-
-            /// <summary>
-            /// The name the product's setup registered in Add/Remove Programs.
-            /// </summary>
-            public string DisplayName
-            {
-                get { return _displayName; }
             }
 
             /// <summary>
@@ -64,18 +57,11 @@ namespace SourceCode.Install
         /// </summary>
         public class ReleaseInfo
         {
-            private readonly string _version;
             private readonly Dictionary<ProductType, ReleaseProduct> _products;
 
-            public ReleaseInfo(string version, Dictionary<ProductType, ReleaseProduct> products)
+            public ReleaseInfo(Dictionary<ProductType, ReleaseProduct> products)
             {
-                _version = version;
                 _products = products;
-            }
-
-            public string Version
-            {
-                get { return _version; }
             }
 
             public Dictionary<ProductType, ReleaseProduct> Products
@@ -98,7 +84,7 @@ namespace SourceCode.Install
         /// </summary>
         public static class VersionData
         {
-            private static readonly ReleaseInfo _k2_469 = new ReleaseInfo("4.6.9",
+            private static readonly ReleaseInfo _k2_469 = new ReleaseInfo(
                 new Dictionary<ProductType, ReleaseProduct>
                 {
                     { ProductType.BlackPearl, new ReleaseProduct("CALRELIO blackpearl Setup Manager 4.6.9") },

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SourceCode.Install.Common.Classes;
@@ -13,7 +12,6 @@ namespace SourceCode.SetupManager.Panels
     /// </summary>
     public class ClientComponentPanel : ContentBasePanel
     {
-        private IContainer components;
         public RadioButton rbExistingEnv;
         public RadioButton rbConfigureEnv;
 
@@ -44,15 +42,6 @@ namespace SourceCode.SetupManager.Panels
             SC_Trace.Write("Client environment: {0}", rbConfigureEnv.Checked ? "configure" : "existing");
             DialogShown = true;
             return true;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -14,7 +14,6 @@ namespace SourceCode.SetupManager.Panels
     /// </summary>
     public class ConfigListPanel : ContentBasePanel
     {
-        private IContainer components;
         private ListView lvComponents;
         private ColumnHeader colName;
         private ColumnHeader colFrom;
@@ -71,15 +70,6 @@ namespace SourceCode.SetupManager.Panels
         {
             DialogShown = true;
             return true;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -21,7 +21,6 @@ namespace SourceCode.SetupManager.Panels
         // Windows refuses in a path.
         private static readonly Regex FolderPattern = new Regex(@"^[A-Za-z]:\\[^<>:""/|?*]*$");
 
-        private IContainer components;
         private Label lblFolder;
         private TextBox txtFolder;
         private BrideNo.BrideNo btnChange;
@@ -119,15 +118,6 @@ namespace SourceCode.SetupManager.Panels
                     txtFolder.Text = dialog.SelectedPath;
                 }
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

@@ -64,17 +64,6 @@ namespace SourceCode.SetupManager.Panels
 
         #region Windows Form Designer generated code
 
-        private System.ComponentModel.IContainer components;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         private void InitializeComponent()
         {
             this.pbImage = new System.Windows.Forms.PictureBox();

@@ -4,7 +4,6 @@
 // for the mail address's domain. When nothing answers, the call fails as the real library does.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Net;
 using System.Text;
 using System.Xml;
@@ -53,24 +52,16 @@ namespace Microsoft.Exchange.WebServices.Autodiscover
         }
     }
 
-    public class AutodiscoverService
+    public class AutodiscoverService : ExchangeServiceBase
     {
         private const string AutodiscoverNamespace = "http://schemas.microsoft.com/exchange/2010/Autodiscover";
 
         public AutodiscoverService(ExchangeVersion requestedServerVersion)
+            : base(requestedServerVersion)
         {
-            RequestedServerVersion = requestedServerVersion;
-            Timeout = 100000;
         }
 
-        public ExchangeVersion RequestedServerVersion { get; private set; }
-
         public Uri Url { get; set; }
-
-        public ExchangeCredentials Credentials { get; set; }
-
-        /// <summary>Milliseconds per endpoint tried.</summary>
-        public int Timeout { get; set; }
 
         public GetUserSettingsResponse GetUserSettings(string userSmtpAddress, params UserSettingName[] userSettingNames)
         {
@@ -115,30 +106,6 @@ namespace Microsoft.Exchange.WebServices.Autodiscover
                 }
             }
             throw new AutodiscoverLocalException("The Autodiscover service couldn't be located. " + (last == null ? String.Empty : last.Message), last);
-        }
-
-        private XmlDocument Post(Uri endpoint, string envelope)
-        {
-            var request = (HttpWebRequest)WebRequest.Create(endpoint);
-            request.Method = "POST";
-            request.ContentType = "text/xml; charset=utf-8";
-            request.Timeout = Timeout;
-            if (Credentials != null)
-            {
-                request.Credentials = Credentials.Credentials;
-            }
-            byte[] bytes = Encoding.UTF8.GetBytes(envelope);
-            using (Stream stream = request.GetRequestStream())
-            {
-                stream.Write(bytes, 0, bytes.Length);
-            }
-            using (var response = (HttpWebResponse)request.GetResponse())
-            using (Stream stream = response.GetResponseStream())
-            {
-                var answer = new XmlDocument();
-                answer.Load(stream);
-                return answer;
-            }
         }
 
         private static GetUserSettingsResponse Parse(XmlDocument answer)

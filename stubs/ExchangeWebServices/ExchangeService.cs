@@ -4,9 +4,7 @@
 // sent to the Url given; when nothing answers there the call fails with ServiceRequestException, as the
 // real library does.
 using System;
-using System.IO;
 using System.Net;
-using System.Text;
 using System.Xml;
 
 namespace Microsoft.Exchange.WebServices.Data
@@ -53,10 +51,6 @@ namespace Microsoft.Exchange.WebServices.Data
         public int MinorVersion { get; internal set; }
 
         public int MajorBuildNumber { get; internal set; }
-
-        public int MinorBuildNumber { get; internal set; }
-
-        public string VersionString { get; internal set; }
     }
 
     public class ServiceRequestException : Exception
@@ -67,27 +61,17 @@ namespace Microsoft.Exchange.WebServices.Data
         }
     }
 
-    public class ExchangeService
+    public class ExchangeService : ExchangeServiceBase
     {
         internal const string TypesNamespace = "http://schemas.microsoft.com/exchange/services/2006/types";
         internal const string MessagesNamespace = "http://schemas.microsoft.com/exchange/services/2006/messages";
 
         public ExchangeService(ExchangeVersion requestedServerVersion)
+            : base(requestedServerVersion)
         {
-            RequestedServerVersion = requestedServerVersion;
-            Timeout = 100000;
         }
 
-        public ExchangeVersion RequestedServerVersion { get; private set; }
-
         public Uri Url { get; set; }
-
-        public ExchangeCredentials Credentials { get; set; }
-
-        public bool UseDefaultCredentials { get; set; }
-
-        /// <summary>Milliseconds.</summary>
-        public int Timeout { get; set; }
 
         /// <summary>Filled from the ServerVersionInfo header of the last answer.</summary>
         public ExchangeServerInfo ServerInfo { get; private set; }
@@ -109,28 +93,9 @@ namespace Microsoft.Exchange.WebServices.Data
                 + "<soap:Body>" + body + "</soap:Body></soap:Envelope>";
             try
             {
-                var request = (HttpWebRequest)WebRequest.Create(Url);
-                request.Method = "POST";
-                request.ContentType = "text/xml; charset=utf-8";
-                request.Timeout = Timeout;
-                request.UseDefaultCredentials = UseDefaultCredentials;
-                if (!UseDefaultCredentials && Credentials != null)
-                {
-                    request.Credentials = Credentials.Credentials;
-                }
-                byte[] bytes = Encoding.UTF8.GetBytes(envelope);
-                using (Stream stream = request.GetRequestStream())
-                {
-                    stream.Write(bytes, 0, bytes.Length);
-                }
-                using (var response = (HttpWebResponse)request.GetResponse())
-                using (Stream stream = response.GetResponseStream())
-                {
-                    var answer = new XmlDocument();
-                    answer.Load(stream);
-                    ReadServerInfo(answer);
-                    return answer;
-                }
+                XmlDocument answer = Post(Url, envelope);
+                ReadServerInfo(answer);
+                return answer;
             }
             catch (WebException ex)
             {
@@ -155,9 +120,7 @@ namespace Microsoft.Exchange.WebServices.Data
             {
                 MajorVersion = ReadInt(info, "MajorVersion"),
                 MinorVersion = ReadInt(info, "MinorVersion"),
-                MajorBuildNumber = ReadInt(info, "MajorBuildNumber"),
-                MinorBuildNumber = ReadInt(info, "MinorBuildNumber"),
-                VersionString = info.GetAttribute("Version")
+                MajorBuildNumber = ReadInt(info, "MajorBuildNumber")
             };
         }
 

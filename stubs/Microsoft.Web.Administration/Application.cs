@@ -28,47 +28,20 @@ namespace Microsoft.Web.Administration
         }
     }
 
-    public sealed class ApplicationCollection : IEnumerable<Application>
+    public sealed class ApplicationCollection : ConfigurationElementCollectionBase<Application>
     {
-        private readonly List<Application> _applications = new List<Application>();
-
-        public int Count
-        {
-            get { return _applications.Count; }
-        }
-
-        public Application this[int index]
-        {
-            get { return _applications[index]; }
-        }
-
         /// <summary>Null when the site has no application at that path.</summary>
         public Application this[string path]
         {
-            get { return _applications.FirstOrDefault(a => String.Equals(a.Path, path, StringComparison.OrdinalIgnoreCase)); }
+            get { return Elements.FirstOrDefault(a => String.Equals(a.Path, path, StringComparison.OrdinalIgnoreCase)); }
         }
 
         public Application Add(string path, string physicalPath)
         {
             var application = new Application(path);
             application.VirtualDirectories.Add("/", physicalPath);
-            _applications.Add(application);
+            Elements.Add(application);
             return application;
-        }
-
-        public void Remove(Application element)
-        {
-            _applications.Remove(element);
-        }
-
-        public IEnumerator<Application> GetEnumerator()
-        {
-            return _applications.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 
@@ -85,45 +58,18 @@ namespace Microsoft.Web.Administration
         public string PhysicalPath { get; set; }
     }
 
-    public sealed class VirtualDirectoryCollection : IEnumerable<VirtualDirectory>
+    public sealed class VirtualDirectoryCollection : ConfigurationElementCollectionBase<VirtualDirectory>
     {
-        private readonly List<VirtualDirectory> _directories = new List<VirtualDirectory>();
-
-        public int Count
-        {
-            get { return _directories.Count; }
-        }
-
-        public VirtualDirectory this[int index]
-        {
-            get { return _directories[index]; }
-        }
-
         public VirtualDirectory this[string path]
         {
-            get { return _directories.FirstOrDefault(d => String.Equals(d.Path, path, StringComparison.OrdinalIgnoreCase)); }
+            get { return Elements.FirstOrDefault(d => String.Equals(d.Path, path, StringComparison.OrdinalIgnoreCase)); }
         }
 
         public VirtualDirectory Add(string path, string physicalPath)
         {
             var directory = new VirtualDirectory(path, physicalPath);
-            _directories.Add(directory);
+            Elements.Add(directory);
             return directory;
-        }
-
-        public void Clear()
-        {
-            _directories.Clear();
-        }
-
-        public IEnumerator<VirtualDirectory> GetEnumerator()
-        {
-            return _directories.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

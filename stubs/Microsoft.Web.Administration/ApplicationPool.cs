@@ -54,8 +54,6 @@ namespace Microsoft.Web.Administration
 
         public string ManagedRuntimeVersion { get; set; }
 
-        public bool Enable32BitAppOnWin64 { get; set; }
-
         public ApplicationPoolProcessModel ProcessModel { get; private set; }
 
         public ObjectState State { get; internal set; }
@@ -83,24 +81,12 @@ namespace Microsoft.Web.Administration
         }
     }
 
-    public sealed class ApplicationPoolCollection : IEnumerable<ApplicationPool>
+    public sealed class ApplicationPoolCollection : ConfigurationElementCollectionBase<ApplicationPool>
     {
-        private readonly List<ApplicationPool> _pools = new List<ApplicationPool>();
-
-        public int Count
-        {
-            get { return _pools.Count; }
-        }
-
-        public ApplicationPool this[int index]
-        {
-            get { return _pools[index]; }
-        }
-
         /// <summary>Null when no pool has the name (compared without case).</summary>
         public ApplicationPool this[string name]
         {
-            get { return _pools.FirstOrDefault(p => String.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
+            get { return Elements.FirstOrDefault(p => String.Equals(p.Name, name, StringComparison.OrdinalIgnoreCase)); }
         }
 
         public ApplicationPool Add(string name)
@@ -111,23 +97,8 @@ namespace Microsoft.Web.Administration
             }
 
             var pool = new ApplicationPool(name);
-            _pools.Add(pool);
+            Elements.Add(pool);
             return pool;
-        }
-
-        public void Remove(ApplicationPool element)
-        {
-            _pools.Remove(element);
-        }
-
-        public IEnumerator<ApplicationPool> GetEnumerator()
-        {
-            return _pools.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

@@ -73,24 +73,12 @@ namespace Microsoft.Web.Administration
         }
     }
 
-    public sealed class BindingCollection : IEnumerable<Binding>
+    public sealed class BindingCollection : ConfigurationElementCollectionBase<Binding>
     {
-        private readonly List<Binding> _bindings = new List<Binding>();
-
-        public int Count
-        {
-            get { return _bindings.Count; }
-        }
-
-        public Binding this[int index]
-        {
-            get { return _bindings[index]; }
-        }
-
         public Binding Add(string bindingInformation, string bindingProtocol)
         {
             var binding = new Binding(bindingInformation, bindingProtocol);
-            _bindings.Add(binding);
+            Elements.Add(binding);
             return binding;
         }
 
@@ -100,26 +88,6 @@ namespace Microsoft.Web.Administration
             binding.CertificateHash = certificateHash;
             binding.CertificateStoreName = certificateStoreName;
             return binding;
-        }
-
-        public void Remove(Binding binding)
-        {
-            _bindings.Remove(binding);
-        }
-
-        public void Clear()
-        {
-            _bindings.Clear();
-        }
-
-        public IEnumerator<Binding> GetEnumerator()
-        {
-            return _bindings.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

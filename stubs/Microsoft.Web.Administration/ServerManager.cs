@@ -36,7 +36,6 @@ namespace Microsoft.Web.Administration
             {
                 var site = new Site((string)xSite.Attribute("name"), (long)xSite.Attribute("id"));
                 site.State = ParseEnum((string)xSite.Attribute("state"), ObjectState.Started);
-                site.ServerAutoStart = (bool?)xSite.Attribute("serverAutoStart") ?? true;
                 foreach (XElement xBinding in xSite.Elements("binding"))
                 {
                     var binding = site.Bindings.Add((string)xBinding.Attribute("bindingInformation"), (string)xBinding.Attribute("protocol"));
@@ -65,7 +64,6 @@ namespace Microsoft.Web.Administration
                 var pool = ApplicationPools.Add((string)xPool.Attribute("name"));
                 pool.ManagedPipelineMode = ParseEnum((string)xPool.Attribute("managedPipelineMode"), ManagedPipelineMode.Integrated);
                 pool.ManagedRuntimeVersion = (string)xPool.Attribute("managedRuntimeVersion") ?? String.Empty;
-                pool.Enable32BitAppOnWin64 = (bool?)xPool.Attribute("enable32BitAppOnWin64") ?? false;
                 pool.State = ParseEnum((string)xPool.Attribute("state"), ObjectState.Started);
                 pool.ProcessModel.IdentityType = ParseEnum((string)xPool.Attribute("identityType"), ProcessModelIdentityType.ApplicationPoolIdentity);
                 pool.ProcessModel.UserName = (string)xPool.Attribute("userName") ?? String.Empty;
@@ -83,7 +81,7 @@ namespace Microsoft.Web.Administration
         /// The folder that holds applicationHost.xml; the environment variable wins so that a test or
         /// a second run can keep its own store.
         /// </summary>
-        public static string StoreFolder
+        private static string StoreFolder
         {
             get
             {
@@ -112,7 +110,6 @@ namespace Microsoft.Web.Administration
                     new XAttribute("name", s.Name),
                     new XAttribute("id", s.Id),
                     new XAttribute("state", s.State),
-                    new XAttribute("serverAutoStart", s.ServerAutoStart),
                     s.Bindings.Select(b => new XElement("binding",
                         new XAttribute("protocol", b.Protocol),
                         new XAttribute("bindingInformation", b.BindingInformation),
@@ -128,7 +125,6 @@ namespace Microsoft.Web.Administration
                     new XAttribute("name", p.Name),
                     new XAttribute("managedPipelineMode", p.ManagedPipelineMode),
                     new XAttribute("managedRuntimeVersion", p.ManagedRuntimeVersion ?? String.Empty),
-                    new XAttribute("enable32BitAppOnWin64", p.Enable32BitAppOnWin64),
                     new XAttribute("state", p.State),
                     new XAttribute("identityType", p.ProcessModel.IdentityType),
                     new XAttribute("userName", p.ProcessModel.UserName ?? String.Empty),

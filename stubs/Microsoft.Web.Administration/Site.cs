@@ -24,7 +24,6 @@ namespace Microsoft.Web.Administration
             Bindings = new BindingCollection();
             Applications = new ApplicationCollection();
             State = ObjectState.Started;
-            ServerAutoStart = true;
         }
 
         public long Id { get; set; }
@@ -36,8 +35,6 @@ namespace Microsoft.Web.Administration
         public ApplicationCollection Applications { get; private set; }
 
         public ObjectState State { get; internal set; }
-
-        public bool ServerAutoStart { get; set; }
 
         public ObjectState Start()
         {
@@ -57,26 +54,14 @@ namespace Microsoft.Web.Administration
         }
     }
 
-    public sealed class SiteCollection : IEnumerable<Site>
+    public sealed class SiteCollection : ConfigurationElementCollectionBase<Site>
     {
-        private readonly List<Site> _sites = new List<Site>();
-
-        public int Count
-        {
-            get { return _sites.Count; }
-        }
-
-        public Site this[int index]
-        {
-            get { return _sites[index]; }
-        }
-
         /// <summary>
         /// Null when no site has the name (names compare without case, as IIS does).
         /// </summary>
         public Site this[string name]
         {
-            get { return _sites.FirstOrDefault(s => String.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)); }
+            get { return Elements.FirstOrDefault(s => String.Equals(s.Name, name, StringComparison.OrdinalIgnoreCase)); }
         }
 
         public Site Add(string name, string physicalPath, int port)
@@ -91,31 +76,16 @@ namespace Microsoft.Web.Administration
                 throw new ArgumentException("Cannot add duplicate collection entry of type 'site' with unique key attribute 'name' set to '" + name + "'");
             }
 
-            var site = new Site(name, _sites.Count == 0 ? 1 : _sites.Max(s => s.Id) + 1);
+            var site = new Site(name, Elements.Count == 0 ? 1 : Elements.Max(s => s.Id) + 1);
             site.Bindings.Add(bindingInformation, bindingProtocol);
             site.Applications.Add("/", physicalPath);
-            _sites.Add(site);
+            Elements.Add(site);
             return site;
-        }
-
-        public void Remove(Site element)
-        {
-            _sites.Remove(element);
         }
 
         internal void Attach(Site site)
         {
-            _sites.Add(site);
-        }
-
-        public IEnumerator<Site> GetEnumerator()
-        {
-            return _sites.GetEnumerator();
-        }
-
-        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
+            Elements.Add(site);
         }
     }
 }

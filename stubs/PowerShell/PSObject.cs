@@ -11,11 +11,6 @@ namespace System.Management.Automation
             this._baseObject = obj;
         }
 
-        public object BaseObject
-        {
-            get { return this._baseObject; }
-        }
-
         public override string ToString()
         {
             return this._baseObject == null ? string.Empty : this._baseObject.ToString();

@@ -28,17 +28,6 @@ namespace System.Management.Automation
             return this;
         }
 
-        public PowerShell AddScript(string script)
-        {
-            this._commands.Add(script);
-            return this;
-        }
-
-        public PowerShell AddParameter(string parameterName, object value)
-        {
-            return this;
-        }
-
         public bool HadErrors
         {
             get { return this._hadErrors; }

@@ -27,10 +27,6 @@ namespace ReportService2005
     [XmlType(Namespace = ReportingService2005.Namespace)]
     public class CatalogItem
     {
-        public string ID { get; set; }
-
         public string Name { get; set; }
-
-        public string Path { get; set; }
     }
 }

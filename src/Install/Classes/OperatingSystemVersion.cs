@@ -19,7 +19,6 @@ namespace SourceCode.Install.Classes
         private static OperatingSystemVersion _current;
 
         private readonly Version _version;
-        private readonly bool _isServer;
         private readonly OSVersion _osVersion;
 
         #endregion
@@ -29,7 +28,6 @@ namespace SourceCode.Install.Classes
         private OperatingSystemVersion(Version version, bool isServer)
         {
             _version = version;
-            _isServer = isServer;
             _osVersion = Classify(version, isServer);
         }
 
@@ -63,11 +61,6 @@ namespace SourceCode.Install.Classes
         public OSVersion OSVersion
         {
             get { return _osVersion; }
-        }
-
-        public bool IsServer
-        {
-            get { return _isServer; }
         }
 
         #endregion

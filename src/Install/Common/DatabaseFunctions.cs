@@ -323,19 +323,10 @@ namespace SourceCode.Install.Common
                     return Open(connectionString, database);
                 }
 
-                using (SqlConnection connection = new SqlConnection(WithCatalog(connectionString, "master")))
-                {
-                    connection.Open();
-                    using (SqlCommand command = connection.CreateCommand())
-                    {
-                        SetTimeout(command);
-                        command.CommandText = "SELECT COUNT(*) FROM sys.databases WHERE [name] = @name";
-                        command.Parameters.AddWithValue("@name", database);
-                        bool exists = Convert.ToInt32(command.ExecuteScalar()) > 0;
-                        SC_Trace.Write("Database {0} exists: {1}", database, exists);
-                        return exists;
-                    }
-                }
+                bool exists = Convert.ToInt32(Scalar(WithCatalog(connectionString, "master"), _timeout,
+                    "SELECT COUNT(*) FROM sys.databases WHERE [name] = @name", "@name", database)) > 0;
+                SC_Trace.Write("Database {0} exists: {1}", database, exists);
+                return exists;
             }
             catch (Exception ex)
             {
@@ -371,18 +362,10 @@ namespace SourceCode.Install.Common
             SC_Trace.Write("Test server role {0}.", serverRole);
             try
             {
-                using (SqlConnection connection = new SqlConnection(connectionString))
-                {
-                    connection.Open();
-                    using (SqlCommand command = connection.CreateCommand())
-                    {
-                        command.CommandText = "SELECT CASE WHEN IS_SRVROLEMEMBER(@role) = 1 OR IS_SRVROLEMEMBER('sysadmin') = 1 THEN 1 ELSE 0 END";
-                        command.Parameters.AddWithValue("@role", serverRole ?? string.Empty);
-                        bool member = Convert.ToInt32(command.ExecuteScalar()) == 1;
-                        SC_Trace.Write("Member of {0}: {1}", serverRole, member);
-                        return member;
-                    }
-                }
+                bool member = Convert.ToInt32(Scalar(connectionString, 0,
+                    "SELECT CASE WHEN IS_SRVROLEMEMBER(@role) = 1 OR IS_SRVROLEMEMBER('sysadmin') = 1 THEN 1 ELSE 0 END", "@role", serverRole ?? string.Empty)) == 1;
+                SC_Trace.Write("Member of {0}: {1}", serverRole, member);
+                return member;
             }
             catch (Exception ex)
             {
@@ -399,18 +382,9 @@ namespace SourceCode.Install.Common
         {
             try
             {
-                using (SqlConnection connection = new SqlConnection(connectionString))
-                {
-                    connection.Open();
-                    using (SqlCommand command = connection.CreateCommand())
-                    {
-                        SetTimeout(command);
-                        command.CommandText = "SELECT CONVERT(nvarchar(128), SERVERPROPERTY('Collation'))";
-                        string collation = Convert.ToString(command.ExecuteScalar());
-                        SC_Trace.Write("Server collation: {0}", collation);
-                        return collation.IndexOf("_CI", StringComparison.OrdinalIgnoreCase) >= 0;
-                    }
-                }
+                string collation = Convert.ToString(Scalar(connectionString, _timeout, "SELECT CONVERT(nvarchar(128), SERVERPROPERTY('Collation'))"));
+                SC_Trace.Write("Server collation: {0}", collation);
+                return collation.IndexOf("_CI", StringComparison.OrdinalIgnoreCase) >= 0;
             }
             catch (Exception ex)
             {
@@ -427,17 +401,10 @@ namespace SourceCode.Install.Common
         {
             try
             {
-                using (SqlConnection connection = new SqlConnection(connectionString))
-                {
-                    connection.Open();
-                    using (SqlCommand command = connection.CreateCommand())
-                    {
-                        command.CommandText = "IF OBJECT_ID(N'HostServer.Configuration', N'U') IS NOT NULL OR OBJECT_ID(N'dbo.Configuration', N'U') IS NOT NULL SELECT 1 ELSE SELECT 0";
-                        bool hostServer = Convert.ToInt32(command.ExecuteScalar()) == 1;
-                        SC_Trace.Write("Host server database: {0}", hostServer);
-                        return hostServer;
-                    }
-                }
+                bool hostServer = Convert.ToInt32(Scalar(connectionString, 0,
+                    "IF OBJECT_ID(N'HostServer.Configuration', N'U') IS NOT NULL OR OBJECT_ID(N'dbo.Configuration', N'U') IS NOT NULL SELECT 1 ELSE SELECT 0")) == 1;
+                SC_Trace.Write("Host server database: {0}", hostServer);
+                return hostServer;
             }
             catch (Exception ex)
             {
@@ -456,15 +423,7 @@ namespace SourceCode.Install.Common
         {
             try
             {
-                using (SqlConnection connection = new SqlConnection(connectionString))
-                {
-                    connection.Open();
-                    using (SqlCommand command = connection.CreateCommand())
-                    {
-                        command.CommandText = "SELECT CONVERT(nvarchar(128), SERVERPROPERTY('ProductVersion'))";
-                        return Convert.ToString(command.ExecuteScalar());
-                    }
-                }
+                return Convert.ToString(Scalar(connectionString, 0, "SELECT CONVERT(nvarchar(128), SERVERPROPERTY('ProductVersion'))"));
             }
             catch (Exception ex)
             {
@@ -502,25 +461,17 @@ namespace SourceCode.Install.Common
             Version version = new Version(0, 0);
             try
             {
-                using (SqlConnection connection = new SqlConnection(connectionString))
+                object value = Scalar(connectionString, 0,
+                    "IF OBJECT_ID(N'HostServer.HostServerSetting', N'U') IS NOT NULL " +
+                    "SELECT [Value] FROM [HostServer].[HostServerSetting] WHERE [Name] = @name " +
+                    "ELSE IF OBJECT_ID(N'dbo._Setting', N'U') IS NOT NULL " +
+                    "SELECT [Value] FROM [_Setting] WHERE [Name] = @name", "@name", settingName ?? string.Empty);
+                if (value != null && value != DBNull.Value)
                 {
-                    connection.Open();
-                    using (SqlCommand command = connection.CreateCommand())
+                    string text = Regex.Match(value.ToString(), @"\d+(\.\d+){1,3}").ToString();
+                    if (!string.IsNullOrEmpty(text))
                     {
-                        command.CommandText = "IF OBJECT_ID(N'HostServer.HostServerSetting', N'U') IS NOT NULL " +
-                            "SELECT [Value] FROM [HostServer].[HostServerSetting] WHERE [Name] = @name " +
-                            "ELSE IF OBJECT_ID(N'dbo._Setting', N'U') IS NOT NULL " +
-                            "SELECT [Value] FROM [_Setting] WHERE [Name] = @name";
-                        command.Parameters.AddWithValue("@name", settingName ?? string.Empty);
-                        object value = command.ExecuteScalar();
-                        if (value != null && value != DBNull.Value)
-                        {
-                            string text = Regex.Match(value.ToString(), @"\d+(\.\d+){1,3}").ToString();
-                            if (!string.IsNullOrEmpty(text))
-                            {
-                                version = new Version(text);
-                            }
-                        }
+                        version = new Version(text);
                     }
                 }
             }
@@ -647,16 +598,8 @@ namespace SourceCode.Install.Common
 
         private static bool IsReadOnly(string connectionString, string database)
         {
-            using (SqlConnection connection = new SqlConnection(connectionString))
-            {
-                connection.Open();
-                using (SqlCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = "SELECT CASE WHEN DATABASEPROPERTYEX(@name, 'Updateability') = 'READ_ONLY' THEN 1 ELSE 0 END";
-                    command.Parameters.AddWithValue("@name", database);
-                    return Convert.ToInt32(command.ExecuteScalar()) == 1;
-                }
-            }
+            return Convert.ToInt32(Scalar(connectionString, 0,
+                "SELECT CASE WHEN DATABASEPROPERTYEX(@name, 'Updateability') = 'READ_ONLY' THEN 1 ELSE 0 END", "@name", database)) == 1;
         }
 
         /// <summary>
@@ -665,26 +608,19 @@ namespace SourceCode.Install.Common
         /// </summary>
         private static bool HasGuid(string connectionString, string guid, string altGuid)
         {
-            using (SqlConnection connection = new SqlConnection(connectionString))
+            object value = Scalar(connectionString, 0,
+                "IF OBJECT_ID(N'HostServer.HostServerSetting', N'U') IS NOT NULL " +
+                "SELECT [Value] FROM [HostServer].[HostServerSetting] WHERE [Name] = 'Guid' " +
+                "ELSE IF OBJECT_ID(N'dbo._Setting', N'U') IS NOT NULL " +
+                "SELECT [Value] FROM [_Setting] WHERE [Name] = 'Guid' " +
+                "ELSE SELECT NULL");
+            if (value == null || value == DBNull.Value)
             {
-                connection.Open();
-                using (SqlCommand command = connection.CreateCommand())
-                {
-                    command.CommandText = "IF OBJECT_ID(N'HostServer.HostServerSetting', N'U') IS NOT NULL " +
-                        "SELECT [Value] FROM [HostServer].[HostServerSetting] WHERE [Name] = 'Guid' " +
-                        "ELSE IF OBJECT_ID(N'dbo._Setting', N'U') IS NOT NULL " +
-                        "SELECT [Value] FROM [_Setting] WHERE [Name] = 'Guid' " +
-                        "ELSE SELECT NULL";
-                    object value = command.ExecuteScalar();
-                    if (value == null || value == DBNull.Value)
-                    {
-                        return true;
-                    }
-                    string found = value.ToString();
-                    return (!string.IsNullOrEmpty(guid) && found.Equals(guid, StringComparison.OrdinalIgnoreCase))
-                        || (!string.IsNullOrEmpty(altGuid) && found.Equals(altGuid, StringComparison.OrdinalIgnoreCase));
-                }
+                return true;
             }
+            string found = value.ToString();
+            return (!string.IsNullOrEmpty(guid) && found.Equals(guid, StringComparison.OrdinalIgnoreCase))
+                || (!string.IsNullOrEmpty(altGuid) && found.Equals(altGuid, StringComparison.OrdinalIgnoreCase));
         }
 
         private static SqlConnectionStringBuilder Builder(string connectionString)
@@ -731,11 +667,28 @@ namespace SourceCode.Install.Common
             return builder.ConnectionString;
         }
 
-        private void SetTimeout(SqlCommand command)
+        /// <summary>
+        /// The first value a query returns, on a connection of its own. A timeout of 0 keeps the
+        /// command's default; the query's one parameter, if any, is passed by name.
+        /// </summary>
+        private static object Scalar(string connectionString, int timeout, string commandText, string parameterName = null, object parameterValue = null)
         {
-            if (_timeout > 0)
+            using (SqlConnection connection = new SqlConnection(connectionString))
             {
-                command.CommandTimeout = _timeout;
+                connection.Open();
+                using (SqlCommand command = connection.CreateCommand())
+                {
+                    if (timeout > 0)
+                    {
+                        command.CommandTimeout = timeout;
+                    }
+                    command.CommandText = commandText;
+                    if (parameterName != null)
+                    {
+                        command.Parameters.AddWithValue(parameterName, parameterValue);
+                    }
+                    return command.ExecuteScalar();
+                }
             }
         }
         #endregion

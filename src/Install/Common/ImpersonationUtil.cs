@@ -12,15 +12,6 @@ namespace SourceCode.Install.Common
     public class ImpersonationUtil
     {
         private const int LOGON32_LOGON_INTERACTIVE = 2;
-        private const int LOGON32_LOGON_NEW_CREDENTIALS = 9;
-        private const int LOGON32_PROVIDER_DEFAULT = 0;
-        private const int LOGON32_PROVIDER_WINNT50 = 3;
-
-        [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
-        private static extern bool LogonUser(string lpszUsername, string lpszDomain, string lpszPassword, int dwLogonType, int dwLogonProvider, out IntPtr phToken);
-
-        [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern bool CloseHandle(IntPtr handle);
 
         private WindowsImpersonationContext _context;
         private IntPtr _token = IntPtr.Zero;
@@ -34,7 +25,7 @@ namespace SourceCode.Install.Common
         {
             try
             {
-                if (!LogonUser(user, domain, password, LOGON32_LOGON_INTERACTIVE, LOGON32_PROVIDER_DEFAULT, out this._token))
+                if (!UserAccounts.LogonUser(user, domain, password, LOGON32_LOGON_INTERACTIVE, UserAccounts.LOGON32_PROVIDER_DEFAULT, out this._token))
                 {
                     SC_Trace.Write("Logon of {0}\\{1} failed: error {2}", domain, user, Marshal.GetLastWin32Error());
                     this._token = IntPtr.Zero;
@@ -73,7 +64,7 @@ namespace SourceCode.Install.Common
             {
                 try
                 {
-                    CloseHandle(this._token);
+                    UserAccounts.CloseHandle(this._token);
                 }
                 catch (Exception)
                 {

@@ -16,7 +16,6 @@ namespace SourceCode.Install.Common
         private const int NarrowWidth = 355;
         private const int WideWidth = 560;
 
-        private System.ComponentModel.IContainer components;
         public PictureBox pbImage;
         public Label lblTitle;
         public Label lblMessage;
@@ -154,15 +153,6 @@ namespace SourceCode.Install.Common
             {
                 SC_Trace.WriteWarning("MsgBox: could not open link " + target, ex);
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private static BrideNo.BrideNo CreateButton(string name, string text, DialogResult result, int left, int tabIndex)

@@ -85,28 +85,7 @@ namespace SourceCode.Install.Common
 
         public static bool StartService(string machineName, string serviceName, TimeSpan timeout)
         {
-            try
-            {
-                using (ServiceController sc = new ServiceController(serviceName, MachineOrLocal(machineName)))
-                {
-                    if (sc.Status == ServiceControllerStatus.Running)
-                    {
-                        return true;
-                    }
-                    if (sc.Status != ServiceControllerStatus.StartPending)
-                    {
-                        SC_Trace.Write("Starting service {0}", serviceName);
-                        sc.Start();
-                    }
-                    sc.WaitForStatus(ServiceControllerStatus.Running, timeout);
-                    return sc.Status == ServiceControllerStatus.Running;
-                }
-            }
-            catch (Exception ex)
-            {
-                SC_Trace.Write("Could not start service {0}: {1}", serviceName, ex.Message);
-                return false;
-            }
+            return ChangeStatus(machineName, serviceName, ServiceControllerStatus.Running, timeout);
         }
 
         public static bool StopService(string serviceName)
@@ -120,33 +99,50 @@ namespace SourceCode.Install.Common
         /// </summary>
         public static bool StopService(string machineName, string serviceName, int iTimeoutSeconds)
         {
-            try
-            {
-                using (ServiceController sc = new ServiceController(serviceName, MachineOrLocal(machineName)))
-                {
-                    if (sc.Status == ServiceControllerStatus.Stopped)
-                    {
-                        return true;
-                    }
-                    if (sc.Status != ServiceControllerStatus.StopPending)
-                    {
-                        SC_Trace.Write("Stopping service {0}", serviceName);
-                        sc.Stop();
-                    }
-                    sc.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(iTimeoutSeconds));
-                    return sc.Status == ServiceControllerStatus.Stopped;
-                }
-            }
-            catch (Exception ex)
-            {
-                SC_Trace.Write("Could not stop service {0}: {1}", serviceName, ex.Message);
-                return false;
-            }
+            return ChangeStatus(machineName, serviceName, ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(iTimeoutSeconds));
         }
 
         #endregion
 
         #region Helpers
+
+        /// <summary>
+        /// Starts or stops the service unless it is in the wanted status or on its way there
+        /// already, then waits for the status up to the timeout.
+        /// </summary>
+        private static bool ChangeStatus(string machineName, string serviceName, ServiceControllerStatus wanted, TimeSpan timeout)
+        {
+            bool start = wanted == ServiceControllerStatus.Running;
+            try
+            {
+                using (ServiceController sc = new ServiceController(serviceName, MachineOrLocal(machineName)))
+                {
+                    if (sc.Status == wanted)
+                    {
+                        return true;
+                    }
+                    if (sc.Status != (start ? ServiceControllerStatus.StartPending : ServiceControllerStatus.StopPending))
+                    {
+                        SC_Trace.Write("{0} service {1}", start ? "Starting" : "Stopping", serviceName);
+                        if (start)
+                        {
+                            sc.Start();
+                        }
+                        else
+                        {
+                            sc.Stop();
+                        }
+                    }
+                    sc.WaitForStatus(wanted, timeout);
+                    return sc.Status == wanted;
+                }
+            }
+            catch (Exception ex)
+            {
+                SC_Trace.Write("Could not {0} service {1}: {2}", start ? "start" : "stop", serviceName, ex.Message);
+                return false;
+            }
+        }
 
         private static bool HasStatus(string machineName, string serviceName, ServiceControllerStatus wanted)
         {

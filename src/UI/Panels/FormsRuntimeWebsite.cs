@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using SourceCode.Install.Common;
@@ -22,7 +21,6 @@ namespace SourceCode.SetupManager.UI.Panels
         private bool _bindingPanelShown;
         private bool _doNotSkip;
         private string _newsite = string.Empty;
-        private IContainer components;
         private Label lblSiteUrl;
         private Label lblWebsites;
         private TextBox txtSite;
@@ -206,15 +204,6 @@ namespace SourceCode.SetupManager.UI.Panels
             string siteName = rbExisting.Checked ? cbSites.Text : txtSite.Text;
             Website.DoUrlBinding(ParentForm, _variableBundle, siteName, false, true, null);
             _bindingPanelShown = true;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private static BrideNo.BrideNo CreateButton(string name, Point location, int tabIndex)

@@ -22,11 +22,6 @@ namespace SourceCode.Configuration.Checklist.Model
             _details = details ?? new List<string>();
         }
 
-        public TaskState State
-        {
-            get { return _state; }
-        }
-
         public override bool IsSuccess
         {
             get { return _state == TaskState.Success; }

@@ -20,7 +20,6 @@ namespace SourceCode.Install.Common.Classes
         /// </summary>
         public ComponentConfigFiles(string componentName)
         {
-            ComponentName = componentName;
             SC_Product product = SC_Product.Loaded;
             if (product == null)
             {
@@ -68,8 +67,6 @@ namespace SourceCode.Install.Common.Classes
                 }
             }
         }
-
-        public string ComponentName { get; private set; }
 
         /// <summary>Settings by file (the path as the product file writes it, with its variables).</summary>
         public Dictionary<string, ConfigUpdateSettings> ConfigFiles

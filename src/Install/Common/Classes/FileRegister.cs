@@ -29,7 +29,10 @@ namespace SourceCode.Install.Common.Classes
         public static string RemoveGACFiles(string assemblyNamePrefix)
         {
             List<string> removed = new List<string>();
-            System.EnterpriseServices.Internal.Publish publish = new System.EnterpriseServices.Internal.Publish();
+            // Made when there is a copy to remove, inside its try: where the cache's publisher is
+            // not there (Mono has none) each copy fails and is traced, as GacInfo.GacInstall does,
+            // rather than failing the install that calls this.
+            System.EnterpriseServices.Internal.Publish publish = null;
             foreach (string root in GacInfo.GacRoots())
             {
                 string[] nameFolders;
@@ -49,6 +52,10 @@ namespace SourceCode.Install.Common.Classes
                     {
                         try
                         {
+                            if (publish == null)
+                            {
+                                publish = new System.EnterpriseServices.Internal.Publish();
+                            }
                             publish.GacRemove(copy);
                             if (!File.Exists(copy) && !removed.Contains(name))
                             {

@@ -6,8 +6,6 @@ namespace SourceCode.Install.Common.Classes
     public static class PowerShellVersion
     {
         public static readonly Version None = new Version(0, 0);
-        public static readonly Version Version10 = new Version(1, 0);
-        public static readonly Version Version20 = new Version(2, 0);
         public static readonly Version Version30 = new Version(3, 0);
     }
 }

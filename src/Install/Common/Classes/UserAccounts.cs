@@ -15,13 +15,14 @@ namespace SourceCode.Install.Common.Classes
         #region Native
 
         private const int LOGON32_LOGON_NETWORK = 3;
-        private const int LOGON32_PROVIDER_DEFAULT = 0;
+        internal const int LOGON32_PROVIDER_DEFAULT = 0;
 
+        // ImpersonationUtil logs on through these declarations as well.
         [DllImport("advapi32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
-        private static extern bool LogonUser(string lpszUsername, string lpszDomain, string lpszPassword, int dwLogonType, int dwLogonProvider, out IntPtr phToken);
+        internal static extern bool LogonUser(string lpszUsername, string lpszDomain, string lpszPassword, int dwLogonType, int dwLogonProvider, out IntPtr phToken);
 
         [DllImport("kernel32.dll", SetLastError = true)]
-        private static extern bool CloseHandle(IntPtr handle);
+        internal static extern bool CloseHandle(IntPtr handle);
 
         #endregion
 

@@ -2,7 +2,6 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
 {
     using System;
     using System.Collections;
-    using System.ComponentModel;
     using System.Drawing;
     using System.Windows.Forms;
     using SourceCode.Install.Common;
@@ -31,7 +30,6 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         private readonly string _siteNameVariable;
         private readonly string _emptyPoolKey;
 
-        private IContainer components;
         private RadioButton rbNew;
         private RadioButton rbExisting;
         private Label lblNew;
@@ -208,15 +206,6 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         {
             txtAppPool.Enabled = rbNew.Checked;
             cbPools.Enabled = rbExisting.Checked;
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
         }
 
         private void InitializeComponent()

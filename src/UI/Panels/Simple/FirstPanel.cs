@@ -102,17 +102,6 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
 
         #region Windows Form Designer generated code
 
-        private System.ComponentModel.IContainer components;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
         private void InitializeComponent()
         {
             this.lblMessage = new System.Windows.Forms.Label();

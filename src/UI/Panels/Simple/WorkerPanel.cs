@@ -16,11 +16,6 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
     /// </summary>
     public class WorkerPanel : ContentBasePanel
     {
-        private delegate void UpdateTextDelegate(string message);
-        private delegate void SetProgressDelegate(int value);
-        private delegate void FinishedDelegate();
-
-        private IContainer components;
         private Label lblComponent;
         private Label lblComponentInfo;
         private Label lblOverall;
@@ -104,7 +99,7 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         {
             if (InvokeRequired)
             {
-                Invoke(new SetProgressDelegate(_worker_TotalProgressSetEvent), new object[] { max });
+                Invoke(new ProgressSetEventHandler(_worker_TotalProgressSetEvent), new object[] { max });
                 return;
             }
             TotalProgress.PositionMin = 0;
@@ -123,7 +118,7 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         {
             if (InvokeRequired)
             {
-                Invoke(new SetProgressDelegate(AddTotal), new object[] { increment });
+                Invoke(new ProgressSetEventHandler(AddTotal), new object[] { increment });
                 return;
             }
             TotalProgress.Position += increment;
@@ -145,7 +140,7 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         {
             if (InvokeRequired)
             {
-                Invoke(new UpdateTextDelegate(ShowInfo), new object[] { message });
+                Invoke(new ProgressMessageUpdateEventHandler(ShowInfo), new object[] { message });
                 return;
             }
             lblComponentInfo.Text = message;
@@ -156,7 +151,7 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         {
             if (InvokeRequired)
             {
-                Invoke(new UpdateTextDelegate(ShowHeading), new object[] { message });
+                Invoke(new HeaderUpdateEventHandler(ShowHeading), new object[] { message });
                 return;
             }
             lblHeading.Text = message;
@@ -182,7 +177,7 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         {
             if (InvokeRequired)
             {
-                Invoke(new FinishedDelegate(_worker_WorkerProcessFinishedEvent));
+                Invoke(new WorkerProcessFinishedEventHandler(_worker_WorkerProcessFinishedEvent));
                 return;
             }
             ComponentProgress.Position = ComponentProgress.PositionMax;
@@ -200,15 +195,6 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         }
 
         #endregion
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && components != null)
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
 
         private static XpProgressBar CreateBar(string name, Point location, int tabIndex)
         {
