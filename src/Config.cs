@@ -2356,21 +2356,21 @@ namespace SourceCode.SetupManager
                                 summaryItem.Add(true);
                                 summaryItem.Add(Global.GetString("RUNTIME_WEBSITE_HEADING"));
                                 item.Add(false);
-                                item.Add(Global.GetString("RUMTIME_WEBSITE_HEADING"));
+                                item.Add(Global.GetString("RUNTIME_WEBSITE_HEADING"));
                                 item.Add(true);
                                 break;
                             case "SPAPPDEPLOYMENT":
                                 summaryItem.Add(true);
                                 summaryItem.Add(Global.GetString("RUNTIME_WEBSITE_HEADING"));
                                 item.Add(false);
-                                item.Add(Global.GetString("RUMTIME_WEBSITE_HEADING"));
+                                item.Add(Global.GetString("RUNTIME_WEBSITE_HEADING"));
                                 item.Add(true);
                                 break;
                             case "SPINTEGRATION":
                                 summaryItem.Add(true);
                                 summaryItem.Add(Global.GetString("RUNTIME_WEBSITE_HEADING"));
                                 item.Add(false);
-                                item.Add(Global.GetString("RUMTIME_WEBSITE_HEADING"));
+                                item.Add(Global.GetString("RUNTIME_WEBSITE_HEADING"));
                                 item.Add(true);
                                 break;
                             case "METADATADOCURL":

@@ -774,7 +774,7 @@ namespace SourceCode.SetupManager
                     }
                     else if (comp.ComponentInstalled || comp.ComponentSelected)
                     {
-                        if (comp.Updates.Count > 0)
+                        if (comp.Updates.Count > 0 || comp.SetupState == SetupStates.Update)
                         {
                             comp.SetupState = SetupStates.UpdatePending;
                         }

@@ -21,6 +21,10 @@ namespace SourceCode.SetupManager.Panels
         // Windows refuses in a path.
         private static readonly Regex FolderPattern = new Regex(@"^[A-Za-z]:\\[^<>:""/|?*]*$");
 
+        // Where the system's own paths start with a slash (Mono on Unix, where the system drive is
+        // a folder), the program's default folder is such a path: a full path there is local too.
+        private static readonly Regex UnixFolderPattern = new Regex(@"^/[^<>:""|?*]*$");
+
         private Label lblFolder;
         private TextBox txtFolder;
         private BrideNo.BrideNo btnChange;
@@ -71,7 +75,7 @@ namespace SourceCode.SetupManager.Panels
                 return false;
             }
 
-            if (!FolderPattern.IsMatch(folder))
+            if (!FolderPattern.IsMatch(folder) && !(Path.DirectorySeparatorChar == '/' && UnixFolderPattern.IsMatch(folder)))
             {
                 Global.MsgBox(ParentForm, Global.GetString("DESTINATION_INVALID"), MsgBoxType.Failure);
                 txtFolder.Focus();
