@@ -282,9 +282,13 @@ namespace MsiexecStandIn
             return ERROR_SUCCESS;
         }
 
-        private static int Remove(string target)
+        /// <summary>
+        /// The installed product a /x or /f names, by its product code or by its package.
+        /// </summary>
+        private static int FindInstalled(string target, out string productCode, out string name)
         {
-            string productCode = target;
+            productCode = target;
+            name = null;
             if (!IsGuid(target))
             {
                 Dictionary<string, string> package = ReadPackage(target);
@@ -295,11 +299,22 @@ namespace MsiexecStandIn
                 productCode = Property(package, "ProductCode");
             }
             productCode = Normalise(productCode);
-            string name = InstalledName(productCode);
+            name = InstalledName(productCode);
             if (name == null)
             {
                 Log("MSI (s) Product " + productCode + " is not installed.");
                 return ERROR_UNKNOWN_PRODUCT;
+            }
+            return ERROR_SUCCESS;
+        }
+
+        private static int Remove(string target)
+        {
+            string productCode, name;
+            int found = FindInstalled(target, out productCode, out name);
+            if (found != ERROR_SUCCESS)
+            {
+                return found;
             }
 
             string localPackage = null;
@@ -364,22 +379,11 @@ namespace MsiexecStandIn
 
         private static int Repair(string target)
         {
-            string productCode = target;
-            if (!IsGuid(target))
+            string productCode, name;
+            int found = FindInstalled(target, out productCode, out name);
+            if (found != ERROR_SUCCESS)
             {
-                Dictionary<string, string> package = ReadPackage(target);
-                if (package == null)
-                {
-                    return ERROR_INSTALL_PACKAGE_OPEN_FAILED;
-                }
-                productCode = Property(package, "ProductCode");
-            }
-            productCode = Normalise(productCode);
-            string name = InstalledName(productCode);
-            if (name == null)
-            {
-                Log("MSI (s) Product " + productCode + " is not installed.");
-                return ERROR_UNKNOWN_PRODUCT;
+                return found;
             }
             Log("MSI (s) Product: " + name + " -- Configuration completed successfully.");
             Log("MSI (s) Windows Installer reconfigured the product. Product Name: " + name + ". Reconfiguration success or error status: 0.");
