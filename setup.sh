@@ -31,8 +31,33 @@ winenv=(SystemDrive="$drive" windir="$drive/Windows" SystemRoot="$drive/Windows"
     ProgramFiles="$drive/Program Files" "ProgramFiles(x86)=$drive/Program Files (x86)"
     CommonProgramFiles="$drive/Program Files/Common Files" AllUsersProfile="$drive/ProgramData"
     UserProfile="$HOME" PROCESSOR_ARCHITECTURE=AMD64)
+# The SQL Server stand-in (stubs/SqlServer) answers the program's database connections on
+# 127.0.0.1, port SETUPMANAGER_SQL_PORT (by default 1433, SQL Server's, which (local) reaches),
+# when nothing listens there yet. The program runs in this script's process (exec), so a watcher
+# stops the stand-in this script started once that process has ended.
+sqlport="${SETUPMANAGER_SQL_PORT:-1433}"
+listening() { (exec 3<>"/dev/tcp/127.0.0.1/$sqlport") 2>/dev/null; }
+if ! listening; then
+    mono "$out/sqlserver-standin.exe" >&2 &
+    sqlpid=$!
+    (while kill -0 $$ 2>/dev/null; do sleep 1; done; kill "$sqlpid" 2>/dev/null) >/dev/null 2>&1 &
+    for _ in $(seq 100); do
+        listening && break
+        sleep 0.1
+    done
+fi
+# A file an argument names (/install:answers.xml, XMLFILE:db.xml) is named from where the script
+# was started; the program runs in bin/Debug.
+args=()
+for a in "$@"; do
+    v="${a#*:}"
+    if [ "$v" != "$a" ] && [ -f "$v" ]; then
+        a="${a%%:*}:$(readlink -f "$v")"
+    fi
+    args+=("$a")
+done
 cd "$out"
 if [ -n "$DISPLAY" ]; then
-    exec env "${winenv[@]}" ./mono/Setup Setup.exe "$@"
+    exec env "${winenv[@]}" ./mono/Setup Setup.exe "${args[@]}"
 fi
-exec env "${winenv[@]}" xvfb-run -a ./mono/Setup Setup.exe "$@"
+exec env "${winenv[@]}" xvfb-run -a ./mono/Setup Setup.exe "${args[@]}"

@@ -202,6 +202,9 @@ namespace SourceCode.SetupManager
         protected override void OnShown(EventArgs e)
         {
             base.OnShown(e);
+            // Activated does not come where no window manager gives the focus, and the loading
+            // screen's message loop on its own thread then takes this window's events.
+            Program.LoadingScreen.DoneLoading = true;
 
             SetButtonState(false);
 

@@ -569,7 +569,7 @@ namespace SourceCode.SetupManager
 
                         // Patching is also cancelled when the component has no updates or sits
                         // below the base version, since a patch alone cannot lift it.
-                        if (comp.Updates.Count == 0 || Global.CheckVersion(InstallChecker.GetInstallVersionByGUID(comp.CurrentInstalledGUID), Global.ProductConfig.Version) < 0)
+                        if (comp.Updates.Count == 0 || Global.CheckVersion(InstallChecker.GetInstallVersionByGUID(comp.CurrentInstalledGUID), comp.MsiVersion) < 0)
                         {
                             bPatch = false; 
                         }

@@ -778,6 +778,10 @@ namespace SourceCode.SetupManager
                         {
                             comp.SetupState = SetupStates.UpdatePending;
                         }
+                        else if (comp.SetupState == SetupStates.Repair)
+                        {
+                            comp.SetupState = SetupStates.RepairPending;
+                        }
                     }
                 }
                 // Starts at -1 so that the increment at the top of the loop makes the first

@@ -340,7 +340,7 @@ namespace SourceCode.SetupManager.Files
         {
             // The install directory is found through the GUID of the installed K2 Core product.
             return InstallChecker.GetInstallDirectoryByGUID(
-                InstallChecker.GetGUIDfromNamePart(new[] { "K2 Core" }, false));
+                InstallChecker.GetGUIDfromNamePart(new[] { "CALRELIO Core" }, false));
         }
 
         /// <summary>

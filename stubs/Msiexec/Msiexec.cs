@@ -12,13 +12,14 @@
 //     Products\<packed product>\InstallProperties (the same values)
 //     Products\<packed product>\Patches\<packed patch> (State=1, DisplayName, Installed)
 //     Components\<packed component> : <packed product> = path
-// and writes the verbose log the callers read. No files are laid down: the packages this setup
-// ships are placeholders, text files of Name=Value lines:
+// and writes the verbose log the callers read. The packages this setup ships are placeholders,
+// text files of Name=Value lines:
 //   ProductCode={GUID}  ProductName=...  ProductVersion=1.2.3.4  Manufacturer=...
 //   Component={GUID}|relative\path\file (optional, any number; recorded under the install folder)
+//   File=source|relative\path\file (optional; the file beside the package laid down there)
 // and for a patch (.msp):
 //   PatchCode={GUID}  TargetProductCode={GUID}[;{GUID}...]  ProductVersion=<version after the patch>
-//   DisplayName=...
+//   DisplayName=...  ProductName=<the product's name after the patch> (optional)
 // The cached packages go to %windir%\Installer, or where MSIEXEC_CACHE names, or
 // ~/.local/share/msiexec/Installer.
 using System;
@@ -254,6 +255,20 @@ namespace MsiexecStandIn
                 Log("MSI (s) Component " + Normalise(parts[0]) + " installed to " + path);
             }
 
+            // A package's uncompressed files sit beside it (File=source|target, both relative): each
+            // is laid down in the install folder unless a copy is there already.
+            foreach (string file in ReadAll(package, "File"))
+            {
+                string[] parts = file.Replace('\\', '/').Split('|');
+                string target = Path.Combine(installDir, parts[parts.Length - 1].Trim());
+                if (!File.Exists(target))
+                {
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
+                    File.Copy(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(package)), parts[0].Trim()), target);
+                    Log("MSI (s) File installed: " + target);
+                }
+            }
+
             Log("MSI (s) Product: " + name + " -- " + (reinstall ? "Configuration" : "Installation") + " completed successfully.");
             Log("MSI (s) Windows Installer " + (reinstall ? "reconfigured" : "installed") + " the product. Product Name: " + name + ". Product Version: " + version + ". Product Language: 1033. Manufacturer: " + Property(package_, "Manufacturer") + ". Installation success or error status: 0.");
             return ERROR_SUCCESS;
@@ -405,6 +420,7 @@ namespace MsiexecStandIn
             }
             patchCode = Normalise(patchCode);
             string newVersion = Property(patch, "ProductVersion");
+            string newName = Property(patch, "ProductName");
             string displayName = Property(patch, "DisplayName");
             if (displayName.Length == 0)
             {
@@ -431,7 +447,7 @@ namespace MsiexecStandIn
                     key.SetValue("Installed", DateTime.Now.ToString("yyyyMMdd"));
                     key.SetValue("LocalPackage", CachePackage(patchFile, patchCode));
                 }
-                // A minor update patch carries the product's new version.
+                // A minor update patch carries the product's new version, and may rename it.
                 if (newVersion.Length > 0)
                 {
                     foreach (string path in new string[] { UninstallKey + @"\" + productCode, UserDataKey + @"\Products\" + Pack(productCode) + @"\InstallProperties" })
@@ -442,6 +458,10 @@ namespace MsiexecStandIn
                             {
                                 key.SetValue("DisplayVersion", newVersion);
                                 key.SetValue("Version", PackedVersion(newVersion), RegistryValueKind.DWord);
+                                if (newName.Length > 0)
+                                {
+                                    key.SetValue("DisplayName", newName);
+                                }
                             }
                         }
                     }

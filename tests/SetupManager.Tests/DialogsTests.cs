@@ -34,9 +34,9 @@ namespace SetupManager.Tests
             string host = Path.GetFileNameWithoutExtension(Process.GetCurrentProcess().MainModule.FileName).Split('.')[0];
             string hostConfig = Path.Combine(Environment.CurrentDirectory, host + ".Product.config");
             string productConfig = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Product.Config");
-            if (!host.Equals("Setup", StringComparison.OrdinalIgnoreCase) && !File.Exists(hostConfig) && File.Exists(productConfig))
+            if (!host.Equals("Setup", StringComparison.OrdinalIgnoreCase) && File.Exists(productConfig))
             {
-                File.Copy(productConfig, hostConfig);
+                File.Copy(productConfig, hostConfig, true);
             }
         }
 

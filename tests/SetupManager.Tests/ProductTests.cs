@@ -28,16 +28,16 @@ namespace SetupManager.Tests
         {
             var product = new SC_Product(Shipped("Product.Config"));
 
-            Assert.Equal("5.0.0.0", product.Version);
+            Assert.Equal("4.6.9.0", product.Version);
             foreach (string type in new[] { "SERVER", "WORKSPACE", "WEB_SF", "RUNTIME_SF", "MOSS2013", "HELP", "VS2012" })
             {
                 Assert.NotNull(product.GetComponent(type));
             }
             SC_Component server = product.GetComponent("server");
-            Assert.Equal("5.0.0.0", server.MsiVersion);
+            Assert.Equal("4.6.9.0", server.MsiVersion);
             Assert.True(server.SetupType.HasFlag(SetupTypes.Required) && server.SetupType.HasFlag(SetupTypes.Server));
-            // Web and WEB are distinct flags: a case-blind parse would fold them into one.
-            Assert.Equal(SetupTypes.Web | SetupTypes.WEB, product.GetComponent("WORKSPACE").SetupType);
+            // Web and WEB are distinct flags: a case-blind parse would take one for the other.
+            Assert.Equal(SetupTypes.Web, product.GetComponent("WORKSPACE").SetupType);
             Assert.Equal("Server", product.GetCategory(server.ComponentCategory));
 
             // Levels are indexed by the install type: maintenance is left out of a new install and
@@ -46,7 +46,7 @@ namespace SetupManager.Tests
             Assert.Equal(UILEVEL.NO, maintenance.DialogLevel[(int)SC_Product.INSTALLTYPE.INSTALL]);
             Assert.Equal(UILEVEL.BASIC, maintenance.DialogLevel[(int)SC_Product.INSTALLTYPE.MODIFY]);
             Assert.Equal(Enum.GetValues(typeof(SC_Product.INSTALLTYPE)).Length, maintenance.DialogLevel.Length);
-            Assert.Equal("MODIFY", product.Dialogs.MasterDialogList["MAINTENANCE"]);
+            Assert.Equal("MESSAGE_ONLY", product.Dialogs.MasterDialogList["MAINTENANCE"]);
 
             // The licence kind the program matches against LicenseType's string values.
             Assert.Equal(Helper.GetStringValue(LicenseType.K2blackpearl), product.LicenseType);

@@ -85,7 +85,7 @@ namespace SourceCode.Install.Common
 
             foreach (XmlNode update in node.SelectNodes("updates/update"))
             {
-                _updates[Path.Combine(setupDir, Attr(update, "file", string.Empty))] = Attr(update, "guid", string.Empty);
+                _updates[Attr(update, "guid", string.Empty)] = Path.Combine(setupDir, Attr(update, "file", string.Empty));
             }
             foreach (XmlNode registry in node.SelectNodes("registry"))
             {
@@ -208,7 +208,7 @@ namespace SourceCode.Install.Common
             get { return _previousGuids; }
         }
 
-        /// <summary>Update packages (full path) and the patch code of each.</summary>
+        /// <summary>The patch code of each update and its package (full path), which the callers read.</summary>
         public Dictionary<string, string> Updates
         {
             get { return _updates; }

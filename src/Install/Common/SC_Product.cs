@@ -60,25 +60,53 @@ namespace SourceCode.Install.Common
             SITEWORKER = 17,
             TRY_ACTIVATE_SMARTACT = 18,
             INTERACTIVE = 19,
-            // Routes and modes the panels set; they use the levels of the last scenario above.
-            Update = INTERACTIVE + 1, Upgrade, Repair, Modify, Patch, Remove, Add, Configure, Data, Maintenance,
-            Reinstall, ReinstallRemove, CreatePortal, InPlace, InPlaceUpgrade, Typical, LimitedUi,
+            // Modes the panels set and that no scenario stands for; they use the levels of the last
+            // scenario above.
+            Update = INTERACTIVE + 1, Add, Data, Reinstall, ReinstallRemove, CreatePortal, InPlaceUpgrade,
             Development, DeveloperRedist, Runtime, Management, AdvancedProgramming, SmartObjectService,
             SmartObjectServiceExtensions, End_User_RDP, VSReinstall, KepMigration,
-            NEW, COMPLETE, UPGRADE, REMOVE, RECONFIGURE, LICENSEUPDATE, NOPERMISSIONS, PATCHONLY,
-            ALLREMOVE, UNINSTALLONLY, INVALIDSTATE, Unknown, NewInstall, PatchInstall, ServerInstall,
-            ServerOnly, WebOnly, ADDON, SPWEB, WEBAPITFM, CUSTOM, USER,
-            addToFarm, configureFarm, licenseUpdate, standalone,
-            ADD_REMOVE, LAUNCH_MODELER, LICENSE_UPDATE, PREPARE,
+            UNINSTALLONLY, INVALIDSTATE, Unknown, NewInstall, PatchInstall, ServerInstall,
+            ServerOnly, WebOnly, ADDON, SPWEB, WEBAPITFM, USER,
+            ADD_REMOVE, LAUNCH_MODELER, PREPARE,
             CLOUD, HOSTED, NOINSTALL,
             APPDATABASEONLY, FULL, INCREMENTAL,
             K2cf, K2cfpe, O365, SMIO,
-            I_CONFIGURE, I_REINSTALL,
-            // The install route is the install scenario, and a custom install the interactive one
-            // (Config.GetDialogs builds the wizard's panels for those two). A command-line run
-            // (ApplicationArgs) is a custom install: ExecScenarioHandler runs its switches silently
-            // only for Custom.
+            // Routes are scenarios under the names the start and the panels give them: Config.GetDialogs
+            // builds the panels of the scenarios above, whose value is also the column of each
+            // panel's levels. The install route is the install scenario, and a custom install the
+            // interactive one. A command-line run (ApplicationArgs) is a custom install:
+            // ExecScenarioHandler runs its switches silently only for Custom.
             Install = INSTALL,
+            Typical = INSTALL,
+            NEW = NEWK2,
+            COMPLETE = NEWK2,
+            configureFarm = NEWK2,
+            standalone = NEWK2,
+            NOPERMISSIONS = NEWK2_USEEXISTINGAUTHSQL,
+            addToFarm = NEWK2_SITEWORKER,
+            // An installed product opens in maintenance on the configure path; /configcomps and the
+            // limited UI of a patch configure the components they list.
+            Maintenance = CONFIGURE,
+            Configure = CONFIGURE,
+            RECONFIGURE = CONFIGURE,
+            I_CONFIGURE = CONFIGURE,
+            LimitedUi = CONFIGURE,
+            Modify = MODIFY,
+            // Components not yet installed that are no add-on (UIDecisionMaker.setCustomInstallPath).
+            CUSTOM = MODIFY,
+            ALLREMOVE = COMPONENTMODIFY,
+            Repair = REPAIR,
+            I_REINSTALL = REPAIRK2,
+            InPlace = UPDATEK2,
+            Upgrade = UPDATEK2,
+            UPGRADE = UPDATEK2,
+            Patch = PATCH,
+            PATCHONLY = PATCH,
+            Remove = UNINSTALL,
+            REMOVE = UNINSTALL,
+            LICENSEUPDATE = AUTH,
+            LICENSE_UPDATE = AUTH,
+            licenseUpdate = AUTH,
             Custom = INTERACTIVE,
             I_COMPLETE = Custom
         }

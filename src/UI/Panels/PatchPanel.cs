@@ -509,6 +509,10 @@ namespace SourceCode.SetupManager.UI.Panels
                 return;
             }
 
+            // Filled and expanded inside an update block: expanding a shown tree scrolls it, and the
+            // X11 scroll of Mono's Windows Forms waits for an event that the busy window's thread can
+            // take first, which hangs the wizard.
+            ComponentsTree.BeginUpdate();
             foreach (var comp in Global.UpdateComponents)
             {
                 var productName = Files.PatchHelper.GetFriendlyName(comp.Package.Product);
@@ -533,6 +537,7 @@ namespace SourceCode.SetupManager.UI.Panels
             }
 
             ComponentsTree.Nodes[0].ExpandAll();
+            ComponentsTree.EndUpdate();
             TotalProgress.PositionMin = 0;
             // These handlers are added on every tick, so a second activation would add them again
             // and each target would count more than once.

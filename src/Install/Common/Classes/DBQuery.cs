@@ -95,6 +95,9 @@ namespace SourceCode.Install.Common.Classes
         /// </summary>
         public static List<string> GetScriptSectionsFromFile(string path)
         {
+            // The scripts are named with backslashes; Mono maps them when a file is opened, not
+            // in File.Exists.
+            path = path.Replace('\\', Path.DirectorySeparatorChar);
             if (!File.Exists(path))
             {
                 SC_Trace.WriteError("Script file not found: {0}", path);

@@ -118,6 +118,13 @@ namespace SourceCode.Install.Common.Classes
                 arguments += " " + properties.Trim();
             }
             SC_Trace.Write("msiexec {0}", arguments);
+            if (Path.DirectorySeparatorChar == '/')
+            {
+                // Windows Installer reads its own command line, where a folder such as
+                // INSTALLDIR="...\" ends in a backslash before the quote; elsewhere that backslash
+                // would escape the quote.
+                arguments = arguments.Replace("\\\"", "\\\\\"");
+            }
 
             int exitCode;
             try

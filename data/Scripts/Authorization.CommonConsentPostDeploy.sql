@@ -1,0 +1,3 @@
+-- Run by the database upgrade (/DBUPGRADE) against the host server database after the
+-- upgrade, as one batch (no GO lines). This release has nothing to complete for the common
+-- consent authorization.

@@ -1,0 +1,2 @@
+-- Run by the database upgrade (/DBUPGRADE) against the host server database before the
+-- upgrade itself. This release has nothing to prepare for its SharePoint 2013 integration.
