@@ -298,6 +298,7 @@ namespace SourceCode.SetupManager
 			if (_switches[AdditionalSwitch.Components] == string.Empty)
 			{
 				this._command = CommandSwitch.ShowError;
+				Global.ProductConfig.InstallType = SC_Product.INSTALLTYPE.I_COMPLETE; // the error shows in the command console
 				Global.sConsoleText = printCommandLineHelp("No components specified for the /lu command.");
 			}
 		}
@@ -567,6 +568,7 @@ namespace SourceCode.SetupManager
 			if (_switches[AdditionalSwitch.Components] == string.Empty)
 			{
 				this._command = CommandSwitch.ShowError;
+				Global.ProductConfig.InstallType = SC_Product.INSTALLTYPE.I_COMPLETE; // the error shows in the command console
 				Global.sConsoleText = printCommandLineHelp("No components specified for the /configcomps command.");
 			}
 		}

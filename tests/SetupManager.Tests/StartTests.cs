@@ -86,6 +86,8 @@ namespace SetupManager.Tests
 
             Assert.Equal(CommandSwitch.ShowError, parsed.Command);
             Assert.Equal(parsed.printCommandLineHelp("No components specified for the /configcomps command."), Global.sConsoleText);
+            // The command console shows the error, as for any command line that fails to parse.
+            Assert.Equal(SC_Product.INSTALLTYPE.INTERACTIVE, Global.ProductConfig.InstallType);
         }
 
         [Fact]
