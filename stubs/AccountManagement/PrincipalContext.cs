@@ -5,19 +5,12 @@ namespace System.DirectoryServices.AccountManagement
 {
     public enum ContextType
     {
-        Machine,
-        Domain,
-        ApplicationDirectory
+        Domain
     }
 
     public enum IdentityType
     {
-        SamAccountName,
-        Name,
-        UserPrincipalName,
-        DistinguishedName,
-        Sid,
-        Guid
+        SamAccountName
     }
 
     public class PrincipalServerDownException : Exception
@@ -28,18 +21,11 @@ namespace System.DirectoryServices.AccountManagement
         }
     }
 
-    public class PrincipalContext : IDisposable
+    public class PrincipalContext
     {
         public PrincipalContext(ContextType contextType)
         {
-            if (contextType != ContextType.Machine)
-            {
-                throw new PrincipalServerDownException("The server could not be contacted.");
-            }
-        }
-
-        public void Dispose()
-        {
+            throw new PrincipalServerDownException("The server could not be contacted.");
         }
     }
 
@@ -47,10 +33,10 @@ namespace System.DirectoryServices.AccountManagement
     {
         public string EmailAddress { get; set; }
 
-        // The machine's own accounts carry no mail address; an account no context knows is null.
+        // No context can be made off a domain, so no account is ever looked up.
         public static UserPrincipal FindByIdentity(PrincipalContext context, IdentityType identityType, string identityValue)
         {
-            return null;
+            throw new PrincipalServerDownException("The server could not be contacted.");
         }
     }
 }

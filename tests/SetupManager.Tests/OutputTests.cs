@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
@@ -38,24 +36,17 @@ namespace SetupManager.Tests
             // Mono looks for kernel32: the components page asks it for the free disk space.
             Process.Start("gcc", "-shared -fPIC -o \"" + folder + "/libkernel32.so\" \"" + Path.GetDirectoryName(Source()) + "/../../stubs/Native/kernel32.c\"").WaitForExit();
             dlopen(folder + "/libkernel32.so", 0x102);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sqlserver-standin.exe") + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
-            start.EnvironmentVariables["SETUPMANAGER_SQL_PORT"] = port.ToString();
-            start.EnvironmentVariables["SETUPMANAGER_SQL_LOG"] = Path.Combine(folder, "sql.log");
             // The SMTP page lets the user go on with a server it can't reach when asked.
             var yes = new Timer { Interval = 20 };
             yes.Tick += delegate { foreach (MsgBox box in Application.OpenForms.OfType<MsgBox>().Where(b => b.Visible && b.btnYes.Visible && b.lblMessage.Text == Global.GetString("MAILSERVER_UNABLETOCONNECT")).ToList()) box.DialogResult = DialogResult.Yes; };
             yes.Start();
             bool silent = Global.bSilentInstall, skip = Global.SkipPanels;
-            using (Process sql = Process.Start(start))
+            int port;
+            using (Process sql = SqlServerE2ETests.StartStandIn(Path.Combine(folder, "sql.log"), out port))
             using (var main = new Main())
             {
                 try
                 {
-                    sql.StandardOutput.ReadLine();
                     // A fresh start: no panels made yet.
                     Global.DialogList.Clear();
                     Global.HiddenDialogList.Clear();

@@ -1,9 +1,5 @@
-using System;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
-using SourceCode.Install.Common;
 using Xunit;
 
 namespace SetupManager.Tests
@@ -20,22 +16,12 @@ namespace SetupManager.Tests
         [Fact]
         public void TheUnattendedUpdateAppliesTheUpdatePackageToTheInstalledRelease()
         {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(new Uri(typeof(DatabaseFunctions).Assembly.CodeBase).LocalPath), "sqlserver-standin.exe") + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            };
-            start.EnvironmentVariables["SETUPMANAGER_SQL_PORT"] = port.ToString();
-            using (Process sql = Process.Start(start))
+            int port;
+            using (Process sql = SqlServerE2ETests.StartStandIn(null, out port))
             using (var run = new E2ETests())
             {
                 try
                 {
-                    sql.StandardOutput.ReadLine();
                     Assert.Equal(0, run.RunSetup("/install:" + run.Answers("WORKSPACE", "[HOSTSERVERNAME]", "hostserver.example"), null));
 
                     int? exitCode = run.RunSetup("/NOUI /UPGRADE \"/CS:Data Source=127.0.0.1," + port + ";Initial Catalog=K2;User ID=setup;Password=Pa55word\"", null);

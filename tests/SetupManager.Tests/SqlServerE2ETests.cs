@@ -19,24 +19,12 @@ namespace SetupManager.Tests
         {
             string folder = Path.Combine(Path.GetTempPath(), "sql-" + Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
             string log = Path.Combine(folder, "sql.log");
-            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(new Uri(typeof(DatabaseFunctions).Assembly.CodeBase).LocalPath), "sqlserver-standin.exe") + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            };
-            start.EnvironmentVariables["SETUPMANAGER_SQL_PORT"] = port.ToString();
-            start.EnvironmentVariables["SETUPMANAGER_SQL_LOG"] = log;
-            using (Process sql = Process.Start(start))
+            int port;
+            using (Process sql = StartStandIn(log, out port))
             {
                 try
                 {
-                    // The stand-in says where it listens once it does.
-                    sql.StandardOutput.ReadLine();
                     string answers = Path.Combine(folder, "answers.xml");
                     File.WriteAllText(answers, "<configuration><variables>" +
                         "<add key=\"[HOSTSERVERCONNECTIONSTRING]\">Data Source=127.0.0.1," + port + ";Initial Catalog=master;User ID=setup;Password=Pa55word</add>" +
@@ -60,6 +48,32 @@ namespace SetupManager.Tests
                     Directory.Delete(folder, true);
                 }
             }
+        }
+
+        /// <summary>
+        /// The SQL Server stand-in on a free port of the loopback address, once it listens; it
+        /// logs to the file given (or its default where that is null).
+        /// </summary>
+        internal static Process StartStandIn(string log, out int port)
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            var start = new ProcessStartInfo("mono", "\"" + Path.Combine(Path.GetDirectoryName(new Uri(typeof(DatabaseFunctions).Assembly.CodeBase).LocalPath), "sqlserver-standin.exe") + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            };
+            start.EnvironmentVariables["SETUPMANAGER_SQL_PORT"] = port.ToString();
+            if (log != null)
+            {
+                start.EnvironmentVariables["SETUPMANAGER_SQL_LOG"] = log;
+            }
+            Process sql = Process.Start(start);
+            // The stand-in says where it listens once it does.
+            sql.StandardOutput.ReadLine();
+            return sql;
         }
     }
 }
