@@ -365,6 +365,7 @@ namespace SourceCode.SetupManager
                     // survive, and any extra args are appended last.
                     p.StartInfo.Arguments = @"/q /lvx """ + sLogFile + @""" /p """ + sQualifiedFile + @""" " + args;
                     SourceCodeLog.LogMsg("RunUpdate", "msiexec arguments: " + p.StartInfo.Arguments, SourceCodeLog.MSG_ID.Information);
+                    p.StartInfo.Arguments = MsiAccess.CommandLine(p.StartInfo.Arguments);
                     p.StartInfo.FileName = "msiexec";
                     // The working directory is everything before the last backslash of the
                     // qualified path. The qualified path must contain a backslash, or Substring

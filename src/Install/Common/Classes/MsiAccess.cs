@@ -118,13 +118,7 @@ namespace SourceCode.Install.Common.Classes
                 arguments += " " + properties.Trim();
             }
             SC_Trace.Write("msiexec {0}", arguments);
-            if (Path.DirectorySeparatorChar == '/')
-            {
-                // Windows Installer reads its own command line, where a folder such as
-                // INSTALLDIR="...\" ends in a backslash before the quote; elsewhere that backslash
-                // would escape the quote.
-                arguments = arguments.Replace("\\\"", "\\\\\"");
-            }
+            arguments = CommandLine(arguments);
 
             int exitCode;
             try
@@ -199,6 +193,20 @@ namespace SourceCode.Install.Common.Classes
                 SC_Trace.Write("Could not read the installer log {0}: {1}", this._lastLogFile, ex.Message);
             }
             return result;
+        }
+
+        /// <summary>
+        /// The arguments as the process start of this platform hands them to msiexec. Windows
+        /// Installer reads its own command line, where a folder such as INSTALLDIR="...\" ends in
+        /// a backslash before the quote; elsewhere that backslash would escape the quote.
+        /// </summary>
+        public static string CommandLine(string arguments)
+        {
+            if (Path.DirectorySeparatorChar == '/')
+            {
+                return arguments.Replace("\\\"", "\\\\\"");
+            }
+            return arguments;
         }
 
         private static string UiSwitch(int uiLevel)
