@@ -105,7 +105,7 @@ namespace SourceCode.SetupManager.Files
                     switch (pack.Product)
                     {
                         case "pearl":
-                            DoPostConfiguration(pack, "K2 blackpearl*.kifx", Config.GetVariable("[INSTALLDIR]") + "\\Setup\\Patches", BlackpearlComponents);
+                            DoPostConfiguration(pack, "CALRELIO blackpearl*.kifx", Config.GetVariable("[INSTALLDIR]") + "\\Setup\\Patches", BlackpearlComponents);
                             break;
                         case "sp2013":
                             DoPostConfiguration(pack, "K2 for SharePoint*.kifx", Config.GetVariable("[INSTALLDIR]") + "\\K2 for SharePoint 2013 Setup\\Patches", Sp2013Components);
@@ -338,7 +338,7 @@ namespace SourceCode.SetupManager.Files
         /// </summary>
         public static string GetMachineInstallDir()
         {
-            // The install directory is found through the GUID of the installed K2 Core product.
+            // The install directory is found through the GUID of the installed CALRELIO Core product.
             return InstallChecker.GetInstallDirectoryByGUID(
                 InstallChecker.GetGUIDfromNamePart(new[] { "CALRELIO Core" }, false));
         }
@@ -362,7 +362,7 @@ namespace SourceCode.SetupManager.Files
                 // Packages are loaded in a fixed order: blackpearl, smartforms, Control Pack, then
                 // SharePoint. "K2 smartforms 4" does not match Control Pack files, because their
                 // names continue with "Control" rather than a digit.
-                newOrder.AddRange(files.Where(t => Path.GetFileName(t).StartsWith("K2 blackpearl 4")));
+                newOrder.AddRange(files.Where(t => Path.GetFileName(t).StartsWith("CALRELIO blackpearl 4")));
                 newOrder.AddRange(files.Where(t => Path.GetFileName(t).StartsWith("K2 smartforms 4")));
                 newOrder.AddRange(files.Where(t => Path.GetFileName(t).StartsWith("K2 smartforms Control Pack 4")));
                 newOrder.AddRange(files.Where(t => Path.GetFileName(t).StartsWith("K2 for SharePoint 4")));
