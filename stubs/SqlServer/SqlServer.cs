@@ -5,15 +5,23 @@
 // names none), SQL batches, RPC requests (a parameterised statement arrives as sp_executesql),
 // transaction manager requests (begin, commit, rollback) and attention (cancel).
 //
-// It keeps no data: every statement is answered as done with no rows, so a scalar query reads
-// null and a reader reads nothing. Each statement is appended, with its parameter values, to a
-// log file, so that a run shows what the program sent. Windows logins (Integrated Security) are
-// refused: they can't be made under Mono.
+// It keeps no tables or rows: every statement is answered as done with no rows, so a scalar
+// query reads null and a reader reads nothing. Of the server's own state it keeps only what the
+// program's database checks read: the names of the databases it was told to create (the
+// program's CREATE DATABASE), in a file beside the log, which the count of sys.databases by name
+// answers from (master is always there); and the logins that are sysadmin, which the program's
+// IS_SRVROLEMEMBER query answers for (other logins have no server role). Each statement is
+// appended, with its parameter values, to a log file, so that a run shows what the program sent.
+// Windows logins (Integrated Security) are refused: they can't be made under Mono.
 //
 // Settings (environment variables):
-//   SETUPMANAGER_SQL_PORT  the port, 1433 by default (SQL Server's, which (local) and localhost
-//                          reach)
-//   SETUPMANAGER_SQL_LOG   the log file, by default sqlserver-standin.log in the temp folder
+//   SETUPMANAGER_SQL_PORT       the port, 1433 by default (SQL Server's, which (local) and
+//                               localhost reach)
+//   SETUPMANAGER_SQL_LOG        the log file, by default sqlserver-standin.log in the temp
+//                               folder; the databases are listed beside it, in a file of the same
+//                               name ending in .databases
+//   SETUPMANAGER_SQL_SYSADMINS  the SQL logins that are sysadmin, separated by commas; sa by
+//                               default
 #if SQLSERVER_STANDIN
 using System;
 using System.Collections.Generic;
@@ -42,12 +50,21 @@ namespace SqlServerStandIn
         // SQL_Latin1_General_CP1_CI_AS, the server's default collation.
         private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
+        // The statements of the program's database checks (DatabaseFunctions) and of its
+        // database create (DatabaseUpgrade), as sp_executesql brings them.
+        private const string RoleQuery = "SELECT CASE WHEN IS_SRVROLEMEMBER(@role) = 1 OR IS_SRVROLEMEMBER('sysadmin') = 1 THEN 1 ELSE 0 END";
+        private const string DatabaseQuery = "SELECT COUNT(*) FROM sys.databases WHERE [name] = @name";
+        private const string CreateDatabase = "DECLARE @sql nvarchar(max) = N'CREATE DATABASE ' + QUOTENAME(@name); EXEC (@sql);";
+
         private static readonly object LogLock = new object();
         private static string _logFile;
+        private static string _databasesFile;
+        private static string[] _sysadmins;
         private static long _lastTransaction;
 
         private readonly NetworkStream _stream;
         private string _database = "master";
+        private string _login;
         private long _transaction;
 
         internal static int Main(string[] args)
@@ -64,6 +81,9 @@ namespace SqlServerStandIn
             {
                 _logFile = Path.Combine(Path.GetTempPath(), "sqlserver-standin.log");
             }
+            _databasesFile = Path.ChangeExtension(_logFile, ".databases");
+            setting = Environment.GetEnvironmentVariable("SETUPMANAGER_SQL_SYSADMINS");
+            _sysadmins = (setting ?? "sa").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 
             TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             try
@@ -260,6 +280,7 @@ namespace SqlServerStandIn
             {
                 _database = database;
             }
+            _login = user;
             Log("-- login: " + user);
 
             byte[] name = Encoding.Unicode.GetBytes("SQL Server stand-in");
@@ -339,6 +360,28 @@ namespace SqlServerStandIn
 
             MemoryStream response = new MemoryStream();
             BinaryWriter writer = new BinaryWriter(response);
+            string statement = procedureId == 10 && values.Count > 0 ? Unquote(values[0]) : null;
+            if (statement == RoleQuery)
+            {
+                // The query asks for the role or sysadmin, and other logins have no server role:
+                // the answer is whether the login is a sysadmin.
+                IntResult(writer, Array.Exists(_sysadmins, name => name.Trim().Equals(_login, StringComparison.OrdinalIgnoreCase)) ? 1 : 0);
+            }
+            else if (statement == DatabaseQuery)
+            {
+                IntResult(writer, Databases().Contains(Parameter(parameters, values, "@name")) ? 1 : 0);
+            }
+            else if (statement == CreateDatabase)
+            {
+                string name = Parameter(parameters, values, "@name");
+                lock (LogLock)
+                {
+                    if (!Databases().Contains(name))
+                    {
+                        File.AppendAllText(_databasesFile, name + Environment.NewLine);
+                    }
+                }
+            }
             writer.Write((byte)0x79);
             writer.Write(0);
             writer.Write(Done(0xFE, 0));
@@ -382,6 +425,29 @@ namespace SqlServerStandIn
         {
             return value.StartsWith("N'") ? value.Substring(2, value.Length - 3).Replace("''", "'") : value;
         }
+
+        private static string Parameter(List<string> parameters, List<string> values, string name)
+        {
+            int index = parameters.IndexOf(name);
+            return index < 0 || index >= values.Count ? null : Unquote(values[index]);
+        }
+
+        /// <summary>
+        /// The databases this server was told to create, and master. Names compare without
+        /// regard to case, as under the server's collation.
+        /// </summary>
+        private static HashSet<string> Databases()
+        {
+            HashSet<string> databases = new HashSet<string>(StringComparer.OrdinalIgnoreCase) { "master" };
+            lock (LogLock)
+            {
+                if (File.Exists(_databasesFile))
+                {
+                    databases.UnionWith(File.ReadAllLines(_databasesFile));
+                }
+            }
+            return databases;
+        }
         #endregion
 
         #region Tokens
@@ -392,6 +458,20 @@ namespace SqlServerStandIn
             done[1] = (byte)status;
             done[2] = (byte)(status >> 8);
             return done;
+        }
+
+        /// <summary>
+        /// A result of one row of one unnamed int column (COLMETADATA, ROW), then DONEINPROC
+        /// with its row count (DONE_MORE, DONE_COUNT).
+        /// </summary>
+        private static void IntResult(BinaryWriter writer, int value)
+        {
+            writer.Write(new byte[] { 0x81, 1, 0, 0, 0, 0, 0, 0, 0, 0x38, 0 });
+            writer.Write((byte)0xD1);
+            writer.Write(value);
+            byte[] done = Done(0xFF, 0x11);
+            done[5] = 1;
+            writer.Write(done);
         }
 
         private static void Error(BinaryWriter writer, int number, string text)

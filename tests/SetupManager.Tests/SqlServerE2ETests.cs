@@ -10,12 +10,13 @@ namespace SetupManager.Tests
 {
     /// <summary>
     /// The database jobs run end to end against the SQL Server stand-in (stubs/SqlServer), which
-    /// logs each statement it receives with its parameter values.
+    /// logs each statement it receives with its parameter values and keeps the databases it was
+    /// told to create.
     /// </summary>
     public class SqlServerE2ETests
     {
         [Fact]
-        public void DbCreateCreatesTheAnswerFilesDatabaseAndStoresItsVariables()
+        public void DbCreateCreatesTheAnswerFilesDatabaseAndStoresItsVariablesThenDbUpgradeFindsIt()
         {
             string folder = Path.Combine(Path.GetTempPath(), "sql-" + Path.GetRandomFileName());
             Directory.CreateDirectory(folder);
@@ -30,6 +31,7 @@ namespace SetupManager.Tests
                         "<add key=\"[HOSTSERVERCONNECTIONSTRING]\">Data Source=127.0.0.1," + port + ";Initial Catalog=master;User ID=setup;Password=Pa55word</add>" +
                         "<add key=\"[HOSTSERVERDBNAME]\">E2EHostServer</add>" +
                         "<add key=\"[HOSTSERVERPORT]\">5555</add>" +
+                        "<add key=\"[INSTALLDIR]\">" + folder + "</add>" +
                         "</variables></configuration>");
 
                     int exitCode;
@@ -41,6 +43,15 @@ namespace SetupManager.Tests
                     Assert.Matches(@"\[master\] DECLARE @sql nvarchar\(max\) = N'CREATE DATABASE ' \+ QUOTENAME\(@name\).*\n    @name = N'E2EHostServer'\n", statements);
                     Assert.Contains("\n    @token = N'[HOSTSERVERPORT]'\n    @value = N'5555'\n", statements);
                     Assert.Contains("\n    @token = N'[HOSTSERVERDBNAME]'\n    @value = N'E2EHostServer'\n", statements);
+
+                    // The upgrade of the same answer file finds the database the create made. It
+                    // reads its scripts from Scripts\ of the folder it runs in: the program's, as
+                    // setup.sh runs it.
+                    output = DatabaseTests.RunSetup("/NOUI /DBUPGRADE \"/XMLFILE:" + answers + "\"",
+                        Path.GetDirectoryName(new Uri(typeof(DatabaseFunctions).Assembly.CodeBase).LocalPath), out exitCode);
+
+                    Assert.Contains("Databases upgraded.", output);
+                    Assert.Equal(0, exitCode);
                 }
                 finally
                 {
