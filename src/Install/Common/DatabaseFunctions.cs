@@ -454,11 +454,12 @@ namespace SourceCode.Install.Common
         /// <summary>
         /// The version setting of the database ("VERSION", "SF_VERSION", "SP2013_VERSION"), read
         /// from HostServer.HostServerSetting, or from _Setting in databases made before the
-        /// schemas. 0.0 when the database has no such setting or can't be read.
+        /// schemas. 0.0.0.0 when the database has no such setting or can't be read: the panels
+        /// take that version for a database that does not exist yet.
         /// </summary>
         public static Version GetDbVersion(string connectionString, string settingName)
         {
-            Version version = new Version(0, 0);
+            Version version = new Version(0, 0, 0, 0);
             try
             {
                 object value = Scalar(connectionString, 0,

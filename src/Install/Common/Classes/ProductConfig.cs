@@ -493,8 +493,8 @@ namespace SourceCode.Install.Common.Classes
 
         /// <summary>
         /// The product version recorded in the main database of the structure in use, through the
-        /// connection the wizard holds for it. 0.0 when the database does not exist or can't be
-        /// read; null when no product model is loaded or the structure has no database.
+        /// connection the wizard holds for it. 0.0.0.0 when the database does not exist or can't
+        /// be read; null when no product model is loaded or the structure has no database.
         /// </summary>
         public static Version GetK2Version()
         {
