@@ -393,9 +393,9 @@ namespace SourceCode.SetupManager.Files
             {
                 // The current connection is filled from the stored connection string only when
                 // nothing set it earlier, for example CheckDBConnections.
-                if (Global.dbCurrentConnection.ConnectionString == null)
+                if (Global.dbCurrentConnection == null)
                 {
-                    Global.dbCurrentConnection.ConnectionString = SourceCode.Install.Common.DatabaseFunctions.GetDBConnectionInfo(Global.sDbConnectionString).MasterConnectionString;
+                    Global.dbCurrentConnection = SourceCode.Install.Common.DatabaseFunctions.GetDBConnectionInfo(SourceCode.Install.Common.DatabaseFunctions.GetDBConnectionInfo(Global.sDbConnectionString).MasterConnectionString);
                 }
                 // Builds each database's connection by swapping the text "master" in the master
                 // connection string for that database's name. It relies on the master connection
