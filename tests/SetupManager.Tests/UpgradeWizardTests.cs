@@ -19,7 +19,10 @@ namespace SetupManager.Tests
         [Fact]
         public void LeavingTheUpgradePageGivesTheProductDatabaseItsConnectionWhenNoPageSetOne()
         {
+            // A fresh start: the product file read again and no variables kept from an earlier run.
             DialogsTests.LoadProduct();
+            Global.ProductConfig = new SC_Product("Product.Config");
+            Global.ConfigVariables.Clear();
             Global.Initialize(new string[0]);
             Global.ProductConfig.InstallType = SC_Product.INSTALLTYPE.UPGRADE;
             Global.dbCurrentConnection = null;
@@ -47,9 +50,7 @@ namespace SetupManager.Tests
                 }
             }
 
-            string connection = (string)typeof(Global).Assembly.GetType("SourceCode.SetupManager.Config").GetMethod("GetVariable", new[] { typeof(string) })
-                .Invoke(null, new object[] { "[HOSTSERVERCONNECTIONSTRING]" });
-            Assert.Equal("K2", new SqlConnectionStringBuilder(connection).InitialCatalog);
+            Assert.Equal("K2", new SqlConnectionStringBuilder(Global.ConfigVariables["[HOSTSERVERCONNECTIONSTRING]"]).InitialCatalog);
         }
     }
 }
