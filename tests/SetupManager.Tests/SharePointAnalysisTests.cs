@@ -12,12 +12,25 @@ namespace SetupManager.Tests
         [Fact]
         public void AppDeploymentPanelOpensTheSharePointAnalysisWhenAsked()
         {
+            // A start of its own on a fresh machine: no dialog list or panels of an earlier one.
             DialogsTests.LoadProduct();
+            Global.ProductConfig = new SC_Product("Product.Config");
+            Global.aDialogs.Clear();
+            Global.DialogList.Clear();
             Global.Initialize(new string[0]);
             Global.ConfigVariables["RUNCSPONFIGANALYSIS"] = true.ToString();
-            // The page comes after the first one of a wizard that is up, as on a configure run.
+            // The page comes after the first one of a wizard that is up, as on a configure run: the
+            // first page is shown once the window's Shown event has come through its messages.
             var main = new Main();
-            DialogsTests.AnswerWithEscape(delegate { main.Show(); });
+            DialogsTests.AnswerWithEscape(delegate
+            {
+                main.Show();
+                for (int i = 0; i < 100 && main._activePanelIndex < 0; i++)
+                {
+                    Application.DoEvents();
+                    System.Threading.Thread.Sleep(20);
+                }
+            });
             main.ResetNextPanels(null, new ArrayList { new ArrayList { "SPAPPDEPLOYMENT", Global.GetPanel("SPAPPDEPLOYMENT", UILEVEL.BASIC) } });
 
             // The analysis is modal: it is looked at and closed once its task tree has loaded.
