@@ -36,8 +36,9 @@ namespace SetupManager.Tests
             SC_Component server = product.GetComponent("server");
             Assert.Equal("4.6.9.0", server.MsiVersion);
             Assert.True(server.SetupType.HasFlag(SetupTypes.Required) && server.SetupType.HasFlag(SetupTypes.Server));
-            // Web and WEB are distinct flags: a case-blind parse would take one for the other.
-            Assert.Equal(SetupTypes.Web, product.GetComponent("WORKSPACE").SetupType);
+            // Web and WEB are distinct flags (the update's web components carry both): a case-blind
+            // parse would take one for the other.
+            Assert.Equal(SetupTypes.Web | SetupTypes.WEB, new SC_Product(Shipped("Patch.Product.config")).GetComponent("WORKSPACE").SetupType);
             Assert.Equal("Server", product.GetCategory(server.ComponentCategory));
 
             // Levels are indexed by the install type: maintenance is left out of a new install and
