@@ -110,7 +110,11 @@ namespace SourceCode.SetupManager.Files
                             // Runs after GetDialogs so that the MAINTENANCE entry it removes from
                             // aDialogs is still present in the freshly built list.
                             setCustomInstallPanels();
-                            SetSelectedItems();
+                            // Components passed on the command line (/configcomps, /lu) keep the
+                            // selection their switch made; the update's product file names no
+                            // packages, so selecting by package would unselect them all.
+                            if (Global.ScenarioHandler.AppArgs == null || !Global.ScenarioHandler.AppArgs.Switches.ContainsKey(AdditionalSwitch.Components))
+                                SetSelectedItems();
                         }
                         form.ResetNextPanels(form._panels[form._activePanelIndex] as Panels.BasePanel, Global.aDialogs);
                         reset(form);
