@@ -49,6 +49,9 @@ namespace SetupManager.Tests
                 Registry.LocalMachine.DeleteSubKeyTree(UninstallKey + product, false);
                 Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Installer\UserData\S-1-5-18\Products\" + InstallChecker.PackGuid(product), false);
             }
+            // So does the install folder an installer run records for the product, which a later
+            // start reads (CommonPaths.GetInstallDir), as the uninstall removes it.
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\Wow6432Node\SourceCode", false);
             InstallChecker.ClearCache();
             Global.ProductConfig = new SC_Product("Product.Config");
             Global.aDialogs.Clear();
