@@ -78,8 +78,9 @@ namespace SetupManager.Tests
             yield return new object[] { "Product.Config", "", installed, "rbRemove", "SUMMARY,SETUPPROGRESS,FINISH", "COMPONENTS,CONFIGPROGRESS" };
             // A licence update shows the licence page, and installs nothing.
             yield return new object[] { "Product.Config", "", installed, "rbUpdateLic", "MAINTENANCE,POINTLICENSE,CONFIGPROGRESS", "COMPONENTS,SETUPPROGRESS,EULA" };
-            // Over an older release the maintenance page offers the upgrade.
-            yield return new object[] { "Product.Config", "", "CORE@4.6.0.0,CONFIGURATION@4.6.0.0,WORKSPACE@4.6.0.0", "rbUpdate", "UPGRADES,WORKSPACE,SETUPPROGRESS", "EULA" };
+            // Over an older release the maintenance page offers the upgrade; a web node without the
+            // server is asked for the product database it upgrades.
+            yield return new object[] { "Product.Config", "", "CORE@4.6.0.0,CONFIGURATION@4.6.0.0,WORKSPACE@4.6.0.0", "rbUpdate", "UPGRADES,HOSTSERVERDATABASE,WORKSPACE,SETUPPROGRESS", "EULA" };
             // The update over the release it updates opens on the patch page.
             yield return new object[] { "Patch.Product.config", "", "CORE,CONFIGURATION,WORKSPACE", null, "PATCH,SETUPPROGRESS", "" };
         }
