@@ -105,17 +105,17 @@ namespace SetupManager.Tests
         }
 
         [Fact]
-        public void PanelLevelsFollowTheLevelStringAndABadStringChangesNothing()
+        public void PanelLevelsKeepTheHigherLevelOfEachComponentAndABadStringChangesNothing()
         {
             var list = new SC_DialogList();
-            var dialog = new SC_Dialog(new[] { (UILEVEL)1, (UILEVEL)1, (UILEVEL)1 }, false);
+            var dialog = new SC_Dialog(new[] { (UILEVEL)1, (UILEVEL)2, (UILEVEL)1 }, false);
             list.DialogList.Add("DESTINATION", dialog);
 
             SC_Dialogs.setPanelInfo(list, "DESTINATION", "102");
-            Assert.Equal(new[] { (UILEVEL)1, (UILEVEL)0, (UILEVEL)2 }, dialog.DialogLevel);
+            Assert.Equal(new[] { (UILEVEL)1, (UILEVEL)2, (UILEVEL)2 }, dialog.DialogLevel);
 
             SC_Dialogs.setPanelInfo(list, "DESTINATION", "3x");
-            Assert.Equal(new[] { (UILEVEL)1, (UILEVEL)0, (UILEVEL)2 }, dialog.DialogLevel);
+            Assert.Equal(new[] { (UILEVEL)1, (UILEVEL)2, (UILEVEL)2 }, dialog.DialogLevel);
         }
 
         [Fact]

@@ -62,8 +62,9 @@ namespace SetupManager.Tests
         public static IEnumerable<object[]> Routes()
         {
             const string installed = "CORE,CONFIGURATION,SERVER,WORKSPACE,WEB_SF";
-            // A fresh machine installs: the licence page and the SQL page of the server.
-            yield return new object[] { "Product.Config", "", "", null, "EULA,DESTINATION,POINTLICENSE,COMPONENTS,SQLSCREEN,SETUPPROGRESS", "MAINTENANCE" };
+            // A fresh machine installs: the licence page and the SQL and database pages of the server
+            // (the Workspace lists the database page for its upgrade only).
+            yield return new object[] { "Product.Config", "", "", null, "EULA,DESTINATION,POINTLICENSE,COMPONENTS,SQLSCREEN,HOSTSERVERDATABASE,SETUPPROGRESS", "MAINTENANCE" };
             // The installed release opens on the maintenance page, which configures.
             yield return new object[] { "Product.Config", "", installed, null, "WELCOME,MAINTENANCE,CONFIGPROGRESS", "COMPONENTS,SETUPPROGRESS,EULA" };
             // The switch configures the components it lists, with their pages.
@@ -78,6 +79,8 @@ namespace SetupManager.Tests
             yield return new object[] { "Product.Config", "", installed, "rbRemove", "SUMMARY,SETUPPROGRESS,FINISH", "COMPONENTS,CONFIGPROGRESS" };
             // A licence update shows the licence page, and installs nothing.
             yield return new object[] { "Product.Config", "", installed, "rbUpdateLic", "MAINTENANCE,POINTLICENSE,CONFIGPROGRESS", "COMPONENTS,SETUPPROGRESS,EULA" };
+            // So does it on a smartforms node without the server.
+            yield return new object[] { "Product.Config", "", "CORE,CONFIGURATION,WORKSPACE,RUNTIME_SF", "rbUpdateLic", "POINTLICENSE,CONFIGPROGRESS", "COMPONENTS,SETUPPROGRESS" };
             // Over an older release the maintenance page offers the upgrade; a web node without the
             // server is asked for the product database it upgrades.
             yield return new object[] { "Product.Config", "", "CORE@4.6.0.0,CONFIGURATION@4.6.0.0,WORKSPACE@4.6.0.0", "rbUpdate", "UPGRADES,HOSTSERVERDATABASE,WORKSPACE,SETUPPROGRESS", "EULA" };
@@ -123,6 +126,23 @@ namespace SetupManager.Tests
             Assert.All(updated, component => Assert.Equal("4.6.10.0", InstallChecker.GetInstallVersionByGUID(component.Guid)));
         }
 
+        // A start after an update applied to some components only (/lu:) patches what is left.
+        [Fact]
+        public void AStartAfterAPartialUpdateAppliesTheRestOfIt()
+        {
+            Record("CORE,CONFIGURATION,WORKSPACE");
+            foreach (string component in new[] { "CORE", "WORKSPACE" })
+            {
+                Msiexec("/p \"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Updates", component + ".msp") + "\" /qn");
+            }
+            List<string> pages = Start("Patch.Product.config", "", "");
+
+            Install();
+
+            Assert.Contains("PATCH", pages);
+            Assert.Equal("4.6.10.0", InstallChecker.GetInstallVersionByGUID(Global.ProductConfig.GetComponent("CONFIGURATION").Guid));
+        }
+
         /// <summary>
         /// What the progress page does: the installer run of the route on the selected components.
         /// </summary>
@@ -159,13 +179,17 @@ namespace SetupManager.Tests
                     package = Path.Combine(Machine.Drive, release[0] + ".msi");
                     File.WriteAllText(package, "ProductCode=" + component.PreviousGuids[0] + "\nProductName=" + component.Name + "\nProductVersion=" + release[1] + "\n");
                 }
-                var start = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "msiexec"),
-                    "/i \"" + package + "\" /qn INSTALLDIR=\"" + Path.Combine(Machine.Drive, "Program Files", "CALRELIO blackpearl") + "/\"") { UseShellExecute = false };
-                using (Process msiexec = Process.Start(start))
-                {
-                    msiexec.WaitForExit();
-                    Assert.Equal(0, msiexec.ExitCode);
-                }
+                Msiexec("/i \"" + package + "\" /qn INSTALLDIR=\"" + Path.Combine(Machine.Drive, "Program Files", "CALRELIO blackpearl") + "/\"");
+            }
+        }
+
+        private static void Msiexec(string arguments)
+        {
+            var start = new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "msiexec"), arguments) { UseShellExecute = false };
+            using (Process msiexec = Process.Start(start))
+            {
+                msiexec.WaitForExit();
+                Assert.Equal(0, msiexec.ExitCode);
             }
         }
 

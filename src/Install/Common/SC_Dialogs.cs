@@ -9,7 +9,8 @@ namespace SourceCode.Install.Common
         /// <summary>
         /// Sets the levels of a panel already in the list from a level string, one digit per
         /// install type as Config.GetDialogs builds it (the levels {1,0,2} give "102"). A panel that
-        /// is not in the list is left alone.
+        /// is not in the list is left alone. The panel is one that several components list: it
+        /// shows where any of them shows it, so each install type keeps the higher of the two levels.
         /// </summary>
         public static void setPanelInfo(SC_DialogList dialogList, string panel, string level)
         {
@@ -29,6 +30,13 @@ namespace SourceCode.Install.Common
                     return;
                 }
                 levels.Add((UILEVEL)(c - '0'));
+            }
+            for (int i = 0; dialog.DialogLevel != null && i < dialog.DialogLevel.Length && i < levels.Count; i++)
+            {
+                if (dialog.DialogLevel[i] > levels[i])
+                {
+                    levels[i] = dialog.DialogLevel[i];
+                }
             }
             dialog.DialogLevel = levels.ToArray();
         }
