@@ -31,7 +31,7 @@ namespace SourceCode.Install.Common
                 }
                 levels.Add((UILEVEL)(c - '0'));
             }
-            for (int i = 0; dialog.DialogLevel != null && i < dialog.DialogLevel.Length && i < levels.Count; i++)
+            for (int i = 0; i < dialog.DialogLevel.Length && i < levels.Count; i++)
             {
                 if (dialog.DialogLevel[i] > levels[i])
                 {
