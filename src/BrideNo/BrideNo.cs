@@ -401,7 +401,7 @@ namespace BrideNo
                 switch (_buttonImageAlign)
                 {
                     case ContentAlignment.BottomCenter:
-                        imageLocation = new Rectangle((((r.Width) - (_buttonImage.Size.Width + _imagePadding.Left)) / 2), r.Height - (_buttonImage.Size.Height - _imagePadding.Bottom), _buttonImage.Size.Width, _buttonImage.Size.Height);
+                        imageLocation = new Rectangle((((r.Width) - (_buttonImage.Size.Width + _imagePadding.Left)) / 2), r.Height - (_buttonImage.Size.Height + _imagePadding.Bottom), _buttonImage.Size.Width, _buttonImage.Size.Height);
                         break;
                     case ContentAlignment.BottomLeft:
                         imageLocation = new Rectangle(_imagePadding.Left, r.Height - (_buttonImage.Size.Height) - (_imagePadding.Bottom), _buttonImage.Size.Width, _buttonImage.Size.Height);
