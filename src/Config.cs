@@ -245,7 +245,7 @@ namespace SourceCode.SetupManager
         public static void GetVarsFromDb(string sConnection, bool forceReload)
         {
             SC_Trace.WriteIndent("Start Get Vars From DB");
-            SC_Trace.Write("Connectionstring: " + sConnection);
+            SC_Trace.Write("Connectionstring populated: {0}", !string.IsNullOrEmpty(sConnection));
 
             int variablesRetrieved = 0;
 
@@ -2595,9 +2595,10 @@ namespace SourceCode.SetupManager
             ArrayList finalAr = new ArrayList();
 
             // For SQL-auth new installs the host server database panel is moved to right after
-            // FARM. If FARM comes first, a null item is added.
+            // FARM.
             if (Global.ProductConfig.InstallType == SC_Product.INSTALLTYPE.NEWK2_SQLAUTH)
             {
+                ar = tmp.Cast<ArrayList>().FirstOrDefault(a => a[0].ToString().Equals("HOSTSERVERDATABASE"));
                 for (int i = 0; i < tmp.Count; i++)
                 {
                     ArrayList artemp = (ArrayList)tmp[i];
@@ -2608,7 +2609,8 @@ namespace SourceCode.SetupManager
                     else if (artemp[0].ToString().Equals("FARM"))
                     {
                         finalAr.Add(artemp);
-                        finalAr.Add(ar);
+                        if (ar != null)
+                            finalAr.Add(ar);
                     }
                     else
                     {
@@ -3247,7 +3249,7 @@ namespace SourceCode.SetupManager
 				{
 					SC_Trace.Write("Exception while updating database: {0}", exception.ToString());
 					// If the connection failed, the given value is stored unencrypted.
-					Global.ConfigVariables.Add(variableName, variableValue);
+					Global.ConfigVariables[variableName] = variableValue;
 				}
 			}
 
