@@ -364,7 +364,7 @@ namespace SourceCode.SetupManager
             this.btnCancel.imagePadding = new System.Windows.Forms.Padding(0);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.text = "";
-            this.btnCancel.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnNext_Click);
+            this.btnCancel.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnClose_Click);
             // 
             // btnBack
             // 
