@@ -343,7 +343,7 @@ namespace SourceCode.SetupManager
             // MailAddressCollection.Add throws.
             if (Global.ProductConfig.EmailNotification)
             {
-                string[] emailadresses = Global.ProductConfig.EmailAddresses.Split(';');
+                string[] emailadresses = Global.ProductConfig.EmailAddresses.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
                 sendMail(emailadresses, "Install complete. Log: \"" + SourceCodeLog.LogFileName + "\"");
             }
 
