@@ -305,7 +305,7 @@ namespace SourceCode.SetupManager.Files
                                 // backed up as well.
                                 if (dup && 8 == IntPtr.Size)
                                 {
-                                    string dn = n.Replace("[COMMONFILESFOLDER]", "[COMMONFILESFOLDER86]".Replace("[PROGRAMFILES]", Environment.GetEnvironmentVariable("ProgramFiles(x86)")));
+                                    string dn = n.Replace("[COMMONFILESFOLDER]", "[COMMONFILESFOLDER86]").Replace("[PROGRAMFILES]", Environment.GetEnvironmentVariable("ProgramFiles(x86)"));
                                     ConfigUpdateSettings cus;
                                     if (cfgFiles.ContainsKey(dn))
                                     {
