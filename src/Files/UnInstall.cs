@@ -2176,7 +2176,7 @@ namespace SourceCode.SetupManager.Files
             {
                 XmlDocument doc = new XmlDocument();
                 doc.Load(configPath);
-                XmlNode serviceInformation = doc.SelectSingleNode("//smoServices/");
+                XmlNode serviceInformation = doc.SelectSingleNode("//smoServices");
 
                 string reservationUrlString = string.Format("http://{0}:{1}/{2}", serviceInformation.Attributes["server"].Value,
                                                                                    serviceInformation.Attributes["port"].Value,
