@@ -810,7 +810,7 @@ namespace SourceCode.SetupManager
             for (int x = 0; x < aInstallItems.Count; x++)
             {
                 string[] item = (string[])aInstallItems[x];
-                if (item[2] == sName)
+                if (item[3] == sName)
                 {
                     return item[1];
                 }
@@ -925,7 +925,7 @@ namespace SourceCode.SetupManager
                 foreach (SearchResult result in results)
                 {
                     i++;
-                    string sItem = result.Properties["unhidePanel"][0].ToString();
+                    string sItem = result.Properties["cn"][0].ToString();
 
                     if (sItem.ToLower().Contains(sNamePart.ToLower()))
                     {
