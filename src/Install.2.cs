@@ -1548,12 +1548,15 @@ namespace SourceCode.SetupManager
                     // The current logging file is deleted and replaced by the copy made before the
                     // forms install. That copy is the one created by the
                     // selected-but-not-installed step earlier.
-                    if (File.Exists(loggingFile))
+                    if (File.Exists(backupLogging))
                     {
-                        IO.DeleteFile(loggingFile, false);
+                        if (File.Exists(loggingFile))
+                        {
+                            IO.DeleteFile(loggingFile, false);
+                        }
+                        IO.CopyFile(backupLogging, loggingFile, true);
+                        SC_Trace.Write("Restored backup Hostserverlogging.config");
                     }
-                    IO.CopyFile(backupLogging, loggingFile, true);
-                    SC_Trace.Write("Restored backup Hostserverlogging.config");
                 }
 
                 // final repair would be required upon upgrade
@@ -1833,7 +1836,7 @@ namespace SourceCode.SetupManager
             {
                 // Any exception in the main install is logged and traced, and SetupComplete still
                 // runs afterwards.
-                Global_Setup.bErrors = false;
+                Global_Setup.bErrors = true;
                 SourceCodeLog.LogMsg(this.ToString(), "Exception occurred in main install() method: " + err.Message, SourceCodeLog.MSG_ID.ERROR);
                 SC_Trace.WriteUnindent("Exception occurred in main installer thread: {0} StackTrace: {1}", err.Message, err.StackTrace);
             }
