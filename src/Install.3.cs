@@ -402,13 +402,21 @@ namespace SourceCode.SetupManager
 				XmlNode ws = doc.SelectSingleNode("//ns:system.webServer", nm);
 				if (ws != null)
 				{
+					List<XmlNode> nested = new List<XmlNode>();
 					foreach (XmlNode node in ws.ChildNodes)
 					{
 						if (node.Name == ws.Name)
 						{
-							ws.ParentNode.AppendChild(node);
-							ws.ParentNode.RemoveChild(ws);
+							nested.Add(node);
 						}
+					}
+					foreach (XmlNode node in nested)
+					{
+						while (node.FirstChild != null)
+						{
+							ws.InsertBefore(node.FirstChild, node);
+						}
+						ws.RemoveChild(node);
 					}
 				}
 				doc.Save(xml);
