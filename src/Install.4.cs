@@ -566,8 +566,8 @@ namespace SourceCode.SetupManager
 
             // The product's own GUID is used only when it is installed and matches the recorded
             // installed GUID. Otherwise, the first upgrade item whose type matches the component
-            // decides. Item [0] is the GUID and item [1] is the type. If no item matches, guid
-            // stays empty.
+            // decides. Item [0] is the GUID and item [1] is the type. If no item matches, the
+            // same choice as when there are no upgrade items is made.
             if (InstallChecker.IsProductInstalledByGUID(comp.Guid) && comp.Guid.Equals(comp.CurrentInstalledGUID))
             {
                 guid = comp.Guid;
@@ -581,6 +581,10 @@ namespace SourceCode.SetupManager
                         guid = item[0];
                         break;
                     }
+                }
+                if (string.IsNullOrEmpty(guid))
+                {
+                    guid = !InstallChecker.IsProductInstalledByGUID(comp.Guid) ? comp.CurrentInstalledGUID : comp.Guid;
                 }
             }
             else if (!InstallChecker.IsProductInstalledByGUID(comp.Guid))
