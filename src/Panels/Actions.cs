@@ -686,7 +686,7 @@ namespace SourceCode.SetupManager.Panels
 		private void HideHorizontalScrollBar()
 		{
 			// Passing 0 as the show flag hides the horizontal bar on the panel's native window.
-			ShowScrollBar(ActionPanel.Handle.ToInt64(), SB_HORZ, 0);
+			ShowScrollBar(ActionPanel.Handle, (int)SB_HORZ, 0);
 		}
 
 		/// <summary>
@@ -1091,7 +1091,7 @@ namespace SourceCode.SetupManager.Panels
 		}
 
 		[DllImport("user32")]
-		private static extern long ShowScrollBar(long hwnd, long wBar, long bShow);
+		private static extern int ShowScrollBar(IntPtr hwnd, int wBar, int bShow);
 
 		protected override void Dispose(bool disposing)
 		{
