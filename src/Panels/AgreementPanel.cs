@@ -65,6 +65,7 @@ namespace SourceCode.SetupManager.Panels
             try
             {
                 printDialog1.UseEXDialog = true;
+                printDialog1.Document = printDocument1;
                 if(printDialog1.ShowDialog() == DialogResult.OK)
                 { 
                     printDocument1.Print(); 
