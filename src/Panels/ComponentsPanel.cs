@@ -743,6 +743,8 @@ namespace SourceCode.SetupManager.Panels
             string sXml = string.Empty;
             bool bDependantVisable = false;
             bool bIsRequired = false;
+            bool bPrevDependantsNotMet = _dependantsNotMet;
+            bool bPrevCheckFail = _checkFail;
             // This is evaluated once for sType, but the filter below applies it to every candidate
             // component.
             bool bIsAlternate = isComponentAlternateForAnother(sType);
@@ -950,13 +952,13 @@ namespace SourceCode.SetupManager.Panels
                 }
             }
 
-            // If any dependant of sType was shown as selectable, both flags are cleared. This
-            // wipes any value set earlier in the whole tree build, including values set for other
-            // components, because the caller runs this in the middle of GenerateTreeViewXml.
+            // If any dependant of sType was shown as selectable, both flags go back to the values
+            // they held when this method was entered. Values set earlier in the tree build, for
+            // other components, are kept.
             if (bDependantVisable)
             {
-                _dependantsNotMet = false;
-                _checkFail = false;
+                _dependantsNotMet = bPrevDependantsNotMet;
+                _checkFail = bPrevCheckFail;
             }
             return sXml;
         }
