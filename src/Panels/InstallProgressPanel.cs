@@ -443,6 +443,7 @@ namespace SourceCode.SetupManager.Panels
             {
                 ComponentProgress.PositionMin = 0;
                 ComponentProgress.PositionMax = iTotal;
+                ComponentProgress.Position = 0;
             }
             else if (ComponentProgress.Position + iTick <= ComponentProgress.PositionMax)
             {
