@@ -119,7 +119,7 @@ namespace SourceCode.SetupManager.Panels
                             // The consolidation notice is shown only for databases that are still
                             // in the older, unconsolidated structure. It reuses the warning
                             // controls that LocalizePanel hid.
-                            if (Global.ProductConfig.DataStructureType == ProductConfig.StructureType.Consolidated)    //Display database consolidation message/warning
+                            if (Global.ProductConfig.DataStructureType == ProductConfig.StructureType.Legacy)    //Display database consolidation message/warning
                             {
                                 panel1.Location = new System.Drawing.Point(0, 166);
                                 pnlDbWarning.Location = new System.Drawing.Point(24, 51);
@@ -487,7 +487,7 @@ namespace SourceCode.SetupManager.Panels
                 }
                 else
                 {
-                    lblBackupWarning1.Text = string.Format("CALRELIO recommends backing up the database before upgrading. The last time any CALRELIO database was backed up was on {0}.", newestBackup.ToString("t"));
+                    lblBackupWarning1.Text = string.Format("CALRELIO recommends backing up the database before upgrading. The last time any CALRELIO database was backed up was on {0}.", newestBackup.ToString("g"));
                 }
             }
             catch (Exception ex)
