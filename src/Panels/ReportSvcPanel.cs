@@ -375,7 +375,7 @@ namespace SourceCode.SetupManager.Panels
 										uriBuilder.Path = string.Format("{0}/{1}", vDir, "ReportService2005.asmx");
 										uriBuilder.Query = "wsdl";
 										//make sure that the url given is the same as the URL certificate name
-										url = GetProperSslUrl(uriBuilder.ToString());
+										url = new Uri(GetProperSslUrl(uriBuilder.ToString())).GetLeftPart(UriPartial.Authority);
 									}
 									else
 									{
@@ -587,7 +587,7 @@ namespace SourceCode.SetupManager.Panels
 			Config.SetVariable("[REPORTPORTSITE]", uri);
 			Config.SetVariable("[REPORTSITENAME]", string.Empty);
 			Config.SetVariable("[REPORTSERVERVDIR]", virtualDir);
-			Config.SetVariable("[REPORTPORTSITEURL]", url.Replace(virtualDir, string.Empty));
+			Config.SetVariable("[REPORTPORTSITEURL]", url.Substring(0, url.Length - virtualDir.Length));
 			Config.SetVariable("[REPORTSITEPATH]", string.Empty);
 			Config.SetVariable("[FULLREPORTSITEURL]", url);
 		}
