@@ -312,7 +312,7 @@ namespace SourceCode.SetupManager.Panels{
                     return false;
                 }
 
-                Config.SetVariable("[METADATADOC_HOSTURL]", Config.GetVariable("[METADATADOC_HOSTURL]").Replace("http", "https"));
+                Config.SetVariable("[METADATADOC_HOSTURL]", Config.GetVariable("[METADATADOC_HOSTURL]").Replace("http:", "https:"));
             }
 
             #endregion Azure Related
