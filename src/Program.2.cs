@@ -136,12 +136,13 @@ namespace SourceCode.SetupManager
                             }
                             else
                             {
-                                // This failure code is then replaced by the 0 set below, so the
-                                // mode always exits with 0.
+                                // This failure code is kept, because this branch returns before
+                                // the 0 below is set.
                                 Environment.ExitCode = 1;
                                 SourceCode.Install.Common.Classes.SC_Trace.WriteError("Unable to retrieve CALRELIO environment variables. Ensure that your connection string is correct and that the connection is accessible.");
                                 Console.Write("Press any key to exit.");
                                 Console.ReadKey();
+                                return;
                             }
                             #endregion
 
@@ -212,7 +213,7 @@ namespace SourceCode.SetupManager
             foreach (var param in inputArgs)
             {
                 string parName = param.Split(':')[0];
-                if (supportedParams.Contains(parName.TrimStart('/')))
+                if (supportedParams.Contains(parName.TrimStart('/'), StringComparer.OrdinalIgnoreCase))
                 {
                     string par = parName.TrimStart('/');
                     noValParams.Add(par);
@@ -535,8 +536,8 @@ namespace SourceCode.SetupManager
                     if (!SourceCode.Install.Common.Classes.InstallChecker.IsProductInstalledByName(kvp.Value))
                     {
                         SC_Trace.Write("Redist not installed, installing");
-                        // The MSI path is resolved against the current directory, which Main has
-                        // set to the executable's folder.
+                        // The MSI path is resolved against the current directory, which is set
+                        // to the executable's folder before this runs.
                         string arg = "/i \"" + System.IO.Path.Combine(System.Environment.CurrentDirectory, kvp.Key) + "\" /quiet";
                         string cmd = System.IO.Path.Combine(System.Environment.GetFolderPath(System.Environment.SpecialFolder.System), "msiexec.exe");
                         System.Diagnostics.Process msi = new System.Diagnostics.Process();
@@ -604,6 +605,10 @@ namespace SourceCode.SetupManager
                 }
             }
 
+            if (!String.IsNullOrEmpty(xmlFile)) xmlFile = Path.GetFullPath(xmlFile);
+            if (!String.IsNullOrEmpty(installDir)) installDir = Path.GetFullPath(installDir);
+            Environment.CurrentDirectory = Path.GetDirectoryName(Application.ExecutablePath);
+
             EnsureSQLRedists();
 
             SC_Trace.Write("file: {0}", xmlFile);
@@ -613,7 +618,7 @@ namespace SourceCode.SetupManager
             Dictionary<string, string> vars = new Dictionary<string, string>();
 
             // An existing XML file takes priority over the connection string. When there is
-            // neither, vars stays empty and the indexer below throws.
+            // neither, the variables are read through the install directory's connection string.
             if (!String.IsNullOrEmpty(xmlFile) && File.Exists(xmlFile))
             {
                 vars = GetVariablesFromFile(xmlFile);
@@ -621,6 +626,10 @@ namespace SourceCode.SetupManager
             else if (!String.IsNullOrEmpty(connStr))
             {                
                 vars = SourceCode.Install.DatabaseUpgrade.DatabaseUpgrade.GetVarsFromDB(connStr);
+            }
+            else if (!String.IsNullOrEmpty(installDir))
+            {
+                vars = SourceCode.Install.DatabaseUpgrade.DatabaseUpgrade.GetVarsFromDB(SourceCode.Install.DatabaseUpgrade.DatabaseUpgrade.GetInstalledConnectionStr(installDir + "\\setup"));
             }
 
             if (!string.IsNullOrEmpty(connStr))
@@ -695,6 +704,9 @@ namespace SourceCode.SetupManager
                         break;
                 }
             }
+
+            if (!String.IsNullOrEmpty(xmlFile)) xmlFile = Path.GetFullPath(xmlFile);
+            Environment.CurrentDirectory = Path.GetDirectoryName(Application.ExecutablePath);
 
             EnsureSQLRedists();
 
@@ -1172,10 +1184,10 @@ namespace SourceCode.SetupManager
 
             foreach (var fi in files)
             {
-                // Attributes are reset first so read-only files are copied as writable, and
+                // Attributes are reset on the copy so read-only files end up writable, and
                 // File.Copy can then overwrite them on later runs.
-                fi.Attributes = FileAttributes.Normal;
                 File.Copy(fi.FullName, Path.Combine(target.FullName, fi.Name), true);
+                File.SetAttributes(Path.Combine(target.FullName, fi.Name), FileAttributes.Normal);
                 st.UpdateProgress();
             }
 

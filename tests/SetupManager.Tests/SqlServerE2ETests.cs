@@ -45,10 +45,8 @@ namespace SetupManager.Tests
                     Assert.Contains("\n    @token = N'[HOSTSERVERDBNAME]'\n    @value = N'E2EHostServer'\n", statements);
 
                     // The upgrade of the same answer file finds the database the create made. It
-                    // reads its scripts from Scripts\ of the folder it runs in: the program's, as
-                    // setup.sh runs it.
-                    output = DatabaseTests.RunSetup("/NOUI /DBUPGRADE \"/XMLFILE:" + answers + "\"",
-                        Path.GetDirectoryName(new Uri(typeof(DatabaseFunctions).Assembly.CodeBase).LocalPath), out exitCode);
+                    // reads its scripts from Scripts\ beside the program, wherever it is started.
+                    output = DatabaseTests.RunSetup("/NOUI /DBUPGRADE \"/XMLFILE:" + answers + "\"", folder, out exitCode);
 
                     Assert.Contains("Databases upgraded.", output);
                     Assert.Equal(0, exitCode);
