@@ -104,8 +104,7 @@ namespace SourceCode.SetupManager.UI.Common
                     {
                         MsgBox.Show(ParentForm, Global.GetString("WEBSITE_INVALID_USER"), MsgBoxType.Failure);
                         // Invalid credentials show a message and prompt again.
-                        EnsurePassword(useraccountVariable, passwordVariable, ParentForm, Parent);
-                        return true;
+                        return EnsurePassword(useraccountVariable, passwordVariable, ParentForm, Parent);
                     }
                     else
                     {
