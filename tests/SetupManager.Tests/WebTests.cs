@@ -83,6 +83,9 @@ namespace SetupManager.Tests
             Assert.Equal("http://" + machine + ":8082", plain.Binding);
             Assert.Equal(8082, plain.Port);
             Assert.False(plain.ProblemBinding);
+            // A new port replaces the port alone, also where the host holds the same digits.
+            var digits = new BindingInfo("http://web8082:8082", "Designer{0}", "Designer") { Port = 8083 };
+            Assert.Equal("http://web8082:8083", digits.Binding);
 
             // An https binding with its own certificate and no host header is a problem binding.
             var ssl = new BindingInfo("https://" + machine + ":8443", "Designer{0}", "Designer");

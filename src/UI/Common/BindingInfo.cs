@@ -106,8 +106,9 @@ namespace SourceCode.SetupManager.UI.Common
 			set
 			{
 				_port = value;
-				// Binding must parse as a Uri, because the old port is read from it.
-				Binding = Binding.Replace(new Uri(Binding).Port.ToString(CultureInfo.InvariantCulture), _port.ToString(CultureInfo.InvariantCulture));
+				// Binding must parse as a Uri, because it is rebuilt with the new port.
+				Uri uri = new Uri(Binding);
+				Binding = String.Format(CultureInfo.InvariantCulture, "{0}://{1}:{2}", uri.Scheme, uri.Host, _port);
 			}
 		}
 
