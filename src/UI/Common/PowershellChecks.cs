@@ -106,9 +106,8 @@ namespace SourceCode.SetupManager.UI.Common
         {
             var requiredVersion = PowerShellVersion.Version30;
             var installed = PowerShell.GetInstalledPowerShellVersion();
-            // Needs an exact match, so any installed version other than 3.0 fails, including newer
-            // ones.
-            if (installed != requiredVersion)
+            // Any installed version older than 3.0 fails; 3.0 and newer pass.
+            if (installed < requiredVersion)
             {
                 if (showMessages)
                 {
