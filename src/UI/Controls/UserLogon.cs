@@ -247,6 +247,7 @@ namespace SourceCode.SetupManager.UI.Controls
                 }
                 else
                 {
+                    _valid = false;
                     if (!string.IsNullOrEmpty(_user))
                     {
                         ValidateUser();
@@ -347,6 +348,7 @@ namespace SourceCode.SetupManager.UI.Controls
             {
                 SC_Trace.Write("Invalid password");
                 isValid = false;
+                _valid = false;
             }
             else
             {
