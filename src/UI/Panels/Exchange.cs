@@ -50,12 +50,13 @@ namespace SourceCode.SetupManager.UI.Panels
                     MsgBox.Show(ParentForm, "No exchange version selected.", MsgBoxType.Failure);
                     return false;
                 }
-                // ValidateUser returns false both for an unchecked box and for a failed check. In
-                // both cases "false" and an empty user are stored.
+                // ValidateUser returns false both for an unchecked box and for a failed check. A
+                // failed check keeps the panel open; an unchecked box stores "false" and an empty user.
                 if (ValidateUser(cbAdmin, txtAdminUser.Text, "Administrative user")) {
                     Config.SetVariable("[EXCH_ADMINISTRATION]", "true");
                     Config.SetVariable("[EXCHANGEADMINUSER]", txtAdminUser.Text);
                 } else {
+                    if (cbAdmin.Checked) { return false; }
                     //since the box is unchecked, the input needs to be cleared.
                     Config.SetVariable("[EXCH_ADMINISTRATION]", "false");
                     Config.SetVariable("[EXCHANGEADMINUSER]", string.Empty);
@@ -65,6 +66,7 @@ namespace SourceCode.SetupManager.UI.Panels
                     Config.SetVariable("[EXCH_MANAGEMENT]", "true");
                     Config.SetVariable("[EXCHANGESTANDARDUSER]", txtStandardUser.Text);
                 } else {
+                    if (cbStandard.Checked) { return false; }
                     Config.SetVariable("[EXCH_MANAGEMENT]", "false");
                     Config.SetVariable("[EXCHANGESTANDARDUSER]", string.Empty);
                 }
@@ -296,11 +298,15 @@ namespace SourceCode.SetupManager.UI.Panels
                 }
             }
 
-            // The version panel is only ever disabled here, never re-enabled. Enabling happens in
-            // SelectExchange.
+            // The version panel is disabled here when both boxes are cleared. It is re-enabled here
+            // only when no API is available for detection; otherwise enabling happens in SelectExchange.
             if (!cbAdmin.Checked && !cbStandard.Checked)
             {
                 pnlExchangeVersion.Enabled = false;
+            }
+            else if (_exchangeManagedApi == null && !Config.GetBoolVariable("[EXCHANGEONLINE]"))
+            {
+                pnlExchangeVersion.Enabled = true;
             }
         }
 
