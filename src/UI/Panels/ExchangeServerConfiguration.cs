@@ -200,7 +200,16 @@ namespace SourceCode.SetupManager.UI.Panels
                 {
                     // The on-premises connection string uses the service account password kept in
                     // [USERSPASS]. The value typed into the page is not used here.
-                    string password = Enc.Decrypt(Config.GetVariable("[USERSPASS]"));
+                    string password;
+                    try
+                    {
+                        password = Enc.Decrypt(Config.GetVariable("[USERSPASS]"));
+                    }
+                    catch (System.Security.Cryptography.CryptographicException)
+                    {
+                        // A value that does not decrypt is taken as the plain password.
+                        password = Config.GetVariable("[USERSPASS]");
+                    }
                     // The stored value is the encrypted form of "PASSWORD" followed by the
                     // password. Substring(8) removes that 8-character tag, so "PASSWORDabc"
                     // becomes "abc". On-premises connections take the service account password
