@@ -140,7 +140,7 @@ namespace SourceCode.SetupManager.UI.Panels
                                 break;
 
                             default:
-                                var comp = conditions;
+                                var comp = condition;
                                 if (!Global.UpdateComponents.Any(c => c.Name == comp || c.DisplayName == comp))
                                 {
                                     install = false;
@@ -286,8 +286,8 @@ namespace SourceCode.SetupManager.UI.Panels
                 // marshalled to the UI thread. Image indexes follow the TreeIcons list: 2 busy, 3
                 // success, 4 error.
                 ComponentsTree.Invoke(new SetImageIndexDelegate(SetImageIndex), node, 2 /* Busy */);
-                // This starts true, so a component that throws is still marked as succeeded once
-                // its exception has been traced.
+                // This starts true, and a component that throws is marked as failed once its
+                // exception has been traced.
                 bool result = true;
                 try
                 {
@@ -296,6 +296,7 @@ namespace SourceCode.SetupManager.UI.Panels
                 catch (Exception ex)
                 {
                     SC_Trace.WriteError("Exception while executing component: {0}", ex.ToString());
+                    result = false;
                 }
 
                 if (result)
