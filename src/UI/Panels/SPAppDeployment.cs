@@ -295,9 +295,12 @@ namespace SourceCode.SetupManager.UI.Panels
                     // not the executable's folder.
                     var customCodeDirectory = Path.Combine(Environment.CurrentDirectory, Global.ProductConfig.OnlineApp ? "SharePoint Online" : "SharePoint On-premises");
                     SC_Trace.Write("App Path: {0}", customCodeDirectory);
-                    // Only entries marked Will_Install are acted on, which are the ones
-                    // FinishPanel added.
+                    // Only entries marked Will_Install for rows ticked now are acted on, once
+                    // per web application.
                     var nodes = siteXml.SelectNodes("//Property[@InstallState='Will_Install']");
+                    var ticked = new List<string>();
+                    for (var i = 0; i < appList.Rows.Count; i++)
+                        if ((bool) appList[0, i].Value) ticked.Add(_apps[i].WebApplicationUrl);
 
                     var strMessage = Global.ScenarioHandler.AppArgs != null &&
                                       Global.ScenarioHandler.AppArgs.Command == CommandSwitch.GenerateSilentXML
@@ -317,6 +320,7 @@ namespace SourceCode.SetupManager.UI.Panels
 
                     foreach (System.Xml.XmlNode node in nodes)
                     {
+                        if (!ticked.Remove(node.Attributes["WebAppURL"].Value)) continue;
                         try
                         {
                             SC_Trace.Write("Running install for: {0}",node.InnerXml);
