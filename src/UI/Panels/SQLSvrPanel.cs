@@ -257,7 +257,7 @@ namespace SourceCode.SetupManager.UI.Panels
             SC_Trace.Write("Check connection for {0}", HidePassword(_connection));
             // This runs after the trace, so the logged string still shows the typed colon.
             // Example: "srv:1433" becomes "srv,1433", the port form shown in lblExample.
-            _connection = _connection.Replace(':', ',');
+            _connection = _connection.Replace("Data Source=" + cbServer.Text + ";", "Data Source=" + cbServer.Text.Replace(':', ',') + ";");
             ProductConfig.CfgDataStructure structure = Global.ProductConfig.DataModel.DataStructures[Global.ProductConfig.DataStructureType];
             DatabaseFunctions dbFunctions = new DatabaseFunctions(Global.ProductConfig.SqlTimeout);
 
