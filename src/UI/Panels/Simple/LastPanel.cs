@@ -166,12 +166,12 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
 
                                     if (value != null )
                                     {
-                                        // A current-release entry is deleted using componentName
-                                        // as the subkey name. DeleteSubKey with true throws if no
+                                        // A current-release entry is deleted using the matched
+                                        // subkey's name. DeleteSubKey with true throws if no
                                         // subkey has that name.
                                         if (value.Equals(currentRelease + componentName.Replace("Language Pack", "")))
                                         {
-                                            installndpKey.DeleteSubKey(componentName, true);
+                                            installndpKey.DeleteSubKey(keyName, true);
                                             fp.InstalledLanguages.Remove(componentName);
                                         }
                                         else
@@ -201,8 +201,7 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
         
         /// <summary>
         /// Deletes from the Wow6432Node uninstall list an entry whose DisplayName equals
-        /// componentName exactly. The subkey must also be named componentName, or DeleteSubKey
-        /// throws.
+        /// componentName exactly. The matched subkey is deleted by its own name.
         /// </summary>
         private void duplicateKey(string componentName)
         {
@@ -223,7 +222,7 @@ namespace SourceCode.SetupManager.UI.Panels.Simple
                                 {
                                     if (value.Equals(componentName))
                                     {
-                                        installndpKey.DeleteSubKey(componentName, true);
+                                        installndpKey.DeleteSubKey(keyName, true);
                                                                                
                                     }                                    
                                 }
