@@ -96,7 +96,7 @@ namespace SourceCode.SetupManager.UI.Panels
             if (txtSite.Visible)
             {
                 //Get the Site ID and set K2SFSITEID
-                Config.SetVariable("[K2SFSITEID]", tmpWeb.GetSiteID(txtSite.Text));
+                Config.SetVariable("[K2SFSITEID]", tmpWeb.GetSiteID(rbExisting.Checked ? cbSites.Text : txtSite.Text));
                 Config.SetVariable("[K2SFSITENAME]", txtSite.Text);
             }
 
@@ -165,11 +165,11 @@ namespace SourceCode.SetupManager.UI.Panels
                 // address is passed as well, so a field stored under the previous address can
                 // still be found.
                 var existingSiteViewFieldId = SourceCode.Configuration.Authoring.ConfigureBase.GetFieldId(fieldValue, oldValue, SiteCommandViewId, Config.GetVariable("[ENVIRONMENTLIBRARYCONNECTIONSTRING]"), false);
-                if (existingSiteViewFieldId != SourceCode.Configuration.Authoring.ConfigureBase.GetFieldId(fieldValue, oldValue, SiteCommandViewId, Config.GetVariable("[ENVIRONMENTLIBRARYCONNECTIONSTRING]"), false))
+                if (string.IsNullOrEmpty(existingSiteViewFieldId))
                 {
                     SC_Trace.Write("Non-ssl check does not return existing fieldId");
                     existingSiteViewFieldId = SourceCode.Configuration.Authoring.ConfigureBase.GetFieldId(fieldValue, oldValue, SiteCommandViewId, Config.GetVariable("[ENVIRONMENTLIBRARYCONNECTIONSTRING]"), true);
-                    if (existingSiteViewFieldId != SourceCode.Configuration.Authoring.ConfigureBase.GetFieldId(fieldValue, oldValue, SiteCommandViewId, Config.GetVariable("[ENVIRONMENTLIBRARYCONNECTIONSTRING]"), true))
+                    if (!string.IsNullOrEmpty(existingSiteViewFieldId))
                     {
                         SC_Trace.Write("Found existing field: {0}", existingSiteViewFieldId);
                         existingField = true;
