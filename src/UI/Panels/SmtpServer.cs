@@ -106,7 +106,7 @@ namespace SourceCode.SetupManager.UI.Panels
                 Config.SetVariable("[INCOMING_EXCH_TLS]", mailSvr.SmtpTls);
                 Config.SetVariable("[SMTPPORT]", txtPort.Text);
                 Config.SetVariable("[SMTPSERVER]", cbSmtpServer.Text);
-                Config.SetVariable("[SMTPCHANGED]", Config.VariableEquals("[SMTPCONNECTIONSTRING]", _originalConnectionString));
+                Config.SetVariable("[SMTPCHANGED]", !Config.VariableEquals("[SMTPCONNECTIONSTRING]", _originalConnectionString));
 
                 return true;
             }
