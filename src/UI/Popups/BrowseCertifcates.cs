@@ -232,7 +232,7 @@ namespace SourceCode.SetupManager.UI.Popups
 
             var friendlyname = new Label
             {
-                Text = string.Format(cert.FriendlyName),
+                Text = cert.FriendlyName,
                 Left = 50,
                 Top = 18,
                 Width = panel.Width,
@@ -559,6 +559,7 @@ namespace SourceCode.SetupManager.UI.Popups
 
         private void lblCancel_Click(object sender, EventArgs e)
         {
+            CurrentSelected = null;
             Close();
         }
 
