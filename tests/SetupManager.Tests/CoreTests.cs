@@ -143,7 +143,7 @@ namespace SetupManager.Tests
             Assert.Equal("S3cret{pw}", Encryption.Decrypt(stored).Substring(8));
 
             // Callers keep a value Decrypt rejects as the plain password.
-            Assert.ThrowsAny<Exception>(() => Encryption.Decrypt("S3cret{pw}"));
+            Assert.Throws<CryptographicException>(() => Encryption.Decrypt("S3cret{pw}"));
             Assert.Throws<CryptographicException>(() => Encryption.Decrypt(Convert.ToBase64String(new byte[64])));
         }
 

@@ -68,8 +68,8 @@ namespace SourceCode.Install.Common
         }
 
         /// <summary>
-        /// Decrypts text made by Encrypt. Throws (FormatException or CryptographicException) for
-        /// anything else, so callers can fall back to treating the value as plain text.
+        /// Decrypts text made by Encrypt. Throws CryptographicException for anything else, which
+        /// is what callers catch to fall back to treating the value as plain text.
         /// </summary>
         public static string Decrypt(string cipherText)
         {
@@ -78,7 +78,15 @@ namespace SourceCode.Install.Common
                 throw new ArgumentNullException("cipherText");
             }
 
-            byte[] data = Convert.FromBase64String(cipherText.Trim());
+            byte[] data;
+            try
+            {
+                data = Convert.FromBase64String(cipherText.Trim());
+            }
+            catch (FormatException)
+            {
+                throw new CryptographicException("The value is not an encrypted value.");
+            }
             int cipherLength = data.Length - IvLength - MacLength;
             if (cipherLength <= 0 || cipherLength % IvLength != 0)
             {
