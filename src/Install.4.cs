@@ -556,9 +556,9 @@ namespace SourceCode.SetupManager
         #region RemoveComponent
         private void RemoveComponent(SC_Component comp, int index)
         {
-            dg(Global.Language.GetVariable("PROGRESS_REMOVING"));
-            dc(Global.Language.GetVariable("PROGRESS_REMOVE_CONFIG_DESC"));
-            cy(new ComponentEventHandlerArgs(comp, index, Global.Language.GetVariable("PROGRESS_REMOVING")));
+            headerUpdate(Global.Language.GetVariable("PROGRESS_REMOVING"));
+            progressMessageUpdate(Global.Language.GetVariable("PROGRESS_REMOVE_CONFIG_DESC"));
+            componentStarted(new ComponentEventHandlerArgs(comp, index, Global.Language.GetVariable("PROGRESS_REMOVING")));
 
             SourceCodeLog.LogMsg(ToString(), "Component - " + comp.Name);
             SourceCodeLog.LogMsg(ToString(), "-------------------------------------------------");
@@ -617,7 +617,7 @@ namespace SourceCode.SetupManager
                 SourceCodeLog.LogMsg(ToString(), "Component remove failed - " + comp.Name);
                 SourceCodeLog.LogMsg(ToString(), "-------------------------------------------------");
             }
-            cz(args);
+            componentFinished(args);
 
            
         }

@@ -7,9 +7,9 @@ namespace SourceCode.SetupManager
     /// <summary>
     /// The progress members the install parts call: each raises one of the events InstallerWorker
     /// forwards to the progress panels. The parts also raise some events straight through the
-    /// delegate fields cy..dg (RemoveComponent, the progress timer); those fields are bound here to
-    /// the events on first use, and read the event when invoked, so a listener added later is
-    /// still reached.
+    /// delegate fields (RemoveComponent, the progress timer); those fields are bound here to the
+    /// events on first use, and read the event when invoked, so a listener added later is still
+    /// reached.
     /// </summary>
     partial class Install
     {
@@ -17,18 +17,18 @@ namespace SourceCode.SetupManager
 
         private void BindEventFields()
         {
-            if (cy != null)
+            if (componentStarted != null)
             {
                 return;
             }
-            cy = args => { ComponentEventHandler h = ComponentProcessingStarted; if (h != null) h(args); };
-            cz = args => { ComponentEventHandler h = ComponentProcessingFinished; if (h != null) h(args); };
-            da = args => { ProgressUpdateEventHandler h = TotalProgressUpdateEvent; if (h != null) h(args); };
-            db = max => { ProgressSetEventHandler h = TotalProgressSetEvent; if (h != null) h(max); };
-            dc = message => { ProgressMessageUpdateEventHandler h = ProgressMessageUpdateEvent; if (h != null) h(message); };
-            dd = (iProg, iTotal, iTick) => { UpdateComponentProgressEventHandler h = UpdateComponentProgressEvent; if (h != null) h(iProg, iTotal, iTick); };
-            df = () => { WorkerProcessFinishedEventHandler h = WorkerProcessFinishedEvent; if (h != null) h(); };
-            dg = message => { HeaderUpdateEventHandler h = HeaderUpdateEvent; if (h != null) h(message); };
+            componentStarted = args => { ComponentEventHandler h = ComponentProcessingStarted; if (h != null) h(args); };
+            componentFinished = args => { ComponentEventHandler h = ComponentProcessingFinished; if (h != null) h(args); };
+            totalProgressUpdate = args => { ProgressUpdateEventHandler h = TotalProgressUpdateEvent; if (h != null) h(args); };
+            totalProgressSet = max => { ProgressSetEventHandler h = TotalProgressSetEvent; if (h != null) h(max); };
+            progressMessageUpdate = message => { ProgressMessageUpdateEventHandler h = ProgressMessageUpdateEvent; if (h != null) h(message); };
+            componentProgressUpdate = (iProg, iTotal, iTick) => { UpdateComponentProgressEventHandler h = UpdateComponentProgressEvent; if (h != null) h(iProg, iTotal, iTick); };
+            workerProcessFinished = () => { WorkerProcessFinishedEventHandler h = WorkerProcessFinishedEvent; if (h != null) h(); };
+            headerUpdate = message => { HeaderUpdateEventHandler h = HeaderUpdateEvent; if (h != null) h(message); };
         }
 
         #endregion
@@ -42,7 +42,7 @@ namespace SourceCode.SetupManager
         {
             BindEventFields();
             SC_Trace.Write("Total progress steps: {0}", max);
-            db(max);
+            totalProgressSet(max);
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace SourceCode.SetupManager
         private void ProgressUpdate(ProgressUpdateEventHandlerArgs args)
         {
             BindEventFields();
-            da(args);
+            totalProgressUpdate(args);
         }
 
         /// <summary>
@@ -61,7 +61,7 @@ namespace SourceCode.SetupManager
         private void ProgressFloater(int iProg, int iTotal, int iTick)
         {
             BindEventFields();
-            dd(iProg, iTotal, iTick);
+            componentProgressUpdate(iProg, iTotal, iTick);
         }
 
         #endregion
@@ -78,7 +78,7 @@ namespace SourceCode.SetupManager
             SC_Trace.Write("Status: {0}", message);
             try
             {
-                dc(message);
+                progressMessageUpdate(message);
             }
             catch (Exception ex)
             {
@@ -94,7 +94,7 @@ namespace SourceCode.SetupManager
         {
             BindEventFields();
             SC_Trace.Write("Header: {0}", header);
-            dg(header);
+            headerUpdate(header);
         }
 
         #endregion
@@ -108,7 +108,7 @@ namespace SourceCode.SetupManager
         {
             BindEventFields();
             SC_Trace.Write("Component {0} started: {1}", args.Index, args.Action);
-            cy(args);
+            componentStarted(args);
         }
 
         /// <summary>
@@ -119,7 +119,7 @@ namespace SourceCode.SetupManager
         {
             BindEventFields();
             SC_Trace.Write("Component {0} finished: {1}, success: {2}", args.Index, args.Action, args.Successful);
-            cz(args);
+            componentFinished(args);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace SourceCode.SetupManager
             BindEventFields();
             InstallChecker.CachingEnabled = true;
             SC_Trace.Write("Setup complete, errors: {0}", Global_Setup.bErrors);
-            df();
+            workerProcessFinished();
         }
 
         #endregion

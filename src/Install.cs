@@ -30,18 +30,18 @@ namespace SourceCode.SetupManager
         const int CSIDL_COMMON_DESKTOPDIRECTORY = 25;
 
         private int _timerCount = 0;
-        ComponentEventHandler cy;
-        ComponentEventHandler cz;
+        ComponentEventHandler componentStarted;
+        ComponentEventHandler componentFinished;
 
         int iInstallingItem;
         int iTotalProgress;
 
-        ProgressUpdateEventHandler da;
-        ProgressSetEventHandler db;
-        ProgressMessageUpdateEventHandler dc;
-        UpdateComponentProgressEventHandler dd;
-        WorkerProcessFinishedEventHandler df;
-        HeaderUpdateEventHandler dg;
+        ProgressUpdateEventHandler totalProgressUpdate;
+        ProgressSetEventHandler totalProgressSet;
+        ProgressMessageUpdateEventHandler progressMessageUpdate;
+        UpdateComponentProgressEventHandler componentProgressUpdate;
+        WorkerProcessFinishedEventHandler workerProcessFinished;
+        HeaderUpdateEventHandler headerUpdate;
 
         MsiAccess Msi;
 
@@ -89,13 +89,13 @@ namespace SourceCode.SetupManager
         private void StopProgTimer()
         { 
             _progTimer.Stop();
-            dd(300, 300, 1);
+            componentProgressUpdate(300, 300, 1);
         }
 
         void ProgTimerTick(object sender, EventArgs e)
         {
             _timerCount++;
-            dd(_timerCount, 300, 1);
+            componentProgressUpdate(_timerCount, 300, 1);
         }
 
         public Install(ExecutionPaths executionPath)
