@@ -7,7 +7,7 @@ namespace SourceCode.SetupManager
 	{
 		private Form _parent;
 		private System.ComponentModel.IContainer components;
-		public BrideNo.BrideNo btnOKl;
+		public ImageButton.ImageButton btnOKl;
 		public Label lblTitle;
 		public Label lblMessage;
 		public PictureBox pbImage;
@@ -68,7 +68,7 @@ namespace SourceCode.SetupManager
 			this.label1 = new System.Windows.Forms.Label();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.panel4 = new System.Windows.Forms.Panel();
-			this.btnOKl = new BrideNo.BrideNo();
+			this.btnOKl = new ImageButton.ImageButton();
 			((System.ComponentModel.ISupportInitialize)(this.pbImage)).BeginInit();
 			this.panel2.SuspendLayout();
 			this.panel1.SuspendLayout();

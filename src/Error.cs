@@ -12,7 +12,7 @@ namespace SourceCode.SetupManager
     public class Error : Form
     {
         private System.ComponentModel.IContainer components;
-        public BrideNo.BrideNo btnOK;
+        public ImageButton.ImageButton btnOK;
         public Label lblTitle;
         public Label lblMessage;
         public TextBox txtDetails;
@@ -107,7 +107,7 @@ namespace SourceCode.SetupManager
             this.panel2 = new Panel();
             this.panel3 = new Panel();
             this.panel4 = new Panel();
-            this.btnOK = new BrideNo.BrideNo();
+            this.btnOK = new ImageButton.ImageButton();
             ((System.ComponentModel.ISupportInitialize)(this.pbImage)).BeginInit();
             this.panel1.SuspendLayout();
             this.panel2.SuspendLayout();
@@ -223,7 +223,7 @@ namespace SourceCode.SetupManager
             this.btnOK.Size = new Size(79, 30);
             this.btnOK.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.btnOK.TabIndex = 0;
-            this.btnOK.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnOK_Click);
+            this.btnOK.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnOK_Click);
             // 
             // Error
             // 

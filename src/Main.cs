@@ -48,13 +48,13 @@ namespace SourceCode.SetupManager
         private int _xOffset;
         private int _yOffset;
 
-        public BrideNo.BrideNo btnNext;
-        public BrideNo.BrideNo btnBack;
-        public BrideNo.BrideNo btnCancel;
-        public BrideNo.BrideNo btnOk;
-        public BrideNo.BrideNo btnPrint;
-        public BrideNo.BrideNo btnRefresh;
-        public BrideNo.BrideNo btnCopy;
+        public ImageButton.ImageButton btnNext;
+        public ImageButton.ImageButton btnBack;
+        public ImageButton.ImageButton btnCancel;
+        public ImageButton.ImageButton btnOk;
+        public ImageButton.ImageButton btnPrint;
+        public ImageButton.ImageButton btnRefresh;
+        public ImageButton.ImageButton btnCopy;
         public Label lblTitle;
         private Label lblAbout;
         private Label lblClose;
@@ -272,7 +272,7 @@ namespace SourceCode.SetupManager
             btnCopy.Visible = false;
         }
 
-        private static void SetEnabled(BrideNo.BrideNo button, bool enabled)
+        private static void SetEnabled(ImageButton.ImageButton button, bool enabled)
         {
             button.enabled = enabled;
         }
@@ -434,7 +434,7 @@ namespace SourceCode.SetupManager
         /// </summary>
         private void button_TextChanged(object sender, EventArgs e)
         {
-            BrideNo.BrideNo button = (BrideNo.BrideNo)sender;
+            ImageButton.ImageButton button = (ImageButton.ImageButton)sender;
             button.text = button.Text;
         }
 
@@ -561,9 +561,9 @@ namespace SourceCode.SetupManager
 
         #region Windows Form Designer generated code
 
-        private BrideNo.BrideNo NewButton(string name, int x, int tabIndex, BrideNo.BrideNo.BrideNo_ClickEventr click)
+        private ImageButton.ImageButton NewButton(string name, int x, int tabIndex, ImageButton.ImageButton.ImageButton_ClickEventHandler click)
         {
-            BrideNo.BrideNo button = new BrideNo.BrideNo();
+            ImageButton.ImageButton button = new ImageButton.ImageButton();
             button.BackColor = Color.White;
             button.ButtonBorderMask = null;
             button.ButtonDownBottomColour = Color.FromArgb(206, 231, 247);
@@ -590,7 +590,7 @@ namespace SourceCode.SetupManager
             button.Size = new Size(79, 30);
             button.TabIndex = tabIndex;
             button.text = "";
-            button.BrideNo_Clicked += click;
+            button.ImageButton_Clicked += click;
             button.TextChanged += new EventHandler(this.button_TextChanged);
             return button;
         }
@@ -606,13 +606,13 @@ namespace SourceCode.SetupManager
             this.lblTitle = new Label();
             this.lblAbout = new Label();
             this.lblClose = new Label();
-            this.btnRefresh = NewButton("btnRefresh", 12, 6, new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnRefresh_Click));
-            this.btnPrint = NewButton("btnPrint", 94, 4, new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnPrint_Click));
-            this.btnCopy = NewButton("btnCopy", 176, 5, new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnCopy_Click));
-            this.btnBack = NewButton("btnBack", 300, 1, new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnBack_Click));
-            this.btnNext = NewButton("btnNext", 382, 0, new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnNext_Click));
-            this.btnCancel = NewButton("btnCancel", 464, 2, new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnCancel_Click));
-            this.btnOk = NewButton("btnOk", 464, 3, new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnOk_Click));
+            this.btnRefresh = NewButton("btnRefresh", 12, 6, new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnRefresh_Click));
+            this.btnPrint = NewButton("btnPrint", 94, 4, new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnPrint_Click));
+            this.btnCopy = NewButton("btnCopy", 176, 5, new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnCopy_Click));
+            this.btnBack = NewButton("btnBack", 300, 1, new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnBack_Click));
+            this.btnNext = NewButton("btnNext", 382, 0, new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnNext_Click));
+            this.btnCancel = NewButton("btnCancel", 464, 2, new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnCancel_Click));
+            this.btnOk = NewButton("btnOk", 464, 3, new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnOk_Click));
             this.pnlHeader.SuspendLayout();
             this.pnlFooter.SuspendLayout();
             this.SuspendLayout();

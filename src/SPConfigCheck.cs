@@ -1540,15 +1540,15 @@ namespace SourceCode.SetupManager
         private SourceCode.SetupManager.toolTipLessTreeView tasksTreeView;
         private System.Windows.Forms.ImageList tasksImageList;
         private System.Windows.Forms.Panel contentPanel;
-        public BrideNo.BrideNo btnNext;
+        public ImageButton.ImageButton btnNext;
         private System.Windows.Forms.Label lblCancel;
         public System.Windows.Forms.Label lblVersion;
         public System.Windows.Forms.Label lblTitle;
         public System.Windows.Forms.Label lblHeading;
         private System.Windows.Forms.ToolTip _toolTip;
-        public BrideNo.BrideNo btnCancel;
-        public BrideNo.BrideNo btnBack;
-        public BrideNo.BrideNo btnClose;
+        public ImageButton.ImageButton btnCancel;
+        public ImageButton.ImageButton btnBack;
+        public ImageButton.ImageButton btnClose;
         private System.Windows.Forms.Panel panelButtons;
         private System.Windows.Forms.ToolStrip toolStrip1;
         private System.Windows.Forms.ToolStripButton btnToolAnalyze;
@@ -1607,11 +1607,11 @@ namespace SourceCode.SetupManager
             this.lblMove = new System.Windows.Forms.Label();
             this.pnl_footer = new System.Windows.Forms.Panel();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.btnClose = new BrideNo.BrideNo();
+            this.btnClose = new ImageButton.ImageButton();
             this.btnInfo = new System.Windows.Forms.PictureBox();
-            this.btnNext = new BrideNo.BrideNo();
-            this.btnCancel = new BrideNo.BrideNo();
-            this.btnBack = new BrideNo.BrideNo();
+            this.btnNext = new ImageButton.ImageButton();
+            this.btnCancel = new ImageButton.ImageButton();
+            this.btnBack = new ImageButton.ImageButton();
             this.pnl_HeaderStripe = new System.Windows.Forms.Panel();
             ((System.ComponentModel.ISupportInitialize)(this.mainSplitContainer)).BeginInit();
             this.mainSplitContainer.Panel1.SuspendLayout();
@@ -1861,7 +1861,7 @@ namespace SourceCode.SetupManager
             this.btnClose.imagePadding = new System.Windows.Forms.Padding(0);
             this.btnClose.Name = "btnClose";
             this.btnClose.text = "";
-            this.btnClose.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnClose_Click);
+            this.btnClose.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnClose_Click);
             // 
             // btnInfo
             // 
@@ -1898,7 +1898,7 @@ namespace SourceCode.SetupManager
             this.btnNext.imagePadding = new System.Windows.Forms.Padding(0);
             this.btnNext.Name = "btnNext";
             this.btnNext.text = "";
-            this.btnNext.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnNext_Click);
+            this.btnNext.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnNext_Click);
             // 
             // btnCancel
             // 
@@ -1925,7 +1925,7 @@ namespace SourceCode.SetupManager
             this.btnCancel.imagePadding = new System.Windows.Forms.Padding(0);
             this.btnCancel.Name = "btnCancel";
             this.btnCancel.text = "";
-            this.btnCancel.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnNext_Click);
+            this.btnCancel.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnNext_Click);
             // 
             // btnBack
             // 

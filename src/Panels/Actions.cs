@@ -1109,9 +1109,9 @@ namespace SourceCode.SetupManager.Panels
 		/// </summary>
 		private void InitializeComponent()
 		{
-			this.btnDO = new BrideNo.BrideNo();
-			this.btnRefresh = new BrideNo.BrideNo();
-			this.btnAct = new BrideNo.BrideNo();
+			this.btnDO = new ImageButton.ImageButton();
+			this.btnRefresh = new ImageButton.ImageButton();
+			this.btnAct = new ImageButton.ImageButton();
 			this.ActionPanel = new System.Windows.Forms.Panel();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.panel1.SuspendLayout();
@@ -1265,9 +1265,9 @@ namespace SourceCode.SetupManager.Panels
 			this.PerformLayout();
 		}
 
-		private BrideNo.BrideNo btnAct;
-		private BrideNo.BrideNo btnRefresh;
-		private BrideNo.BrideNo btnDO;
+		private ImageButton.ImageButton btnAct;
+		private ImageButton.ImageButton btnRefresh;
+		private ImageButton.ImageButton btnDO;
 		private Panel ActionPanel;
 		private System.ComponentModel.IContainer components;
 		private Panel panel1;

@@ -27,7 +27,7 @@ namespace SourceCode.SetupManager.Panels
 
         private Label lblFolder;
         private TextBox txtFolder;
-        private BrideNo.BrideNo btnChange;
+        private ImageButton.ImageButton btnChange;
 
         public DestinationPanel()
         {
@@ -128,7 +128,7 @@ namespace SourceCode.SetupManager.Panels
         {
             this.lblFolder = new Label();
             this.txtFolder = new TextBox();
-            this.btnChange = new BrideNo.BrideNo();
+            this.btnChange = new ImageButton.ImageButton();
             this.SuspendLayout();
             // 
             // lblHeading
@@ -175,7 +175,7 @@ namespace SourceCode.SetupManager.Panels
             this.btnChange.Size = new Size(82, 23);
             this.btnChange.TabIndex = 2;
             this.btnChange.text = "Change...";
-            this.btnChange.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnChange_Click);
+            this.btnChange.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnChange_Click);
             // 
             // DestinationPanel
             // 

@@ -33,7 +33,7 @@ namespace SourceCode.SetupManager.Panels
 		WebFunctions _webFunctions;
 		bool _workspaceInstalled;
 		private IContainer components;
-		public BrideNo.BrideNo btnTest;
+		public ImageButton.ImageButton btnTest;
 		private Panel pnlLocal;
 		private Label lblReportURL;
 		private Label lblau;
@@ -1207,7 +1207,7 @@ namespace SourceCode.SetupManager.Panels
 		private void InitializeComponent()
 		{
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ReportSvcPanel));
-			this.btnTest = new BrideNo.BrideNo();
+			this.btnTest = new ImageButton.ImageButton();
 			this.pnlLocal = new System.Windows.Forms.Panel();
 			this.panel1 = new System.Windows.Forms.Panel();
 			this.cbReportURL = new System.Windows.Forms.ComboBox();
@@ -1265,7 +1265,7 @@ namespace SourceCode.SetupManager.Panels
 			this.btnTest.Size = new System.Drawing.Size(77, 22);
 			this.btnTest.TabIndex = 5;
 			this.btnTest.text = "&Test";
-			this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.BtnTestClick);
+			this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.BtnTestClick);
 			// 
 			// pnlLocal
 			// 

@@ -13,7 +13,7 @@ namespace SetupManager.Tests
             typeof(Control).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
         }
 
-        static Color Face(BrideNo.BrideNo b)
+        static Color Face(ImageButton.ImageButton b)
         {
             using (var bmp = new Bitmap(b.Width, b.Height))
             {
@@ -29,7 +29,7 @@ namespace SetupManager.Tests
         [Fact]
         public void ButtonPaintsItsFaceInTheColoursOfItsState()
         {
-            var b = new BrideNo.BrideNo();
+            var b = new ImageButton.ImageButton();
             b.ButtonUpTopColour = b.ButtonUpBottomColour = Color.Red;
             b.ButtonPressedTopColour = b.ButtonPressedBottomColour = Color.Blue;
             Control face = b.Controls[0];

@@ -20,9 +20,9 @@ namespace SourceCode.Install.Common
         public Label lblTitle;
         public Label lblMessage;
         public LinkLabel lnklblLink;
-        public BrideNo.BrideNo btnYes;
-        public BrideNo.BrideNo btnNo;
-        public BrideNo.BrideNo btnOKl;
+        public ImageButton.ImageButton btnYes;
+        public ImageButton.ImageButton btnNo;
+        public ImageButton.ImageButton btnOKl;
         private Panel pnlHeader;
         private Panel pnlHeaderLine;
         private Panel pnlButtons;
@@ -155,9 +155,9 @@ namespace SourceCode.Install.Common
             }
         }
 
-        private static BrideNo.BrideNo CreateButton(string name, string text, DialogResult result, int left, int tabIndex)
+        private static ImageButton.ImageButton CreateButton(string name, string text, DialogResult result, int left, int tabIndex)
         {
-            BrideNo.BrideNo button = new BrideNo.BrideNo();
+            ImageButton.ImageButton button = new ImageButton.ImageButton();
             button.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             button.BackColor = Color.White;
             button.ButtonDownBottomColour = Color.FromArgb(206, 231, 247);

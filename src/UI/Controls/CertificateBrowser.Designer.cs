@@ -18,7 +18,7 @@ namespace SourceCode.SetupManager.UI.Controls
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(CertificateBrowser));
             this.certName = new System.Windows.Forms.Label();
             this.certDescription = new System.Windows.Forms.Label();
-            this.btnBrowse = new BrideNo.BrideNo();
+            this.btnBrowse = new ImageButton.ImageButton();
             this.SuspendLayout();
             // 
             // certName
@@ -76,7 +76,7 @@ namespace SourceCode.SetupManager.UI.Controls
             this.btnBrowse.TabIndex = 93;
             this.btnBrowse.Tag = "DE";
             this.btnBrowse.text = "&Browse";
-            this.btnBrowse.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.BrowseClicked);
+            this.btnBrowse.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.BrowseClicked);
             // 
             // CertificateBrowser
             // 
@@ -95,6 +95,6 @@ namespace SourceCode.SetupManager.UI.Controls
 
         private System.Windows.Forms.Label certName;
         private System.Windows.Forms.Label certDescription;
-        private BrideNo.BrideNo btnBrowse;
+        private ImageButton.ImageButton btnBrowse;
     }
 }

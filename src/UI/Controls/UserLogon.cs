@@ -687,7 +687,7 @@ namespace SourceCode.SetupManager.UI.Controls
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Label lblap;
         private System.Windows.Forms.Label lblau;
-        public BrideNo.BrideNo btnTest;
+        public ImageButton.ImageButton btnTest;
         public System.Windows.Forms.Label lblAdminAcc;
         public System.Windows.Forms.TextBox txtPass;
         public System.Windows.Forms.TextBox txtName;
@@ -703,7 +703,7 @@ namespace SourceCode.SetupManager.UI.Controls
         {
             this.lblap = new System.Windows.Forms.Label();
             this.lblau = new System.Windows.Forms.Label();
-            this.btnTest = new BrideNo.BrideNo();
+            this.btnTest = new ImageButton.ImageButton();
             this.lblAdminAcc = new System.Windows.Forms.Label();
             this.txtPass = new System.Windows.Forms.TextBox();
             this.txtName = new System.Windows.Forms.TextBox();
@@ -748,7 +748,7 @@ namespace SourceCode.SetupManager.UI.Controls
             this.btnTest.Size = new System.Drawing.Size(77, 22);
             this.btnTest.TabIndex = 4;
             this.btnTest.Text = "&Search";
-            this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnAdminBrowse_Click);
+            this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnAdminBrowse_Click);
             // 
             // lblAdminAcc
             // 

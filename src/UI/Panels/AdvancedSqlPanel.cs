@@ -1285,13 +1285,13 @@ namespace SourceCode.SetupManager.UI.Panels
         private System.ComponentModel.IContainer components = null;
 
         private System.Windows.Forms.Panel dbPanel;
-        public BrideNo.BrideNo btnAll;
+        public ImageButton.ImageButton btnAll;
         private DetailList lstDBcons;
 
         private void InitializeComponent()
         {
             this.dbPanel = new System.Windows.Forms.Panel();
-            this.btnAll = new BrideNo.BrideNo();
+            this.btnAll = new ImageButton.ImageButton();
             this.lstDBcons = new SourceCode.SetupManager.DetailList();
             ((System.ComponentModel.ISupportInitialize)(this.lstDBcons)).BeginInit();
             this.SuspendLayout();
@@ -1352,7 +1352,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnAll.Size = new System.Drawing.Size(94, 29);
             this.btnAll.TabIndex = 83;
             this.btnAll.text = "Change &All";
-            this.btnAll.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.BtnAllClick);
+            this.btnAll.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.BtnAllClick);
             // 
             // lstDBcons
             // 

@@ -37,7 +37,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.pnlAll = new System.Windows.Forms.Panel();
             this.label1 = new System.Windows.Forms.Label();
             this.lblCL = new System.Windows.Forms.Label();
-            this.btnTest = new BrideNo.BrideNo();
+            this.btnTest = new ImageButton.ImageButton();
             this.pnlAll.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -172,7 +172,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTest.Size = new System.Drawing.Size(80, 23);
             this.btnTest.TabIndex = 85;
             this.btnTest.text = "&Test";
-            this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.BtnTestClick);
+            this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.BtnTestClick);
             // 
             // lblCL
             // 
@@ -211,7 +211,7 @@ namespace SourceCode.SetupManager.UI.Panels
         private System.Windows.Forms.TextBox txtUserDefined;
         private System.Windows.Forms.CheckBox cbCRM;
         private System.Windows.Forms.Panel pnlAll;
-        private BrideNo.BrideNo btnTest;
+        private ImageButton.ImageButton btnTest;
         private System.Windows.Forms.Label lblCL;
         private System.Windows.Forms.Label label1;
     }

@@ -38,7 +38,7 @@ namespace SourceCode.SetupManager.UI.Panels
 		private Label lblSQL;
 		private Label lblap;
 		private Label lblau;
-		public BrideNo.BrideNo btnTest;
+		public ImageButton.ImageButton btnTest;
 		private Label lblExample;
 		private readonly string _additionArgs = string.Empty;
 
@@ -1100,7 +1100,7 @@ namespace SourceCode.SetupManager.UI.Panels
 			this.lblSQL = new System.Windows.Forms.Label();
 			this.lblap = new System.Windows.Forms.Label();
 			this.lblau = new System.Windows.Forms.Label();
-			this.btnTest = new BrideNo.BrideNo();
+			this.btnTest = new ImageButton.ImageButton();
 			this.lblExample = new System.Windows.Forms.Label();
 			this.SuspendLayout();
 			// 
@@ -1314,7 +1314,7 @@ namespace SourceCode.SetupManager.UI.Panels
 			this.btnTest.Size = new System.Drawing.Size(68, 22);
 			this.btnTest.TabIndex = 7;
 			this.btnTest.text = "&Test";
-			this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.LblTestClick);
+			this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.LblTestClick);
 			// 
 			// lblExample
 			// 

@@ -34,7 +34,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.txtPassword = new System.Windows.Forms.TextBox();
             this.lblFrom = new System.Windows.Forms.Label();
             this.lblau = new System.Windows.Forms.Label();
-            this.btnTest = new BrideNo.BrideNo();
+            this.btnTest = new ImageButton.ImageButton();
             this.lblEmail = new System.Windows.Forms.Label();
             this.txtEmail = new System.Windows.Forms.TextBox();
             this.pnlCredentials = new System.Windows.Forms.Panel();
@@ -46,7 +46,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.label2 = new System.Windows.Forms.Label();
             this.txtFromEmail = new System.Windows.Forms.TextBox();
             this.pnlEwsUrl = new System.Windows.Forms.Panel();
-            this.btnTestEws = new BrideNo.BrideNo();
+            this.btnTestEws = new ImageButton.ImageButton();
             this.label3 = new System.Windows.Forms.Label();
             this.txtEwsUrl = new System.Windows.Forms.TextBox();
             this.lblEwsUrl = new System.Windows.Forms.Label();
@@ -162,7 +162,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTest.Size = new System.Drawing.Size(80, 22);
             this.btnTest.TabIndex = 75;
             this.btnTest.text = "T&est";
-            this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnTest_Click);
+            this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnTest_Click);
             // 
             // lblEmail
             // 
@@ -320,7 +320,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTestEws.Size = new System.Drawing.Size(80, 22);
             this.btnTestEws.TabIndex = 76;
             this.btnTestEws.text = "&Discover";
-            this.btnTestEws.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.TestEwsClicked);
+            this.btnTestEws.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.TestEwsClicked);
             // 
             // label3
             // 
@@ -392,7 +392,7 @@ namespace SourceCode.SetupManager.UI.Panels
         private System.Windows.Forms.TextBox txtPassword;
         private System.Windows.Forms.Label lblFrom;
         private System.Windows.Forms.Label lblau;
-        private BrideNo.BrideNo btnTest;
+        private ImageButton.ImageButton btnTest;
         private System.Windows.Forms.Label lblEmail;
         private System.Windows.Forms.TextBox txtEmail;
         private System.Windows.Forms.Panel pnlCredentials;
@@ -407,6 +407,6 @@ namespace SourceCode.SetupManager.UI.Panels
         private System.Windows.Forms.TextBox txtFromEmail;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.Panel pnlFromAdress;
-        private BrideNo.BrideNo btnTestEws;
+        private ImageButton.ImageButton btnTestEws;
     }
 }

@@ -27,8 +27,8 @@ namespace SourceCode.SetupManager.UI.Panels
         private RadioButton rbNew;
         private RadioButton rbExisting;
         private ComboBox cbSites;
-        private BrideNo.BrideNo btnRefresh;
-        private BrideNo.BrideNo bindingInfo;
+        private ImageButton.ImageButton btnRefresh;
+        private ImageButton.ImageButton bindingInfo;
 
         private readonly VariableBundle _variableBundle = Website.GetVariableBundle(SitePanels.Runtime);
 
@@ -198,7 +198,7 @@ namespace SourceCode.SetupManager.UI.Panels
             Website.PopulateSites(cbSites, txtSite.Text, rbExisting);
         }
 
-        private void bindingInfo_BrideNo_Clicked(object sender, EventArgs e)
+        private void bindingInfo_ImageButton_Clicked(object sender, EventArgs e)
         {
             // The site whose bindings are edited follows the current radio choice.
             string siteName = rbExisting.Checked ? cbSites.Text : txtSite.Text;
@@ -206,9 +206,9 @@ namespace SourceCode.SetupManager.UI.Panels
             _bindingPanelShown = true;
         }
 
-        private static BrideNo.BrideNo CreateButton(string name, Point location, int tabIndex)
+        private static ImageButton.ImageButton CreateButton(string name, Point location, int tabIndex)
         {
-            BrideNo.BrideNo button = new BrideNo.BrideNo();
+            ImageButton.ImageButton button = new ImageButton.ImageButton();
             button.BackColor = Color.Transparent;
             button.ButtonDownBottomColour = Color.FromArgb(206, 231, 247);
             button.ButtonDownTopColour = Color.FromArgb(206, 231, 247);
@@ -320,9 +320,9 @@ namespace SourceCode.SetupManager.UI.Panels
             // btnRefresh, bindingInfo
             // 
             this.btnRefresh.text = "Refresh";
-            this.btnRefresh.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnRefresh_Click);
+            this.btnRefresh.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnRefresh_Click);
             this.bindingInfo.text = "B&indings";
-            this.bindingInfo.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.bindingInfo_BrideNo_Clicked);
+            this.bindingInfo.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.bindingInfo_ImageButton_Clicked);
             // 
             // FormsRuntimeWebsite
             // 

@@ -376,7 +376,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.txtWebServiceUrl = new System.Windows.Forms.TextBox();
             this.pnlAll = new System.Windows.Forms.Panel();
             this.lblCL = new System.Windows.Forms.Label();
-            this.btnTest = new BrideNo.BrideNo();
+            this.btnTest = new ImageButton.ImageButton();
             this.pnlAll.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -472,7 +472,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTest.Size = new System.Drawing.Size(80, 23);
             this.btnTest.TabIndex = 85;
             this.btnTest.text = "&Test";
-            this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.BtnTestClick);
+            this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.BtnTestClick);
             // 
             // MetaDataDocUrlPanel
             // 
@@ -494,7 +494,7 @@ namespace SourceCode.SetupManager.UI.Panels
         private Label lblWebServiceUrl;
         private TextBox txtWebServiceUrl;
         private Panel pnlAll;
-        private BrideNo.BrideNo btnTest;
+        private ImageButton.ImageButton btnTest;
         private Label lblCL;
 
         #endregion

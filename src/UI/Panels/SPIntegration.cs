@@ -191,7 +191,7 @@ namespace SourceCode.SetupManager.UI.Panels
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void btnTestPass_BrideNo_Clicked(object sender, EventArgs e)
+        private void btnTestPass_ImageButton_Clicked(object sender, EventArgs e)
         {
             if (UserAccounts.IsValidPassword(txtUsername.Text, txtSvcAcountPassword.Text))
             {
@@ -231,7 +231,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.label7 = new System.Windows.Forms.Label();
             this.txtUsername = new System.Windows.Forms.TextBox();
             this.label5 = new System.Windows.Forms.Label();
-            this.btnTestPass = new BrideNo.BrideNo();
+            this.btnTestPass = new ImageButton.ImageButton();
             this.label3 = new System.Windows.Forms.Label();
             this.txtSvcAcountPassword = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
@@ -363,7 +363,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTestPass.Size = new System.Drawing.Size(85, 22);
             this.btnTestPass.TabIndex = 89;
             this.btnTestPass.text = "&Test";
-            this.btnTestPass.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnTestPass_BrideNo_Clicked);
+            this.btnTestPass.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnTestPass_ImageButton_Clicked);
             // 
             // label3
             // 
@@ -436,7 +436,7 @@ namespace SourceCode.SetupManager.UI.Panels
         private Label label2;
         private Label label3;
         private TextBox txtSvcAcountPassword;
-        private BrideNo.BrideNo btnTestPass;
+        private ImageButton.ImageButton btnTestPass;
         private TextBox txtAppPool;
         private Label label7;
         private TextBox txtUsername;

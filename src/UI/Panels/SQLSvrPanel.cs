@@ -56,7 +56,7 @@ namespace SourceCode.SetupManager.UI.Panels
         private RadioButton rbWIN;
         private Label lblServerName;
         private ComboBox cbServer;
-        public BrideNo.BrideNo btnTest;
+        public ImageButton.ImageButton btnTest;
         private Label lblDBN;
         private TextBox txtDBName;
         private Label lblDBname;
@@ -978,7 +978,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.rbWIN = new System.Windows.Forms.RadioButton();
             this.lblServerName = new System.Windows.Forms.Label();
             this.cbServer = new System.Windows.Forms.ComboBox();
-            this.btnTest = new BrideNo.BrideNo();
+            this.btnTest = new ImageButton.ImageButton();
             this.lblDBN = new System.Windows.Forms.Label();
             this.txtDBName = new System.Windows.Forms.TextBox();
             this.lblDBname = new System.Windows.Forms.Label();
@@ -1180,7 +1180,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTest.Size = new System.Drawing.Size(77, 22);
             this.btnTest.TabIndex = 2;
             this.btnTest.text = "";
-            this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.BtnTestClick);
+            this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.BtnTestClick);
             // 
             // lblDBN
             // 

@@ -21,7 +21,7 @@ namespace SourceCode.SetupManager.UI.Panels
         private IContainer components;
         private Label lblWebsites;
         private Label lblSiteUrl;
-        private BrideNo.BrideNo btnRefresh;
+        private ImageButton.ImageButton btnRefresh;
         private TextBox txtSite;
         private RadioButton rbExisting;
         public RadioButton rbNew;
@@ -29,7 +29,7 @@ namespace SourceCode.SetupManager.UI.Panels
         private Label label2;
         private Panel panel1;
         private ComboBox cbSites;
-        private BrideNo.BrideNo bindingInfo;
+        private ImageButton.ImageButton bindingInfo;
         private string _newsite = string.Empty;
         private bool _firstActivation = true;
 
@@ -414,7 +414,7 @@ namespace SourceCode.SetupManager.UI.Panels
             Config.SetVariable("[PREVK2SITENAME]", Config.GetVariable("[K2SITENAME]"));
         }
 
-        private void bindingInfo_BrideNo_Clicked(object sender, EventArgs e)
+        private void bindingInfo_ImageButton_Clicked(object sender, EventArgs e)
         {
             // The site whose bindings are edited follows the current radio choice.
             var siteName = rbExisting.Checked ? cbSites.Text : txtSite.Text;
@@ -539,7 +539,7 @@ namespace SourceCode.SetupManager.UI.Panels
             var resources = new ComponentResourceManager(typeof(SmartFormsWebsitePanel));
             lblWebsites = new Label();
             lblSiteUrl = new Label();
-            btnRefresh = new BrideNo.BrideNo();
+            btnRefresh = new ImageButton.ImageButton();
             txtSite = new TextBox();
             rbExisting = new RadioButton();
             rbNew = new RadioButton();
@@ -547,7 +547,7 @@ namespace SourceCode.SetupManager.UI.Panels
             label2 = new Label();
             panel1 = new Panel();
             cbSites = new ComboBox();
-            bindingInfo = new BrideNo.BrideNo();
+            bindingInfo = new ImageButton.ImageButton();
             panel1.SuspendLayout();
             SuspendLayout();
             //
@@ -621,7 +621,7 @@ namespace SourceCode.SetupManager.UI.Panels
             btnRefresh.TabIndex = 7;
             btnRefresh.text = "";
             btnRefresh.Visible = false;
-            btnRefresh.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(btnRefresh_Click);
+            btnRefresh.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(btnRefresh_Click);
             //
             // txtSite
             //
@@ -743,7 +743,7 @@ namespace SourceCode.SetupManager.UI.Panels
             bindingInfo.Size = new Size(82, 22);
             bindingInfo.TabIndex = 83;
             bindingInfo.text = "B&indings";
-            bindingInfo.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(bindingInfo_BrideNo_Clicked);
+            bindingInfo.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(bindingInfo_ImageButton_Clicked);
             //
             // SmartFormsWebsitePanel
             //

@@ -23,7 +23,7 @@ namespace SourceCode.SetupManager.UI.Panels
         }
 
         System.Windows.Forms.Label lblau;
-        BrideNo.BrideNo btnTest;
+        ImageButton.ImageButton btnTest;
         System.Windows.Forms.ComboBox cbSmtpServer;
         System.Windows.Forms.Label lblServerName;
         System.Windows.Forms.ComboBox cbServer;
@@ -457,7 +457,7 @@ namespace SourceCode.SetupManager.UI.Panels
 		{
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SmtpServer));
             this.lblau = new System.Windows.Forms.Label();
-            this.btnTest = new BrideNo.BrideNo();
+            this.btnTest = new ImageButton.ImageButton();
             this.cbSmtpServer = new System.Windows.Forms.ComboBox();
             this.lblServerName = new System.Windows.Forms.Label();
             this.cbServer = new System.Windows.Forms.ComboBox();
@@ -534,7 +534,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnTest.Size = new System.Drawing.Size(80, 23);
             this.btnTest.TabIndex = 1;
             this.btnTest.text = "&Test";
-            this.btnTest.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnTest_Click);
+            this.btnTest.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnTest_Click);
             // 
             // cbSmtpServer
             // 

@@ -37,11 +37,11 @@ namespace SourceCode.SetupManager.UI.Panels
         private TextBox txtSite;
         private TextBox txtSiteURL;
         private CheckBox cbCluster;
-        private BrideNo.BrideNo btnRefresh;
+        private ImageButton.ImageButton btnRefresh;
         private ComboBox cbSites;
         private Panel panel1;
         private UserLogon WebUserLogon;
-        private BrideNo.BrideNo bindingInfo;
+        private ImageButton.ImageButton bindingInfo;
         public WebsitePanel()
         {
             InitializeComponent();
@@ -980,7 +980,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.lblWebsites = new System.Windows.Forms.Label();
             this.lblSiteUrl = new System.Windows.Forms.Label();
             this.cbSites = new System.Windows.Forms.ComboBox();
-            this.btnRefresh = new BrideNo.BrideNo();
+            this.btnRefresh = new ImageButton.ImageButton();
             this.lblCL = new System.Windows.Forms.Label();
             this.txtSite = new System.Windows.Forms.TextBox();
             this.cbCluster = new System.Windows.Forms.CheckBox();
@@ -989,7 +989,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.WebUserLogon = new SourceCode.SetupManager.UI.Controls.UserLogon();
             this.lblExisting = new System.Windows.Forms.Label();
             this.panel1 = new System.Windows.Forms.Panel();
-            this.bindingInfo = new BrideNo.BrideNo();
+            this.bindingInfo = new ImageButton.ImageButton();
             this.panel1.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -1101,7 +1101,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.btnRefresh.TabIndex = 7;
             this.btnRefresh.text = "&";
             this.btnRefresh.Visible = false;
-            this.btnRefresh.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnRefresh_Click);
+            this.btnRefresh.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnRefresh_Click);
             // 
             // lblCL
             // 
@@ -1249,7 +1249,7 @@ namespace SourceCode.SetupManager.UI.Panels
             this.bindingInfo.Size = new System.Drawing.Size(78, 22);
             this.bindingInfo.TabIndex = 82;
             this.bindingInfo.text = "B&indings";
-            this.bindingInfo.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.bindingInfo_Clicked);
+            this.bindingInfo.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.bindingInfo_Clicked);
             // 
             // WebsitePanel
             // 

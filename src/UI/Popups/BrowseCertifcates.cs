@@ -29,13 +29,13 @@ namespace SourceCode.SetupManager.UI.Popups
 
         public Panel CreateNewPanel;
 
-        public BrideNo.BrideNo btnContinue;
+        public ImageButton.ImageButton btnContinue;
 
         public Label lblTitle;
 
         public Label label1;
 
-        public BrideNo.BrideNo brideNo1;
+        public ImageButton.ImageButton imageButton1;
 
         /// <summary>
         /// Every card that can be shown is a key here. A null value marks the browse and create-new
@@ -675,8 +675,8 @@ namespace SourceCode.SetupManager.UI.Popups
             this.flCertContainer = new FlowLayoutPanel();
             this.lblCurrentCert = new Label();
             this.txtSearch = new WatermarkTextBox();
-            this.brideNo1 = new BrideNo.BrideNo();
-            this.btnContinue = new BrideNo.BrideNo();
+            this.imageButton1 = new ImageButton.ImageButton();
+            this.btnContinue = new ImageButton.ImageButton();
             this.lblCancel = new Label();
             this.panel2.SuspendLayout();
             this.panel1.SuspendLayout();
@@ -738,7 +738,7 @@ namespace SourceCode.SetupManager.UI.Popups
             // 
             this.panel1.Anchor = AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.panel1.BackColor = Color.FromArgb(232, 239, 229);
-            this.panel1.Controls.Add(this.brideNo1);
+            this.panel1.Controls.Add(this.imageButton1);
             this.panel1.Controls.Add(this.panel4);
             this.panel1.Controls.Add(this.btnContinue);
             this.panel1.Location = new Point(-16, 424);
@@ -780,37 +780,37 @@ namespace SourceCode.SetupManager.UI.Popups
             this.txtSearch.WatermarkText = "Type to search for a certificate";
             this.txtSearch.TextChanged += this.SearchUpdated;
             // 
-            // brideNo1
+            // imageButton1
             // 
-            this.brideNo1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
-            this.brideNo1.BackColor = Color.White;
-            this.brideNo1.ButtonBorderMask = null;
-            this.brideNo1.ButtonDownBottomColour = Color.FromArgb(206, 231, 247);
-            this.brideNo1.ButtonDownTopColour = Color.FromArgb(206, 231, 247);
-            this.brideNo1.ButtonFocusImage = ((Image)(resources.GetObject("brideNo1.ButtonFocusImage")));
-            this.brideNo1.ButtonImage = null;
-            this.brideNo1.ButtonImageAlign = ContentAlignment.MiddleLeft;
-            this.brideNo1.ButtonPressedBottomColour = Color.FromArgb(232, 239, 229);
-            this.brideNo1.ButtonPressedTopColour = Color.FromArgb(232, 239, 229);
-            this.brideNo1.ButtonUpBottomColour = Color.White;
-            this.brideNo1.ButtonUpTopColour = Color.White;
-            this.brideNo1.cursor = Cursors.Hand;
-            this.brideNo1.Cursor = Cursors.Hand;
-            this.brideNo1.DialogResult = DialogResult.OK;
-            this.brideNo1.disabledFontForeColor = Color.Gray;
-            this.brideNo1.enabled = true;
-            this.brideNo1.enabledFontForeColor = Color.FromArgb(51, 63, 76);
-            this.brideNo1.Font = new Font("Verdana", 9F);
-            this.brideNo1.ForeColor = Color.FromArgb(51, 63, 76);
-            this.brideNo1.HasBorder = true;
-            this.brideNo1.imagePadding = new Padding(0);
-            this.brideNo1.Location = new Point(484, 5);
-            this.brideNo1.Margin = new Padding(2, 3, 2, 3);
-            this.brideNo1.Name = "brideNo1";
-            this.brideNo1.Size = new Size(79, 33);
-            this.brideNo1.TabIndex = 3;
-            this.brideNo1.text = "&Cancel";
-            this.brideNo1.BrideNo_Clicked += this.CancelClicked;
+            this.imageButton1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom;
+            this.imageButton1.BackColor = Color.White;
+            this.imageButton1.ButtonBorderMask = null;
+            this.imageButton1.ButtonDownBottomColour = Color.FromArgb(206, 231, 247);
+            this.imageButton1.ButtonDownTopColour = Color.FromArgb(206, 231, 247);
+            this.imageButton1.ButtonFocusImage = ((Image)(resources.GetObject("imageButton1.ButtonFocusImage")));
+            this.imageButton1.ButtonImage = null;
+            this.imageButton1.ButtonImageAlign = ContentAlignment.MiddleLeft;
+            this.imageButton1.ButtonPressedBottomColour = Color.FromArgb(232, 239, 229);
+            this.imageButton1.ButtonPressedTopColour = Color.FromArgb(232, 239, 229);
+            this.imageButton1.ButtonUpBottomColour = Color.White;
+            this.imageButton1.ButtonUpTopColour = Color.White;
+            this.imageButton1.cursor = Cursors.Hand;
+            this.imageButton1.Cursor = Cursors.Hand;
+            this.imageButton1.DialogResult = DialogResult.OK;
+            this.imageButton1.disabledFontForeColor = Color.Gray;
+            this.imageButton1.enabled = true;
+            this.imageButton1.enabledFontForeColor = Color.FromArgb(51, 63, 76);
+            this.imageButton1.Font = new Font("Verdana", 9F);
+            this.imageButton1.ForeColor = Color.FromArgb(51, 63, 76);
+            this.imageButton1.HasBorder = true;
+            this.imageButton1.imagePadding = new Padding(0);
+            this.imageButton1.Location = new Point(484, 5);
+            this.imageButton1.Margin = new Padding(2, 3, 2, 3);
+            this.imageButton1.Name = "imageButton1";
+            this.imageButton1.Size = new Size(79, 33);
+            this.imageButton1.TabIndex = 3;
+            this.imageButton1.text = "&Cancel";
+            this.imageButton1.ImageButton_Clicked += this.CancelClicked;
             // 
             // btnContinue
             // 

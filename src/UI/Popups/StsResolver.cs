@@ -18,7 +18,7 @@ namespace SourceCode.SetupManager.UI.Popups
         private System.Windows.Forms.Panel panel2;
         private System.Windows.Forms.Panel panel4;
         private System.Windows.Forms.Panel panel6;
-        public BrideNo.BrideNo btnContinue;
+        public ImageButton.ImageButton btnContinue;
         private System.Windows.Forms.DataGridView stsList;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Label lblInfo;
@@ -82,7 +82,7 @@ namespace SourceCode.SetupManager.UI.Popups
                 lblInfo.Text = $"{Message}  The selected issuer will be changed to: {url}";
             }
         }
-        private void btnContinue_BrideNo_Clicked(Object sender, EventArgs e)
+        private void btnContinue_ImageButton_Clicked(Object sender, EventArgs e)
         {
             var hit = false;
             foreach (DataGridViewRow row in stsList.Rows)
@@ -206,7 +206,7 @@ namespace SourceCode.SetupManager.UI.Popups
             this.panel4 = new System.Windows.Forms.Panel();
             this.panel6 = new System.Windows.Forms.Panel();
             this.lblInfo = new System.Windows.Forms.Label();
-            this.btnContinue = new BrideNo.BrideNo();
+            this.btnContinue = new ImageButton.ImageButton();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.stsList = new System.Windows.Forms.DataGridView();
             this.UseColumn = new System.Windows.Forms.DataGridViewCheckBoxColumn();
@@ -304,7 +304,7 @@ namespace SourceCode.SetupManager.UI.Popups
             this.btnContinue.Size = new System.Drawing.Size(79, 33);
             this.btnContinue.TabIndex = 4;
             this.btnContinue.text = "&OK";
-            this.btnContinue.BrideNo_Clicked += new BrideNo.BrideNo.BrideNo_ClickEventr(this.btnContinue_BrideNo_Clicked);
+            this.btnContinue.ImageButton_Clicked += new ImageButton.ImageButton.ImageButton_ClickEventHandler(this.btnContinue_ImageButton_Clicked);
             // 
             // pictureBox1
             // 

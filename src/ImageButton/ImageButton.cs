@@ -4,14 +4,14 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 
-namespace BrideNo
+namespace ImageButton
 {
     /// <summary>
     /// Hosts one Button filling the control and paints its whole face in the button's Paint
     /// handler, picking colours from the mouse flags and Enabled. The inner button's Click is
-    /// re-raised as BrideNo_Clicked.
+    /// re-raised as ImageButton_Clicked.
     /// </summary>
-    public class BrideNo : UserControl
+    public class ImageButton : UserControl
     {
         protected override Size DefaultSize
         {
@@ -32,7 +32,7 @@ namespace BrideNo
         private Color _buttonPressedBottomColour = Color.FromArgb(232, 239, 229);
 
         /// <summary>
-        /// Set to true in BrideNo_Load, so a value assigned before Load does not last.
+        /// Set to true in ImageButton_Load, so a value assigned before Load does not last.
         /// </summary>
         public bool HasBorder { get; set; }
         private Image _buttonBorderMask;
@@ -44,14 +44,14 @@ namespace BrideNo
         private Color _enabledFontForeColor = Color.FromArgb(51, 63, 76);
         private Color _disabledFontForeColor = Color.Gray;
 
-        public event BrideNo_ClickEventr BrideNo_Clicked;
+        public event ImageButton_ClickEventHandler ImageButton_Clicked;
 
         private bool _onButton;
         private bool _isPressed;
         private bool _Focused;
 
         private System.ComponentModel.IContainer components = null;
-        private System.Windows.Forms.Button _brideNo;
+        private System.Windows.Forms.Button _button;
 
         public Color ButtonUpTopColour
         {
@@ -191,8 +191,8 @@ namespace BrideNo
         /// </summary>
         public string text
         {
-            get { return _brideNo.Text; }
-            set { string s = value; _brideNo.Text = s; }
+            get { return _button.Text; }
+            set { string s = value; _button.Text = s; }
         }
 
         private BorderStyle borderStyle
@@ -232,7 +232,7 @@ namespace BrideNo
         }
 
 
-        public BrideNo()
+        public ImageButton()
         {
             InitializeComponent();			
         }			
@@ -242,7 +242,7 @@ namespace BrideNo
         /// </summary>
         public void gotFocus(object sender, EventArgs e)
         {
-            _brideNo.NotifyDefault(false);
+            _button.NotifyDefault(false);
             return;
         }
 
@@ -276,12 +276,12 @@ namespace BrideNo
 
         }
 
-        private void _brideNo_LostFocus(object sender, EventArgs e)
+        private void _button_LostFocus(object sender, EventArgs e)
         {
             _Focused = false;
         }
 
-        private void _brideNo_GotFocus(object sender, EventArgs e)
+        private void _button_GotFocus(object sender, EventArgs e)
         {
             _Focused = true;
         }
@@ -555,12 +555,12 @@ namespace BrideNo
         /// These mouse handlers only set flags. getBrush and the Paint handler read them on the
         /// next paint.
         /// </summary>
-        private void _brideNo_MouseDown(object sender, MouseEventArgs e)
+        private void _button_MouseDown(object sender, MouseEventArgs e)
         {
             _isPressed = true;            
         }
 
-        private void _brideNo_MouseEnter(object sender, EventArgs e)
+        private void _button_MouseEnter(object sender, EventArgs e)
         {
             _onButton = true;            
         }
@@ -568,17 +568,17 @@ namespace BrideNo
         /// <summary>
         /// Repainting on every move keeps the hover gradient's angle following the cursor.
         /// </summary>
-        private void _brideNo_MouseMove(object sender, MouseEventArgs e)
+        private void _button_MouseMove(object sender, MouseEventArgs e)
         {
             ((Control)sender).Refresh();
         }
 
-        private void _brideNo_MouseLeave(object sender, EventArgs e)
+        private void _button_MouseLeave(object sender, EventArgs e)
         {
             _onButton = false;          
         }
 
-        private void _brideNo_MouseUp(object sender, MouseEventArgs e)
+        private void _button_MouseUp(object sender, MouseEventArgs e)
         {
             _isPressed = false;           
         }
@@ -588,7 +588,7 @@ namespace BrideNo
         /// last because it covers the face and has to redraw the text over it. Any exception ends
         /// painting where it stopped.
         /// </summary>
-        private void _brideNo_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
+        private void _button_Paint(object sender, System.Windows.Forms.PaintEventArgs e)
         {
             try
             {				
@@ -608,14 +608,14 @@ namespace BrideNo
 						paint_HoverBorder(e,sender as Control);
 					}
 					//Focus
-					if (_brideNo == this.ActiveControl)
+					if (_button == this.ActiveControl)
 					{
 						// Focus is read from ActiveControl, not from the _Focused field.
 						paint_HoverBorder(e,sender as Control);
 					}
 
 					//Any field painting for disabled status...
-					if (!_brideNo.Enabled)
+					if (!_button.Enabled)
 					{
 						paint_DisabBack(e, sender as Control);
 						paint_DisabBorder(e, sender as Control);
@@ -631,26 +631,26 @@ namespace BrideNo
         /// <summary>
         /// Stretches the inner button over the whole control so the custom face covers it.
         /// </summary>
-        private void BrideNo_Load(object sender, EventArgs e)
+        private void ImageButton_Load(object sender, EventArgs e)
         {
-            _brideNo.Width = ((Control)sender).Width;
-            _brideNo.Height = ((Control)sender).Height;
+            _button.Width = ((Control)sender).Width;
+            _button.Height = ((Control)sender).Height;
 
             HasBorder = true;
-            _brideNo.Left = 0;
-            _brideNo.Top = 0;
+            _button.Left = 0;
+            _button.Top = 0;
 
-            _brideNo.NotifyDefault(false);
+            _button.NotifyDefault(false);
         }		
 
         /// <summary>
         /// Subscribers receive the inner Button as sender, not this control.
         /// </summary>
-        private void _brideNo_Click(object sender, EventArgs e)
+        private void _button_Click(object sender, EventArgs e)
         {
-            if (BrideNo_Clicked != null)
+            if (ImageButton_Clicked != null)
             {
-                BrideNo_Clicked(sender, e);
+                ImageButton_Clicked(sender, e);
             }
             return;
         }
@@ -661,22 +661,22 @@ namespace BrideNo
 		/// </summary>
 		public DialogResult DialogResult
 		{
-			get { return _brideNo.DialogResult; }
-			set { _brideNo.DialogResult = value; }
+			get { return _button.DialogResult; }
+			set { _button.DialogResult = value; }
 		}
 		
         public bool enabled
         {
-            get { return _brideNo.Enabled; }
+            get { return _button.Enabled; }
             // Sets both the inner button and the host, so input and the painted disabled state
             // stay in step.
-            set { _brideNo.Enabled = value; this.Enabled = value; }
+            set { _button.Enabled = value; this.Enabled = value; }
         }
 
         public Cursor cursor
         {
-            get { return _brideNo.Cursor; }
-            set { _brideNo.Cursor = value; }
+            get { return _button.Cursor; }
+            set { _button.Cursor = value; }
         }
 
         protected override void Dispose(bool disposing)
@@ -690,35 +690,35 @@ namespace BrideNo
 
         private void InitializeComponent()
         {
-            this._brideNo = new System.Windows.Forms.Button();
+            this._button = new System.Windows.Forms.Button();
             this.SuspendLayout();
-            this._brideNo.BackColor = System.Drawing.Color.White;
-            this._brideNo.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
-            this._brideNo.Cursor = System.Windows.Forms.Cursors.Hand;
-            this._brideNo.Font = new System.Drawing.Font("Verdana", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this._brideNo.ForeColor = System.Drawing.Color.FromArgb(51, 63, 76);
-            this._brideNo.Location = new System.Drawing.Point(0, 0);
-            this._brideNo.Name = "_brideNo";
-            this._brideNo.Size = new System.Drawing.Size(56, 39);
-            this._brideNo.TabIndex = 1;
-            this._brideNo.UseVisualStyleBackColor = false;
-            this._brideNo.Click += new System.EventHandler(this._brideNo_Click);
-            this._brideNo.Paint += new System.Windows.Forms.PaintEventHandler(this._brideNo_Paint);
-            this._brideNo.GotFocus += new System.EventHandler(this._brideNo_GotFocus);
-            this._brideNo.LostFocus += new System.EventHandler(this._brideNo_LostFocus);
-            this._brideNo.MouseDown += new System.Windows.Forms.MouseEventHandler(this._brideNo_MouseDown);
-            this._brideNo.MouseEnter += new System.EventHandler(this._brideNo_MouseEnter);
-            this._brideNo.MouseLeave += new System.EventHandler(this._brideNo_MouseLeave);
-            this._brideNo.MouseMove += new System.Windows.Forms.MouseEventHandler(this._brideNo_MouseMove);
-            this._brideNo.MouseUp += new System.Windows.Forms.MouseEventHandler(this._brideNo_MouseUp);
-            this.Controls.Add(this._brideNo);
-            this.Name = "BrideNo";
+            this._button.BackColor = System.Drawing.Color.White;
+            this._button.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Stretch;
+            this._button.Cursor = System.Windows.Forms.Cursors.Hand;
+            this._button.Font = new System.Drawing.Font("Verdana", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this._button.ForeColor = System.Drawing.Color.FromArgb(51, 63, 76);
+            this._button.Location = new System.Drawing.Point(0, 0);
+            this._button.Name = "_button";
+            this._button.Size = new System.Drawing.Size(56, 39);
+            this._button.TabIndex = 1;
+            this._button.UseVisualStyleBackColor = false;
+            this._button.Click += new System.EventHandler(this._button_Click);
+            this._button.Paint += new System.Windows.Forms.PaintEventHandler(this._button_Paint);
+            this._button.GotFocus += new System.EventHandler(this._button_GotFocus);
+            this._button.LostFocus += new System.EventHandler(this._button_LostFocus);
+            this._button.MouseDown += new System.Windows.Forms.MouseEventHandler(this._button_MouseDown);
+            this._button.MouseEnter += new System.EventHandler(this._button_MouseEnter);
+            this._button.MouseLeave += new System.EventHandler(this._button_MouseLeave);
+            this._button.MouseMove += new System.Windows.Forms.MouseEventHandler(this._button_MouseMove);
+            this._button.MouseUp += new System.Windows.Forms.MouseEventHandler(this._button_MouseUp);
+            this.Controls.Add(this._button);
+            this.Name = "ImageButton";
             this.Size = new System.Drawing.Size(90, 40);
-            this.Load += new System.EventHandler(this.BrideNo_Load);
+            this.Load += new System.EventHandler(this.ImageButton_Load);
             this.ResumeLayout(false);
         }
 
-        public delegate void BrideNo_ClickEventr(object sender, EventArgs e);
+        public delegate void ImageButton_ClickEventHandler(object sender, EventArgs e);
 
       
     }
