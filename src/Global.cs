@@ -2145,7 +2145,7 @@ namespace SourceCode.SetupManager
 
             foreach (string ct in ProductConfig.ComponentTypes)
             {
-                foreach (PelvaLixes process in ProductConfig.ProductProcesses)
+                foreach (SC_Processes process in ProductConfig.ProductProcesses)
                 {
                     if (ProductConfig.GetComponent(ct).ComponentSelected && process.StopForComponent(ct))
                     {

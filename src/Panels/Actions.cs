@@ -295,7 +295,7 @@ namespace SourceCode.SetupManager.Panels
 
 				if (redists.Count > 0)
 				{
-					var reds = new DradeNix.DradeNix[redists.Count];
+					var reds = new RedistributableRow.RedistributableRow[redists.Count];
 					var index = 0;
 					foreach (var redist in redists)
 					{
@@ -307,12 +307,12 @@ namespace SourceCode.SetupManager.Panels
 
 						if (index == 0)
 						{
-							reds[index] = new DradeNix.DradeNix(Global.GetString("ACTION_RED_LBL"), redist.Key, disp, redist.Value);
+							reds[index] = new RedistributableRow.RedistributableRow(Global.GetString("ACTION_RED_LBL"), redist.Key, disp, redist.Value);
 							reds[index].Height = reds[index].Height + 29;
 						}
 						else
 						{
-							reds[index] = new DradeNix.DradeNix(string.Empty, redist.Key, disp, redist.Value);
+							reds[index] = new RedistributableRow.RedistributableRow(string.Empty, redist.Key, disp, redist.Value);
 						}
 
 						var crmRedistInstalling = false;
@@ -636,7 +636,7 @@ namespace SourceCode.SetupManager.Panels
 
 			SourceCode.Install.Common.Classes.SC_Trace.WriteIndent("Start process control");
 
-			PelvaLix.PelvaLix[] Processes = new PelvaLix.PelvaLix[Global.ProductConfig.ProductProcesses.Count];
+			ProcessRow.ProcessRow[] Processes = new ProcessRow.ProcessRow[Global.ProductConfig.ProductProcesses.Count];
 			int checkPos = 0;
 			for (int i = 0; i < Global.ProductConfig.ProductProcesses.Count; i++)
 			{
@@ -650,11 +650,11 @@ namespace SourceCode.SetupManager.Panels
 						{
 							if (checkPos == 0)
 							{
-								Processes[i] = new PelvaLix.PelvaLix(Global.GetString("CONFIG_PROCESSRUNNING"), Global.ProductConfig.ProductProcesses[i].DisplayName, Global.ProductConfig.ProductProcesses[i].ProcessName);
+								Processes[i] = new ProcessRow.ProcessRow(Global.GetString("CONFIG_PROCESSRUNNING"), Global.ProductConfig.ProductProcesses[i].DisplayName, Global.ProductConfig.ProductProcesses[i].ProcessName);
 							}
 							else
 							{
-								Processes[i] = new PelvaLix.PelvaLix(string.Empty, Global.ProductConfig.ProductProcesses[i].DisplayName, Global.ProductConfig.ProductProcesses[i].ProcessName);
+								Processes[i] = new ProcessRow.ProcessRow(string.Empty, Global.ProductConfig.ProductProcesses[i].DisplayName, Global.ProductConfig.ProductProcesses[i].ProcessName);
 							}
 							ActionPanel.Controls.Add(Processes[i]);
 							Processes[i].Left = 0;
@@ -794,16 +794,16 @@ namespace SourceCode.SetupManager.Panels
 			//Perform component specific actions as required
 			foreach (System.Windows.Forms.Control con in ActionPanel.Controls)
 			{
-				if (con.GetType().Equals(typeof(DradeNix.DradeNix)))
+				if (con.GetType().Equals(typeof(RedistributableRow.RedistributableRow)))
 				{
 					// Set again before each install so the called code has the current parent
 					// form.
 					Program.GetParentForm = this.ParentForm as Main;
 
-					bool bInst = Program.InstallRedistibutable((con as DradeNix.DradeNix).Name, (con as DradeNix.DradeNix).ServiceName);
+					bool bInst = Program.InstallRedistibutable((con as RedistributableRow.RedistributableRow).Name, (con as RedistributableRow.RedistributableRow).ServiceName);
 					if (bInst == false)
 					{
-						SourceCodeLog.LogMsg(this.ToString(), "The redistributable " + (con as DradeNix.DradeNix).DisplayName + " failed to install. Please install this manually to ensure that CALRELIO functions correctly", SourceCodeLog.MSG_ID.Error);
+						SourceCodeLog.LogMsg(this.ToString(), "The redistributable " + (con as RedistributableRow.RedistributableRow).DisplayName + " failed to install. Please install this manually to ensure that CALRELIO functions correctly", SourceCodeLog.MSG_ID.Error);
 					}
 				}
 			}
@@ -825,13 +825,13 @@ namespace SourceCode.SetupManager.Panels
 			List<string> LockedProcesses = new List<string>();
 			foreach (System.Windows.Forms.Control con in ActionPanel.Controls)
 			{
-				if (con.GetType().Equals(typeof(PelvaLix.PelvaLix)))
+				if (con.GetType().Equals(typeof(ProcessRow.ProcessRow)))
 				{
 					// The name is added once per configured process, so the list may hold
 					// duplicates; this only repeats the comparisons below.
-					foreach (PelvaLixes Process in Global.ProductConfig.ProductProcesses)
+					foreach (SC_Processes Process in Global.ProductConfig.ProductProcesses)
 					{
-						LockedProcesses.Add((con as PelvaLix.PelvaLix).ProcessName);
+						LockedProcesses.Add((con as ProcessRow.ProcessRow).ProcessName);
 					}
 				}
 			}

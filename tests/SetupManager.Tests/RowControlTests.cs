@@ -7,8 +7,8 @@ namespace SetupManager.Tests
         [Fact]
         public void ServiceRowWithoutTitleMovesItsTextIntoTheTitlePlace()
         {
-            var withTitle = new DradeNix.DradeNix("Services to stop", "svc", "Stop the host service", "K2Server");
-            var withoutTitle = new DradeNix.DradeNix(string.Empty, "svc", "Stop the host service", "K2Server");
+            var withTitle = new RedistributableRow.RedistributableRow("Services to stop", "svc", "Stop the host service", "K2Server");
+            var withoutTitle = new RedistributableRow.RedistributableRow(string.Empty, "svc", "Stop the host service", "K2Server");
 
             Assert.Equal(35, withTitle.Controls["cbAction"].Top);
             Assert.Equal(8, withoutTitle.Controls["cbAction"].Top);

@@ -194,7 +194,7 @@ namespace SourceCode.Install.Common
         private readonly List<string> _componentTypes = new List<string>();
         private readonly Dictionary<int, string> _categories = new Dictionary<int, string>();
         private readonly List<SC_Services> _services = new List<SC_Services>();
-        private readonly List<PelvaLixes> _processes = new List<PelvaLixes>();
+        private readonly List<SC_Processes> _processes = new List<SC_Processes>();
         private readonly List<SC_WindowsFunctions> _windowsFunctions = new List<SC_WindowsFunctions>();
         private readonly List<WindowsFeature> _windowsFeatures = new List<WindowsFeature>();
         private readonly Dictionary<string, string[]> _redistributables = new Dictionary<string, string[]>();
@@ -266,7 +266,7 @@ namespace SourceCode.Install.Common
             }
             foreach (XmlNode node in product.SelectNodes("processes/process"))
             {
-                _processes.Add(new PelvaLixes(node));
+                _processes.Add(new SC_Processes(node));
             }
             foreach (XmlNode node in product.SelectNodes("windowsFunctions/function"))
             {
@@ -422,7 +422,7 @@ namespace SourceCode.Install.Common
             get { return _services; }
         }
 
-        public List<PelvaLixes> ProductProcesses
+        public List<SC_Processes> ProductProcesses
         {
             get { return _processes; }
         }

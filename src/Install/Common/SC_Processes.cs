@@ -8,13 +8,13 @@ namespace SourceCode.Install.Common
     /// <summary>
     /// A process of the product (Product.Config, &lt;process name="..." description="..."
     /// displayname="..." components="SERVER;WEB"/&gt;) that has to be closed before the components
-    /// it belongs to are changed. The process rows of the actions panel (PelvaLix) show these.
+    /// it belongs to are changed. The process rows of the actions panel (ProcessRow) show these.
     /// </summary>
-    public class PelvaLixes
+    public class SC_Processes
     {
         private readonly List<string> _componentType;
 
-        public PelvaLixes(XmlNode processNode)
+        public SC_Processes(XmlNode processNode)
         {
             ProcessName = SC_Services.Attribute(processNode, "name", "processname");
             ProcessDescription = SC_Services.Attribute(processNode, "description");

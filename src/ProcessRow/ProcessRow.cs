@@ -1,9 +1,9 @@
 using System;
 using System.Windows.Forms;
 
-namespace PelvaLix
+namespace ProcessRow
 {
-    public class PelvaLix : UserControl
+    public class ProcessRow : UserControl
     {
         private string _process;
 
@@ -48,7 +48,7 @@ namespace PelvaLix
         }
 
 
-        public PelvaLix()
+        public ProcessRow()
         {
             InitializeComponent();
         }
@@ -62,7 +62,7 @@ namespace PelvaLix
         /// sTitle must not be null, because Equals is called on it. An empty title gives a single
         /// row: height 27, and the display label moves up 27 (from 35 to 8).
         /// </summary>
-        public PelvaLix(string sTitle, string sDisplay, string sProcess)
+        public ProcessRow(string sTitle, string sDisplay, string sProcess)
         {
             InitializeComponent();
             if (sTitle.Equals(string.Empty))
@@ -130,7 +130,7 @@ namespace PelvaLix
             this.ForeColor = System.Drawing.Color.FromArgb(51, 63, 76);
             this.MaximumSize = new System.Drawing.Size(475, 0);
             this.MinimumSize = new System.Drawing.Size(475, 29);
-            this.Name = "PelvaLix";
+            this.Name = "ProcessRow";
             this.Size = new System.Drawing.Size(475, 29);
             this.Load += new System.EventHandler(this.Process_Load);
             this.ResumeLayout(false);

@@ -2,9 +2,9 @@ using System;
 using System.Windows.Forms;
 using System.ServiceProcess;
 
-namespace DradeNix
+namespace RedistributableRow
 {
-    public class DradeNix : UserControl
+    public class RedistributableRow : UserControl
     {
         private string _Service;
 
@@ -52,7 +52,7 @@ namespace DradeNix
             }
         }
 
-        public DradeNix()
+        public RedistributableRow()
         {
             InitializeComponent();
         }
@@ -63,10 +63,10 @@ namespace DradeNix
         }
 
         /// <summary>
-        /// sTitle must not be null. Unlike PelvaLix, a non-empty title keeps the designer height of
+        /// sTitle must not be null. Unlike ProcessRow, a non-empty title keeps the designer height of
         /// 29, and the control's Name is taken from the name parameter.
         /// </summary>
-        public DradeNix(string sTitle, string name, string sDisplay, string sService)
+        public RedistributableRow(string sTitle, string name, string sDisplay, string sService)
         {
             InitializeComponent();
             this.Name = name;
@@ -141,7 +141,7 @@ namespace DradeNix
             this.ForeColor = System.Drawing.Color.FromArgb(51, 63, 76);
             this.MaximumSize = new System.Drawing.Size(475, 0);
             this.MinimumSize = new System.Drawing.Size(475, 29);
-            this.Name = "DradeNix";
+            this.Name = "RedistributableRow";
             this.Size = new System.Drawing.Size(475, 29);
             this.ResumeLayout(false);
             this.PerformLayout();
