@@ -84,7 +84,7 @@ namespace SourceCode.SetupManager.Panels
         /// </summary>
         void printDocument1_PrintPage(object sender, PrintPageEventArgs e)
         {
-            RichTextBoxPrintCtrl_1 rtbToPrint = new RichTextBoxPrintCtrl_1();
+            RichTextBoxPrintCtrl rtbToPrint = new RichTextBoxPrintCtrl();
             string currentDirectory = Environment.CurrentDirectory;
             currentDirectory = Path.Combine(currentDirectory, @"EULA\Eula.rtf");
             rtbToPrint.LoadFile(currentDirectory);

@@ -59,7 +59,7 @@ namespace SourceCode.SetupManager.Panels
         /// <param name="e"></param>
         private void pd_PrintPage(object sender, System.Drawing.Printing.PrintPageEventArgs e)
         {
-            RichTextBoxPrintCtrl_1 tempcontrol = new RichTextBoxPrintCtrl_1();
+            RichTextBoxPrintCtrl tempcontrol = new RichTextBoxPrintCtrl();
             foreach (string s in _printText)
             {
                 tempcontrol.Text = tempcontrol.Text + s + Environment.NewLine;

@@ -9,7 +9,7 @@ namespace SourceCode.Install.Common
     /// A rich text box that can print its text a page at a time (the licence agreement, the list
     /// of dependency issues).
     /// </summary>
-    public class RichTextBoxPrintCtrl_1 : RichTextBox
+    public class RichTextBoxPrintCtrl : RichTextBox
     {
         /// <summary>
         /// Draws the text from charFrom up to charTo into the page's margins, as much as fits, and
