@@ -344,9 +344,9 @@ namespace SourceCode.SetupManager.Panels
 							SC_Trace.Write(prop + " ".PadRight(35 - prop.Length) + instanceProps[prop]);
 						}
 						string strWMIVersion = reportingSvc.GetInstanceProperty(instance, "Version");
-						var woooo = new System.Version("9.0.0.0");
+						var wmiVersion = new System.Version("9.0.0.0");
 						if (!String.IsNullOrEmpty(strWMIVersion))
-							woooo = new System.Version(strWMIVersion);
+							wmiVersion = new System.Version(strWMIVersion);
 						string intgString = reportingSvc.GetInstanceProperty(instance, "IsSharePointIntegrated");
 						bool isIntegrated;
 						bool.TryParse(intgString, out isIntegrated);
@@ -358,7 +358,7 @@ namespace SourceCode.SetupManager.Panels
 
 						string siteId = string.Empty;
 						string url = string.Empty;
-						if (woooo.Major == 9)
+						if (wmiVersion.Major == 9)
 						{
 							string siteName;
 							siteId = reportingSvc.GetInstanceProperty(instance, "WebSite");
@@ -392,7 +392,7 @@ namespace SourceCode.SetupManager.Panels
 								isSiteRunning = false;
 								siteName = Global.GetString("REPORTSITE_NOT_CONFIGURED");
 							}
-							var item = new ReportServerListItem(url, vDir, siteId, path, siteName, isSiteRunning, isIntegrated, winSvcName, woooo.Major);
+							var item = new ReportServerListItem(url, vDir, siteId, path, siteName, isSiteRunning, isIntegrated, winSvcName, wmiVersion.Major);
 							cbReportURL.Items.Add(item);
 						}
 						else
@@ -407,13 +407,13 @@ namespace SourceCode.SetupManager.Panels
 									isSiteRunning = false;
 									siteName = Global.GetString("REPORTSITE_NOT_CONFIGURED");
 								}
-								var nonssl = new ReportServerListItem(url, vDir, siteId, path, siteName, isSiteRunning, isIntegrated, winSvcName, woooo.Major);
+								var nonssl = new ReportServerListItem(url, vDir, siteId, path, siteName, isSiteRunning, isIntegrated, winSvcName, wmiVersion.Major);
 								cbReportURL.Items.Add(nonssl);
 								siteName = reportingSvc.GetInstanceProperty(instance, "ReportServerSSLUrl");
 								if (!String.IsNullOrEmpty(siteName))
 								{
 									url = siteName;
-									var ssl = new ReportServerListItem(url, vDir, siteId, path, siteName, isSiteRunning, isIntegrated, winSvcName, woooo.Major);
+									var ssl = new ReportServerListItem(url, vDir, siteId, path, siteName, isSiteRunning, isIntegrated, winSvcName, wmiVersion.Major);
 									cbReportURL.Items.Add(ssl);
 								}
 							}
@@ -423,7 +423,7 @@ namespace SourceCode.SetupManager.Panels
 								if (!String.IsNullOrEmpty(siteName))
 								{
 									url = siteName;
-									var ssl = new ReportServerListItem(url, vDir, siteId, path, siteName, true, isIntegrated, winSvcName, woooo.Major);
+									var ssl = new ReportServerListItem(url, vDir, siteId, path, siteName, true, isIntegrated, winSvcName, wmiVersion.Major);
 									cbReportURL.Items.Add(ssl);
 								}
 							}
