@@ -131,7 +131,7 @@ namespace SourceCode.SetupManager
             if ((Global.sProductType.Equals("K2 blackpoint", StringComparison.OrdinalIgnoreCase))
             && Global.ProductConfig.GetComponent("STUDIO").ComponentInstalled)
             {
-                //* Fix Bug 75610 *  remove Point.Project process
+                // remove Point.Project process
                 string[] sPointKeyPath = new string[3] { @"K2.Project\shell", @"k2x.process\shell", @"smartobject\shell" };
 
                 foreach (string sKeyPath in sPointKeyPath)
@@ -166,7 +166,6 @@ namespace SourceCode.SetupManager
             {
                 if (MessageParts.Length > 1)
                 {
-                    // * Fix for Bug 46272 *
                     string msg = message.Trim();
                     // Raw installer return codes are rewritten as words in the log text: 0 becomes
                     // Success, 1 Failed and 3 Error.
@@ -187,7 +186,6 @@ namespace SourceCode.SetupManager
             switch (MessageParts[0])
             {
                 case "ACTIONSTART":
-                    // * Fix for Bug 46545 *
                     if (MessageParts.Length > 1)
                         SourceCodeLog.LogMsg(ToString(), message, SourceCodeLog.MSG_ID.Information);
 
@@ -272,7 +270,7 @@ namespace SourceCode.SetupManager
                     // are ignored, so Setup keeps control of progress.
                     switch (iTick)
                     {
-                        //*** Fix for Bug 46550 ***   switch for iTick values.
+                        // switch for iTick values.
                         case 3:
                             break;
 
