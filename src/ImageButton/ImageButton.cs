@@ -192,7 +192,7 @@ namespace ImageButton
         public string text
         {
             get { return _button.Text; }
-            set { string s = value; _button.Text = s; }
+            set { _button.Text = value; }
         }
 
         private BorderStyle borderStyle
