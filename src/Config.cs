@@ -2729,10 +2729,9 @@ namespace SourceCode.SetupManager
 							ConfigUpdateSettings settings64 = null;
 
 
-							// The inner Replace acts on the literal "[COMMONFILESFOLDER86]", so it
-							// changes nothing and machineFile is sFile with the x86 common files
-							// token.
-							string machineFile = sFile.Replace(@"[COMMONFILESFOLDER]", @"[COMMONFILESFOLDER86]".Replace("[PROGRAMFILES]", Environment.GetEnvironmentVariable("ProgramFiles(x86)")));
+							// The 32-bit copy's name: the x86 common files token and the x86 program
+							// files folder.
+							string machineFile = sFile.Replace(@"[COMMONFILESFOLDER]", @"[COMMONFILESFOLDER86]").Replace("[PROGRAMFILES]", Environment.GetEnvironmentVariable("ProgramFiles(x86)"));
 							if (componentEntry.ConfigFiles.ContainsKey(sFile))
 							{
                                 //Updating Settings for the file stipulated
