@@ -126,7 +126,16 @@ namespace SourceCode.SetupManager.UI.Panels
                     {
                         //on-prem exchange
                         SC_Trace.Write("Not online");
-                        var password = Encryption.Decrypt(Config.GetVariable("[USERSPASS]"));
+                        string password;
+                        try
+                        {
+                            password = Encryption.Decrypt(Config.GetVariable("[USERSPASS]"));
+                        }
+                        catch (System.Security.Cryptography.CryptographicException)
+                        {
+                            // A value that does not decrypt is taken as the plain password.
+                            password = Config.GetVariable("[USERSPASS]");
+                        }
                         if (password.StartsWith("PASSWORD"))
                         {
                             // The stored service account password may start with the literal
