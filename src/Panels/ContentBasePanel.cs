@@ -96,6 +96,7 @@ namespace SourceCode.SetupManager.Panels
                 bool foundCurPanel = false;
                 foreach (KeyValuePair<string, BasePanel> pair in Global.DialogList)
                 {
+                    tmpDialogList.Add(pair.Key, pair.Value);
                     if (pair.Key == currentPanelId)
                     {
                         foundCurPanel = true;
@@ -119,7 +120,6 @@ namespace SourceCode.SetupManager.Panels
                         }
                         foundCurPanel = false;
                     }
-                    tmpDialogList.Add(pair.Key, pair.Value);
                 }
                 Global.DialogList = tmpDialogList;
 
