@@ -87,8 +87,9 @@ namespace SourceCode.SetupManager.UI.Popups
 
             txtSearch.WatermarkText = "Type to search for a certificate";
 
-            LoadCertPanels();
-            DrawPanels();
+            // The cards are built on each showing, after the caller has set AllowBrowse and
+            // AllowCreateNew.
+            Load += delegate { LoadCertPanels(); DrawPanels(); };
 
             btnContinue.Focus();
         }
@@ -565,6 +566,8 @@ namespace SourceCode.SetupManager.UI.Popups
 
         private void LoadCertPanels()
         {
+            _allPanels.Clear();
+
             if (AllowCreateNew)
             {
                 CreateNewPanel = GetCreateNewPanel();
