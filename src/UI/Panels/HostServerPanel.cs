@@ -339,6 +339,9 @@ namespace SourceCode.SetupManager.UI.Panels
 
                 if (_hssPort == 0 && !string.IsNullOrEmpty(txtHSP.Text))
                     _hssPort = Convert.ToInt32(txtHSP.Text);
+
+                if (_dsPort == 0 && !Config.VariableEmpty("[LBDISCOVERYPORT]"))
+                    _dsPort = Convert.ToInt32(Config.GetVariable("[LBDISCOVERYPORT]"));
             }
 
 
