@@ -86,7 +86,7 @@ namespace SourceCode.SetupManager.UI.Panels
                     string user = Config.GetVariable("[EXCHANGEEMAIL]");
                     string pass = Config.GetVariable("[EXCHANGEPASS]");
                     string connectionString = $@"URL={Config.GetVariable("[EWSURL]")};User ID={user};Password={pass}";
-                    Config.SetVariable("[SMTPCONNECTIONSTRING]", connectionString + ";Authentication=Anonymous");
+                    Config.SetVariable("[SMTPCONNECTIONSTRING]", connectionString + ";Authentication=Windows");
                     Config.SetVariable("[SMTPCONNECTIONSTRINGANONYMOUS]", connectionString + ";Authentication=Anonymous");
 
                 }
