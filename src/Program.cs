@@ -551,7 +551,11 @@ namespace SourceCode.SetupManager
                         // Output is read only after the process has exited. A child that fills its
                         // output buffer would block WaitForExit.
                         msi.WaitForExit();
-                        SC_Trace.Write("Redist installed, exit code: {0}", msi.ExitCode);
+                        // 3010: installed, a restart is needed to finish.
+                        if (msi.ExitCode != 0 && msi.ExitCode != 3010)
+                            SC_Trace.WriteError("Redist install failed, exit code: {0}", msi.ExitCode);
+                        else
+                            SC_Trace.Write("Redist installed, exit code: {0}", msi.ExitCode);
                         SC_Trace.Write(msi.StandardOutput.ReadToEnd());
                     }
                     else
