@@ -3352,9 +3352,9 @@ namespace SourceCode.SetupManager
                 addKV = doc.CreateElement("add");
                 // Keys are unescaped so that SetAttribute escapes them only once in the output.
                 addKV.SetAttribute("key", UnescapeXml(kvp.Key));
-                // The value is inserted as raw XML, so it must already be well-formed markup or
-                // escaped text, or this throws.
-                addKV.InnerXml = kvp.Value; // We have to inject the value to eliminate the abolument possibility that large values will contain XML tags and attributes.
+                // The value is written as escaped text, markup included, and read back whole
+                // from the element's text.
+                addKV.InnerText = kvp.Value;
                 addNode.AppendChild(addKV);
             }
 

@@ -61,7 +61,7 @@ namespace SetupManager.Tests
                     for (int i = 0; i < 30 && !(main._panels[main._activePanelIndex] is SummaryPanel); i++)
                     {
                         Control page = (Control)main._panels[main._activePanelIndex];
-                        string[] fields = { "txtFolder", folder, "txtSqlServer", page is SQLSvrPanel ? "127.0.0.1," + port : "hostsrv01", "txtName", "setup", "txtPass", "Pa55word", "txtPrefix", "pre", "txtHSP", "5555", "txtWSP", "5252", "cbSmtpServer", "mailhost.example", "txtPort", "25" };
+                        string[] fields = { "txtFolder", folder, "txtSqlServer", page is SQLSvrPanel ? "127.0.0.1," + port : "hostsrv01", "txtName", "setup", "txtPass", "Pa55&word", "txtPrefix", "pre", "txtHSP", "5555", "txtWSP", "5252", "cbSmtpServer", "mailhost.example", "txtPort", "25" };
                         for (int f = 0; f < fields.Length; f += 2)
                         {
                             page.Controls.Find(fields[f], true).ToList().ForEach(box => box.Text = fields[f + 1]);
@@ -86,6 +86,8 @@ namespace SetupManager.Tests
                     Assert.Matches(@"<COMPONENTS>\s*<CORE />\s*<CONFIGURATION />\s*<SERVER />\s*</COMPONENTS>", answers);
                     Assert.Contains("<add key=\"[HOSTSERVERNAME]\">hostsrv01</add>", answers);
                     Assert.DoesNotContain("[DBPREFIX]", answers);
+                    // A password holding an ampersand is written as text, escaped once.
+                    Assert.Contains("pwd=Pa55&amp;word;", answers);
                 }
                 finally
                 {
