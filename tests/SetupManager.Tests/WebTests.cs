@@ -4,9 +4,11 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Windows.Forms;
 using Microsoft.Web.Administration;
 using SourceCode.Install.Common.Classes;
 using SourceCode.SetupManager.UI.Common;
+using SourceCode.SetupManager.UI.Popups;
 using Xunit;
 
 namespace SetupManager.Tests
@@ -155,6 +157,17 @@ namespace SetupManager.Tests
             var nobody = new MailServer("127.0.0.1:" + ClosedPort());
             Assert.False(nobody.SmtpServer);
             Assert.Equal("None", nobody.SmtpTls);
+        }
+
+        [Fact]
+        public void CertificateDialogShowsTheCardsItsCallerAllows()
+        {
+            using (var dialog = new BrowseCertifcates { AllowCreateNew = true, AllowBrowse = false })
+            {
+                dialog.Show();
+                Assert.Contains(dialog.CreateNewPanel, dialog.Controls.Find("flCertContainer", true)[0].Controls.Cast<Control>());
+                Assert.Null(dialog.BrowsePanel);
+            }
         }
 
         private static int ClosedPort()
