@@ -87,8 +87,8 @@ namespace SourceCode.SetupManager.UI.Popups
 
             txtSearch.WatermarkText = "Type to search for a certificate";
 
-            // The cards are built on each showing, after the caller has set AllowBrowse and
-            // AllowCreateNew.
+            // The cards are built when the dialog loads to be shown, after the caller has set
+            // AllowBrowse and AllowCreateNew.
             Load += delegate { LoadCertPanels(); DrawPanels(); };
 
             btnContinue.Focus();
