@@ -42,7 +42,7 @@ namespace SetupManager.Tests
         /// The error and warning flags are process-wide and never cleared by the program (they
         /// decide the exit code); tests that set them put them back so others' tests see a clean run.
         /// </summary>
-        private static void RestoreFlags(bool error, bool warning)
+        internal static void RestoreFlags(bool error, bool warning)
         {
             var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static;
             typeof(SC_Trace).GetField("_hasLoggedError", flags).SetValue(null, error);
